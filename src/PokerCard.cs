@@ -1,0 +1,88 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ShowHand;
+
+public class PokerCard : MonoBehaviour {
+
+	public Image flowerImage;
+	public Image numberImage;
+	public Image bgFront;
+	public Image bgBack;
+	public Image glowEffectImg;
+	public Image maskImg;
+
+	public void setCard(Card card)
+	{
+		Sprite[] numberSpriteArray = null;
+
+		// Flower sprites follow Spade, Heart, Diamond, Club at indexes 0 to 3, which differs from
+		// the enum values noted beside each case.
+		switch(card.flower)
+		{
+			// Spades and clubs take the black number sprites, hearts and diamonds the red ones.
+			case (int)Card.FlowerType.Spade:  //black 0
+				flowerImage.sprite = GamePlay.Game().cardFlowers[0];
+				numberSpriteArray = GamePlay.Game().blackCardNumbers;
+
+				break;		
+			case (int)Card.FlowerType.Heart:  //red 1
+				flowerImage.sprite = GamePlay.Game().cardFlowers[1];
+				numberSpriteArray = GamePlay.Game().redCardNumbers;
+				break;
+			case (int)Card.FlowerType.Diamond:  //red 3
+				flowerImage.sprite = GamePlay.Game().cardFlowers[2];
+				numberSpriteArray = GamePlay.Game().redCardNumbers;
+				break;		
+			case (int)Card.FlowerType.Club:  //black 2
+				flowerImage.sprite = GamePlay.Game().cardFlowers[3];
+				numberSpriteArray = GamePlay.Game().blackCardNumbers;
+				break;
+		}
+
+		// Number 12 is the ace and goes to sprite 0; every other number n uses sprite n + 1, so
+		// 11, the king, uses 12.
+		switch(card.number)
+		{
+		case 12:  //A
+			numberImage.sprite = numberSpriteArray[0];
+			break;
+		case 0:
+			numberImage.sprite = numberSpriteArray[1];
+			break;
+		case 1:
+			numberImage.sprite = numberSpriteArray[2];
+			break;
+		case 2:
+			numberImage.sprite = numberSpriteArray[3];
+			break;
+		case 3:
+			numberImage.sprite = numberSpriteArray[4];
+			break;
+		case 4:
+			numberImage.sprite = numberSpriteArray[5];
+			break;
+		case 5:
+			numberImage.sprite = numberSpriteArray[6];
+			break;
+		case 6:
+			numberImage.sprite = numberSpriteArray[7];
+			break;
+		case 7:
+			numberImage.sprite = numberSpriteArray[8];
+			break;
+		case 8:
+			numberImage.sprite = numberSpriteArray[9];
+			break;
+		case 9:
+			numberImage.sprite = numberSpriteArray[10];
+			break;
+		case 10:
+			numberImage.sprite = numberSpriteArray[11];
+			break;
+		case 11:  //K
+			numberImage.sprite = numberSpriteArray[12];
+			break;
+		}
+		
+	}
+}
