@@ -341,13 +341,13 @@ namespace ShowHand
         private bool simulateGame(Core core, List<Player> playerList, Player player)
         {
             // Known cards are removed from a fresh deck so they cannot be dealt twice.
-            List<Card> cards = new List<Card>(Core.CreateStandardCards(Card.Color.Ball));
+            List<Card> cards = new List<Card>(Core.CreateStandardCards());
 
             Card[][] handCards = new Card[playerList.Count][];
 
             for (int i = 0; i < playerList.Count; i++)
             {
-                if (playerList[i] == null || playerList[i].state != (int)Player.StateType.Normal)
+                if (playerList[i] == null || playerList[i].state != Player.PLAYING)
                     continue;
 
                 handCards[i] = new Card[5];

@@ -1,0 +1,3 @@
+// The game keeps its state in statics (GameManager, GameSystem, the engine stand-in's scene), so
+// tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
