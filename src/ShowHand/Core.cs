@@ -293,9 +293,9 @@ namespace ShowHand {
 					}
 					for (int i = 0; i < playersArray.Length; i++) {
 						if (playersArray[i] != null) {
-							if (playersArray[i].state == Player.PLAYING && playersArray[i].getLastDecision() != Player.DecisionType.Fold) {
-								// This picks the opening seat by the open card set. The first live
-								// seat is the starting point, and a later seat takes over when
+							if (playersArray[i].state == Player.PLAYING && playersArray[i].gameMoney > 0 && playersArray[i].getLastDecision() != Player.DecisionType.ShowHand && playersArray[i].getLastDecision() != Player.DecisionType.Fold) {
+								// This picks the opening seat by the open card set, among the
+								// seats that can still act. The first of them is the starting point, and a later seat takes over when
 								// Compare returns 0 against it. What 0 means depends on
 								// Card.CardSet.Compare.
 								if (gameBeter == -1) {
@@ -465,10 +465,10 @@ namespace ShowHand {
 									p.roundBet += iShowHandMoney;
 									p.totalBet += iShowHandMoney;
 									// Any money left above the call raises currentBet, but only up
-									// to the smallest other live stack. This happens only when no
-									// other player is already all-in.
+									// to the smallest other live stack (round bets counted in).
+									// This happens only when no other player is already all-in.
 									if (!isAnyOneShowHandElse(p) && p.gameMoney > 0) {
-										iShowHandMoney = Min(getOtherPlayerMin(p), p.gameMoney);
+										iShowHandMoney = Min(Max(getOtherPlayerMin(p) - currentBet, 0), p.gameMoney);
 										currentBet += iShowHandMoney;
 										p.gameMoney -= iShowHandMoney;
 										p.roundBet += iShowHandMoney;
