@@ -260,9 +260,8 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 					playerIndexs.Add(i);
 				}
 			}
-			// As in createWithCardSets, this is an index into playerIndexs and is used as the seat
-			// itself.
-			playerIndex = UnityEngine.Random.Range(0, playerIndexs.Count);
+			// A random opponent that still holds money.
+			playerIndex = playerIndexs[UnityEngine.Random.Range(0, playerIndexs.Count)];
 		}
 
 		List<Card> restCards = new List<Card>();
@@ -498,10 +497,9 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 				playerIndexs.Add(i);
 			}
 		}
-		// playerIndex here is a position in playerIndexs, not a seat number, and it is used
-		// directly as the seat for the five-card block. With no opponents holding money, Range(0,
-		// 0) returns 0.
-		int playerIndex = toFirstPlayer ? 0 : UnityEngine.Random.Range(0, playerIndexs.Count);
+		// The seat that gets the five-card block: the player, or a random opponent that still
+		// holds money.
+		int playerIndex = toFirstPlayer ? 0 : playerIndexs[UnityEngine.Random.Range(0, playerIndexs.Count)];
 		// Hands of fewer than five cards, such as a pair, are topped up from the shuffled rest so
 		// the seated block always holds five cards.
 		for (int i=extraCards.Count; i<5; i++)

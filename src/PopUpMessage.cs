@@ -276,7 +276,7 @@ public class PopUpMessage : MonoBehaviour
 			}
 		}
 		result += testString;
-		if (result.Substring(1, result.Length - 1) == " ") {
+		if (result.StartsWith(" ")) {
 			return result.Substring(1, result.Length - 1);
 		}
 		return result;

@@ -795,8 +795,7 @@ public class QuestAchievementManager : MonoBehaviour
         // Current Level
         if(currentLevel - savedLevel > 0)
         {
-            // Reset
-            tempQuestCounts = 0;
+            tempQuestCounts++;
             unclaimed = true;
             // Set
             currentLevel = savedLevel;
@@ -991,8 +990,7 @@ public class QuestAchievementManager : MonoBehaviour
         // Current Level
         if(currentLevel - savedLevel > 0)
         {
-            // Reset
-            tempAchievementCounts = 0;
+            tempAchievementCounts++;
             unclaimed = true;
             // Set
             currentLevel = savedLevel;

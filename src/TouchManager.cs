@@ -391,7 +391,7 @@ public class TouchManager : MonoBehaviour
                                     }
                                     break;
 
-                                case "btn_Upgrade_Confirm":
+                                case "btn_UpgradeConfirm":
                                     tempSelection.GetComponent<Animation>().Play("Arrow_Active");
                                     break;
                             }
