@@ -227,7 +227,7 @@ public class ShowHandTests
 			players[i].gameMoney = 1000;
 			core.addPlayer(players[i], i);
 		}
-		for (int hand = 0; hand < 5; hand++)
+		for (int hand = 0; hand < 5 && Array.FindAll(players, x => x.gameMoney > rule.ante).Length >= 2; hand++)
 		{
 			log.setEnded = false;
 			for (int i = 0; i < 5000 && !log.setEnded; i++)
