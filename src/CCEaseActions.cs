@@ -543,3 +543,108 @@ public class CCEaseElasticInOut : CCEaseElastic
         return Create((CCActionInterval)CCTask.Create(actionData.children[0]), actionData.duration);
     }
 }
+
+/////////////////////////////////////////////////////
+// EaseBackIn
+/////////////////////////////////////////////////////
+public class CCEaseBackIn : CCActionEase
+{
+	public static CCEaseBackIn Create(CCActionInterval pAction)
+	{
+		CCEaseBackIn pRet = new CCEaseBackIn();
+		if (pRet != null)
+		{
+			pRet.initWithAction(pAction);
+		}
+		return pRet;
+	}
+
+	public override void update(float time)
+	{
+		// Pulls back below 0 first, then runs to 1; t = 0.5 gives about -0.0877.
+		float overshoot = 1.70158f;
+		m_pInner.update(time * time * ((overshoot + 1) * time - overshoot));
+	}
+
+    public static new CCEaseBackIn Create(CCTask.Action actionData)
+    {
+        return Create((CCActionInterval)CCTask.Create(actionData.children[0]));
+    }
+}
+
+/////////////////////////////////////////////////////
+// EaseBackOut
+/////////////////////////////////////////////////////
+public class CCEaseBackOut : CCActionEase
+{
+	public static CCEaseBackOut Create(CCActionInterval pAction)
+	{
+		CCEaseBackOut pRet = new CCEaseBackOut();
+		if (pRet != null)
+		{
+			pRet.initWithAction(pAction);
+		}
+		return pRet;
+	}
+
+	public override void update(float time)
+	{
+		// Runs past 1 and settles back on it; t = 0.5 gives about 1.0877.
+		float overshoot = 1.70158f;
+		time = time - 1;
+		m_pInner.update(time * time * ((overshoot + 1) * time + overshoot) + 1);
+	}
+
+    public static new CCEaseBackOut Create(CCTask.Action actionData)
+    {
+        return Create((CCActionInterval)CCTask.Create(actionData.children[0]));
+    }
+}
+
+/////////////////////////////////////////////////////
+// EaseBounceOut
+/////////////////////////////////////////////////////
+public class CCEaseBounceOut : CCActionEase
+{
+	public static CCEaseBounceOut Create(CCActionInterval pAction)
+	{
+		CCEaseBounceOut pRet = new CCEaseBounceOut();
+		if (pRet != null)
+		{
+			pRet.initWithAction(pAction);
+		}
+		return pRet;
+	}
+
+	public override void update(float time)
+	{
+		// Reaches 1 at t = 1/2.75, then makes three bounces of falling height, each back to 1;
+		// t = 0.5 gives 0.765625.
+		if (time < 1 / 2.75f)
+		{
+			time = 7.5625f * time * time;
+		}
+		else if (time < 2 / 2.75f)
+		{
+			time -= 1.5f / 2.75f;
+			time = 7.5625f * time * time + 0.75f;
+		}
+		else if (time < 2.5f / 2.75f)
+		{
+			time -= 2.25f / 2.75f;
+			time = 7.5625f * time * time + 0.9375f;
+		}
+		else
+		{
+			time -= 2.625f / 2.75f;
+			time = 7.5625f * time * time + 0.984375f;
+		}
+
+		m_pInner.update(time);
+	}
+
+    public static new CCEaseBounceOut Create(CCTask.Action actionData)
+    {
+        return Create((CCActionInterval)CCTask.Create(actionData.children[0]));
+    }
+}
