@@ -1,0 +1,121 @@
+using UnityEngine;
+
+/// <summary>
+/// The first scene, as Unity's scene file would hold it: the root objects that start the game, in
+/// order (JalreToInit first, then GameManager), with the screens' objects hidden until opened and
+/// the arrays that the code indexes given placeholder entries. Everything else a scene would supply
+/// is a placeholder made when the code reaches for it.
+/// </summary>
+public static class MenuScene
+{
+	public static void Load()
+	{
+		// The build's other scene: SceneManager.LoadScene("Gameplay", Additive) builds it.
+		EngineHost.SceneLoader = name => name == "Gameplay" ? GameplayScene.Load() : null;
+		Root<JalreToInit>("JalreToInit");
+		GameManager game = Root<GameManager>("GameManager");
+		Root<StaticCoroutine>("StaticCoroutine");
+		Root<TouchManager>("TouchManager");
+		// The pop-up sits under a parent that also holds its "Mask".
+		GameObject popUpRoot = EngineHost.CreateSceneObject("PopUp");
+		PopUpMessage popUp = EngineHost.CreateSceneObject("PopUpMessage", popUpRoot.transform).AddComponent<PopUpMessage>();
+		// Its text and buttons are inside the box that shows and hides.
+		foreach (Component part in new Component[] { popUp.popUpMessage_Text, popUp.btn_Yes_Obj.transform, popUp.btn_No_Obj.transform, popUp.btn_Leave_Obj.transform })
+		{
+			part.transform.SetParent(popUp.popUpMessage_Obj.transform, false);
+		}
+		FriendManager friend = Root<FriendManager>("FriendManager");
+		LeaderboardsManager leaderboards = Root<LeaderboardsManager>("LeaderboardsManager");
+		PurchaseManager purchase = Root<PurchaseManager>("PurchaseManager");
+		MenuManager menu = Root<MenuManager>("MenuManager");
+		TitlesManager titles = Root<TitlesManager>("TitlesManager");
+		DailyManager daily = Root<DailyManager>("DailyManager");
+		QuestAchievementManager quest = Root<QuestAchievementManager>("QuestAchievementManager");
+		SettingManager setting = Root<SettingManager>("SettingManager");
+		RenameManager rename = Root<RenameManager>("RenameManager");
+		HistoryManager history = Root<HistoryManager>("HistoryManager");
+		ChestManager chest = Root<ChestManager>("ChestManager");
+		LevelManager level = Root<LevelManager>("LevelManager");
+		SignInManager signIn = Root<SignInManager>("SignInManager");
+		Root<VersionControl>("VersionControl");
+		Root<WIP>("WIP");
+
+		// Effect clips: 0 the button click, 2 the coin upgrade.
+		game.effectClips = new AudioClip[] { Clip("click"), Clip("reward"), Clip("upgrade") };
+		game.music_AudioPlayers = new AudioSource[] { EngineHost.CreateSceneObject("Music", game.transform).AddComponent<AudioSource>() };
+		game.effect_AudioPlayers = new AudioSource[] { EngineHost.CreateSceneObject("Effect", game.transform).AddComponent<AudioSource>() };
+
+		level.level_Transforms = Children(level.level_Anchor, "Previous", "Current", "Next");
+		purchase.diamond_Transforms = Children(purchase.diamond_Anchor, "1", "2", "3", "4", "5", "6");
+		purchase.coin_Transforms = Children(purchase.coin_Anchor, "1", "2", "3", "4", "5");
+		purchase.other_Transforms = Children(purchase.other_Anchor, "Item_1", "Item_2", "Item_3", "Item_4", "Item_5", "Item_6");
+		// The frame shop's page is the anchor's parent (shown and hidden with its page).
+		purchase.avatarFrame_Anchor.SetParent(EngineHost.CreateSceneObject("AvatarFrame_Page", purchase.transform).transform, false);
+		// 35 title cards, 5 apart from x = -5.
+		titles.title_Transforms = new Transform[35];
+		for (int i = 0; i < titles.title_Transforms.Length; i++)
+		{
+			titles.title_Transforms[i] = EngineHost.CreateSceneObject((i + 1).ToString(), titles.title_Anchor).transform;
+			titles.title_Transforms[i].localPosition = new Vector3(-5 + i * 5, 0.35f, 0);
+		}
+
+		// A screen's parts sit inside the object that shows and hides it (the header icon and the
+		// leaderboard's opponent panel stay outside).
+		Nest(titles, titles.title_Obj);
+		Nest(daily, daily.daily_Obj);
+		Nest(setting, setting.setting_Obj);
+		Nest(rename, rename.rename_Obj);
+		Nest(history, history.history_Obj);
+		Nest(chest, chest.chest_Obj);
+		Nest(level, level.level_Obj);
+		Nest(signIn, signIn.signIn_Obj);
+		Nest(leaderboards, leaderboards.leaderboards_Obj);
+
+		// Hidden until their screen opens.
+		GameObject[] hidden = {
+			game.loading_Obj, game.background_Obj, popUp.popUpMessage_Obj, menu.menu_Obj, purchase.purchase_Obj,
+			titles.title_Obj, daily.daily_Obj, quest.questAchievement_Obj, setting.setting_Obj, rename.rename_Obj,
+			history.history_Obj, chest.chest_Obj, level.level_Obj, signIn.signIn_Obj, friend.friend_Obj, leaderboards.leaderboards_Obj,
+			leaderboards.opponentInfo.gameObject, friend.opponentInfo.gameObject };
+		foreach (GameObject obj in hidden)
+		{
+			obj.SetActive(false);
+		}
+	}
+
+	static void Nest(Component screen, GameObject box)
+	{
+		Transform[] parts = new Transform[screen.transform.childCount];
+		for (int i = 0; i < parts.Length; i++)
+		{
+			parts[i] = screen.transform.GetChild(i);
+		}
+		foreach (Transform part in parts)
+		{
+			if (part.gameObject != box && part.name != "iconSprite" && part.name != "opponentInfo")
+			{
+				part.SetParent(box.transform, false);
+			}
+		}
+	}
+
+	static T Root<T>(string name) where T : Component
+	{
+		return EngineHost.CreateSceneObject(name).AddComponent<T>();
+	}
+
+	static AudioClip Clip(string name)
+	{
+		return Resources.Load<AudioClip>("Sounds/" + name);
+	}
+
+	static Transform[] Children(Transform parent, params string[] names)
+	{
+		Transform[] children = new Transform[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			children[i] = EngineHost.CreateSceneObject(names[i], parent).transform;
+		}
+		return children;
+	}
+}
