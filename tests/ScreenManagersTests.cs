@@ -1,0 +1,253 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The rules of the lobby's screens (rename, chests, sign-in, the currency header), with the game
+/// booted as the host boots it and the screens' buttons touched through TouchManager.
+/// </summary>
+public class ScreenManagersTests
+{
+	static string NewPrefsFolder()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "screens-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		return folder;
+	}
+
+	static void Boot(string prefsFolder)
+	{
+		EngineHost.Reset();
+		EngineHost.PrefsFolder = prefsFolder;
+		MenuScene.Load();
+		EngineHost.RunFrames(30);
+		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
+		Assert.Equal(State.Idle, GameManager.sceneState);
+	}
+
+	/// <summary>Leaves the current screen for scene through the state machine, until it is idle.</summary>
+	static void Open(CurrentScene scene)
+	{
+		GameManager.SceneTransition(GameManager.currentScene, scene);
+		EngineHost.RunFrames(30);
+		Assert.Equal(scene, GameManager.currentScene);
+		Assert.Equal(State.Idle, GameManager.sceneState);
+	}
+
+	static void Tap(string path)
+	{
+		EngineHost.Tap(path);
+		EngineHost.RunFrames(3);
+	}
+
+	static bool PopUpShows()
+	{
+		return GameManager.popUp_Manager.popUpMessage_Obj.activeSelf;
+	}
+
+	/// <summary>Types on the keyboard that the name field opens.</summary>
+	static void TypeName(string name)
+	{
+		Tap("RenameManager/rename_Obj/InputField");
+		GameManager.rename_Manager.keyboard.text = name;
+		GameManager.rename_Manager.keyboard.done = true;
+		EngineHost.RunFrame();
+		Assert.Equal(name, GameManager.rename_Manager.nameText.text);
+	}
+
+	static void NoErrors()
+	{
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheFirstRenameIsFreeAndTheNextCosts250Diamonds()
+	{
+		Boot(NewPrefsFolder());
+		GameSave save = GameManager.gameSave;
+		save.PlayerName = "Player";
+		save.Diamond = 300;
+		Open(CurrentScene.Rename);
+
+		TypeName("Alice");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+		Assert.True(PopUpShows());
+		Assert.Equal(1, GameManager.popUp_Manager.popUpMessage_Type);
+		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
+
+		Assert.Equal("Alice", save.PlayerName);
+		Assert.True(save.NameChanged);
+		Assert.Equal(300, (int)save.Diamond);
+
+		TypeName("Bobby");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+		Assert.Equal(2, GameManager.popUp_Manager.popUpMessage_Type);
+		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
+
+		Assert.Equal("Bobby", save.PlayerName);
+		Assert.Equal(50, (int)save.Diamond);
+		Assert.False(PopUpShows());
+		Assert.True(GameManager.popUp_Manager.btn_Yes_Obj.GetComponent<BoxCollider>().enabled);
+		Assert.Equal("Bobby", GameManager.menu_Manager.name_Text.text);
+		Assert.Equal(GameManager.CurrencyType(50), GameManager.menu_Manager.diamond_Text.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ANameOutside3To15BytesIsRefusedAndCleared()
+	{
+		Boot(NewPrefsFolder());
+		GameManager.gameSave.PlayerName = "Player";
+		Open(CurrentScene.Rename);
+
+		TypeName("ab");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+
+		Assert.True(PopUpShows());
+		Assert.Equal(0, GameManager.popUp_Manager.popUpMessage_Type);
+		Assert.Equal(string.Empty, GameManager.rename_Manager.nameText.text);
+		Assert.Equal("Player", GameManager.gameSave.PlayerName);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheSameNameIsRefused()
+	{
+		Boot(NewPrefsFolder());
+		GameManager.gameSave.PlayerName = "Player";
+		Open(CurrentScene.Rename);
+
+		TypeName("Player");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+
+		Assert.Equal(6, GameManager.popUp_Manager.popUpMessage_Type);
+		Assert.False(GameManager.gameSave.NameChanged);
+		NoErrors();
+	}
+
+	[Fact]
+	public void APaidRenameWithTooFewDiamondsOffersTheDiamondGuideInstead()
+	{
+		Boot(NewPrefsFolder());
+		GameSave save = GameManager.gameSave;
+		save.PlayerName = "Player";
+		save.NameChanged = true;
+		save.Diamond = 249;
+		Open(CurrentScene.Rename);
+
+		TypeName("Carol");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+		Assert.Equal(4, GameManager.popUp_Manager.popUpMessage_Type);
+		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
+		EngineHost.RunFrames(30);
+
+		Assert.Equal("Player", save.PlayerName);
+		Assert.Equal(249, (int)save.Diamond);
+		Assert.Equal(CurrentScene.Daily, GameManager.currentScene);
+		Assert.Equal(Page.Diamond, GameManager.daily_Manager.page);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheChestOpensOnceADay()
+	{
+		string folder = NewPrefsFolder();
+		Boot(folder);
+		double coins = GameManager.gameSave.Currency;
+		Open(CurrentScene.Chest);
+		Assert.Equal(State.Idle, GameManager.chest_Manager.chestState);
+
+		Tap("ChestManager/chest_Obj/Chest_Close");
+
+		Assert.Equal(coins + 1000, (double)GameManager.gameSave.Currency);
+		Assert.True(PopUpShows());
+		Assert.Equal(1000, GameManager.popUp_Manager.rewards);
+		Assert.NotEqual(State.Idle, GameManager.chest_Manager.chestState);
+		Assert.False(GameManager.chest_Manager.chest_Obj.transform.Find("Chest_Close").gameObject.activeSelf);
+
+		// The reward pop-up's button leads back to the menu; the chest is still shut after a restart.
+		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_No");
+		EngineHost.RunFrames(30);
+		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
+		NoErrors();
+		Boot(folder);
+		Open(CurrentScene.Chest);
+
+		Assert.NotEqual(State.Idle, GameManager.chest_Manager.chestState);
+		Assert.False(GameManager.chest_Manager.chest_Obj.transform.Find("Chest_Close").gameObject.activeSelf);
+		Assert.True(GameManager.chest_Manager.chest_Obj.transform.Find("Chest_Open").gameObject.activeSelf);
+		Assert.Equal(coins + 1000, (double)GameManager.gameSave.Currency);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheVipChestOpensOnlyForVip()
+	{
+		Boot(NewPrefsFolder());
+		GameSave save = GameManager.gameSave;
+		Open(CurrentScene.Chest);
+		Assert.NotEqual(State.Idle, GameManager.chest_Manager.vipChestState);
+
+		// Without VIP the closed chest offers the subscription, which the billing stand-in leaves unpaid.
+		Tap("ChestManager/chest_Obj/Chest_Close_VIP");
+		Assert.Equal(0, (int)save.Diamond);
+		Assert.False(GameManager.isVIP);
+		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_No");
+		EngineHost.RunFrames(30);
+
+		save.vipExpirationDate = GameManager.GetTimestamp(DateTime.Now.AddDays(30));
+		EngineHost.RunFrame();
+		Open(CurrentScene.Chest);
+		Assert.Equal(State.Idle, GameManager.chest_Manager.vipChestState);
+		Tap("ChestManager/chest_Obj/Chest_Close_VIP");
+
+		Assert.Equal(10, (int)save.Diamond);
+		Assert.NotEqual(State.Idle, GameManager.chest_Manager.vipChestState);
+		NoErrors();
+	}
+
+	[Fact]
+	public void SignInGivesTodaysRewardOnceADay()
+	{
+		string folder = NewPrefsFolder();
+		Boot(folder);
+		double coins = GameManager.gameSave.Currency;
+		Assert.Equal(1, GameManager.signInDay);
+		Assert.Equal(1, GameManager.questAchievement_Manager.tempSignInCounts);
+		Open(CurrentScene.SignIn);
+
+		Tap("SignInManager/days_Anchor/1/btn_On");
+
+		Assert.Equal(coins + 1000, (double)GameManager.gameSave.Currency);
+		Assert.True(PopUpShows());
+		Assert.Equal(0, GameManager.questAchievement_Manager.tempSignInCounts);
+		Assert.False(GameManager.signIn_Manager.days_Anchor.Find("1/btn_On").gameObject.activeSelf);
+
+		GameManager.signIn_Manager.SignIn();
+		Assert.Equal(coins + 1000, (double)GameManager.gameSave.Currency);
+		NoErrors();
+
+		Boot(folder);
+		Assert.Equal(1, GameManager.signInDay);
+		Assert.Equal(0, GameManager.questAchievement_Manager.tempSignInCounts);
+		NoErrors();
+	}
+
+	[Fact]
+	public void UpdateCurrencyShowsTheSavesAmountsOfTheChosenCurrencies()
+	{
+		Boot(NewPrefsFolder());
+		MenuManager menu = GameManager.menu_Manager;
+		GameManager.gameSave.Currency = 1234567;
+		GameManager.gameSave.Diamond = 89;
+
+		menu.UpdateCurrency(true, false);
+		Assert.Equal(GameManager.CurrencyType(1234567), menu.coin_Text.text);
+		Assert.Equal(GameManager.CurrencyType(0), menu.diamond_Text.text);
+
+		menu.UpdateCurrency(false, true);
+		Assert.Equal(GameManager.CurrencyType(89), menu.diamond_Text.text);
+		NoErrors();
+	}
+}
