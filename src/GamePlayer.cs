@@ -444,7 +444,7 @@ public class GamePlayer : MonoBehaviour, Player.IBehaviour
 		CCuGUI.SetAlpha(this.waitingObj, 1f, true);
 		// Runs after the join tween, so dataPlayer must be set before joinForWaiting is called or
 		// this line fails.
-		this.waitingObj.SetActive(this.dataPlayer.state == (int)ShowHand.Player.eState.Waiting);
+		this.waitingObj.SetActive(this.dataPlayer.state == ShowHand.Player.WAITING);
 	}
 
 	public void fadeIn(float duration)
@@ -470,7 +470,7 @@ public class GamePlayer : MonoBehaviour, Player.IBehaviour
 	void openCardNumbers()
 	{
 		if(this.dataPlayer == null) return;
-		if(this.dataPlayer.state != (int)Player.eState.GameContinue) return;
+		if(this.dataPlayer.state != Player.PLAYING) return;
 		if(this.dataPlayer.getLastDecision() == Player.DecisionType.Fold) return;
 		
 		for(int i=0; i<this.handCards.Length; ++i)

@@ -20,20 +20,20 @@ public class PokerCard : MonoBehaviour {
 		switch(card.flower)
 		{
 			// Spades and clubs take the black number sprites, hearts and diamonds the red ones.
-			case (int)Card.FlowerType.Spade:  //black 0
+			case Card.SPADE:  //black 0
 				flowerImage.sprite = GamePlay.Game().cardFlowers[0];
 				numberSpriteArray = GamePlay.Game().blackCardNumbers;
 
 				break;		
-			case (int)Card.FlowerType.Heart:  //red 1
+			case Card.HEART:  //red 1
 				flowerImage.sprite = GamePlay.Game().cardFlowers[1];
 				numberSpriteArray = GamePlay.Game().redCardNumbers;
 				break;
-			case (int)Card.FlowerType.Diamond:  //red 3
+			case Card.DIAMOND:  //red 3
 				flowerImage.sprite = GamePlay.Game().cardFlowers[2];
 				numberSpriteArray = GamePlay.Game().redCardNumbers;
 				break;		
-			case (int)Card.FlowerType.Club:  //black 2
+			case Card.CLUB:  //black 2
 				flowerImage.sprite = GamePlay.Game().cardFlowers[3];
 				numberSpriteArray = GamePlay.Game().blackCardNumbers;
 				break;
