@@ -1,5 +1,17 @@
+using UnityEngine;
+
 /// <summary>
-/// `rules [hands]` runs the rules engine's example.
+/// The host: Unity's part and no more. It loads the first scene (MenuScene; the gameplay scene is
+/// built when the game asks for it), runs frames and reads commands, one a line, from a file or
+/// standard input:
+///   frames N          run N frames (1/30 s each)
+///   tap PATH          a touch on the object at PATH ("Root/Child/Leaf"), then the touch's frames
+///   click NAME        the click of the table's uGUI button NAME, then one frame
+///   type TEXT         the text typed into the open on-screen keyboard, and done
+///   screen            the texts on screen
+///   save              coins, diamonds, title and levels, quest and achievement counters, history
+///   # ...             a comment, echoed
+/// `rules [hands]` runs the rules engine's example instead.
 /// </summary>
 public static class Program
 {
@@ -10,7 +22,79 @@ public static class Program
 			RulesExample.Run(args.Length > 1 ? int.Parse(args[1]) : 3);
 			return 0;
 		}
-		Console.Error.WriteLine("usage: rules [hands]");
-		return 2;
+		string saveFolder = "save";
+		TextReader input = Console.In;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--save")
+				saveFolder = args[++i];
+			else
+				input = File.OpenText(args[i]);
+		}
+		Directory.CreateDirectory(saveFolder);
+		EngineHost.Reset();
+		EngineHost.PrefsFolder = saveFolder;
+		EngineHost.Seed(1);
+		MenuScene.Load();
+
+		string line;
+		while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0)
+				continue;
+			string command = line.Split(' ')[0];
+			string rest = line.Substring(command.Length).Trim();
+			switch (command)
+			{
+				case "#":
+					Console.WriteLine(line);
+					break;
+				case "frames":
+					EngineHost.RunFrames(int.Parse(rest));
+					break;
+				case "tap":
+					EngineHost.Tap(rest);
+					EngineHost.RunFrames(3);
+					break;
+				case "click":
+					EngineHost.Click(rest);
+					EngineHost.RunFrame();
+					break;
+				case "type":
+					EngineHost.Keyboard.text = rest;
+					EngineHost.Keyboard.done = true;
+					EngineHost.RunFrame();
+					break;
+				case "screen":
+					Console.Write(EngineHost.ScreenText());
+					break;
+				case "save":
+					PrintSave();
+					break;
+				default:
+					Console.Error.WriteLine("unknown command: " + line);
+					return 2;
+			}
+			foreach (string error in EngineHost.Errors)
+				Console.Error.WriteLine(error);
+			EngineHost.Errors.Clear();
+		}
+		if (EngineHost.QuitRequested)
+			Console.WriteLine("quit");
+		return 0;
+	}
+
+	static void PrintSave()
+	{
+		GameSave save = GameManager.gameSave;
+		Console.WriteLine("coins " + save.Currency + ", diamonds " + save.Diamond + ", title " + save.CurrentTitle + " level " + save.CurrentTitleLevel
+			+ " (exp " + save.CurrentTitleLevelExp + "), coin tier " + save.CurrencyLevel);
+		Console.WriteLine("daily: played " + save.Daily_Played + ", won " + save.Daily_Win + ", lost " + save.Daily_Lost + ", coins " + save.Daily_Coin
+			+ "; achievements: played " + save.Achievement_Played + ", won " + save.Achievement_Win + ", lost " + save.Achievement_Lost + ", coins " + save.Achievement_Coin);
+		Console.WriteLine("history (" + save.historyCounts + "):");
+		foreach (System.Collections.Hashtable entry in GameManager.historyData)
+			Console.WriteLine("  " + GameManager.ReturnTimestamp(long.Parse(entry["Date"].ToString())).ToString("yyyy-MM-dd HH:mm") + " "
+				+ (bool.Parse(entry["DidWin"].ToString()) ? "won " : "lost ") + entry["Result"]);
 	}
 }
