@@ -90,6 +90,7 @@ public class TitlesManager : MonoBehaviour {
 			break;
 		case Page.Titles: // Titles
 			upgradePage = Page.Titles;
+			title_Anchor.gameObject.SetActive (true);
 			GameManager.menu_Manager.icon_Obj.SetActive(false);
 			iconSprite.gameObject.SetActive(true);
 			iconSprite.SetSprite("Titles_Icon");
