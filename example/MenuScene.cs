@@ -1,3 +1,4 @@
+using PathologicalGames;
 using UnityEngine;
 
 /// <summary>
@@ -46,18 +47,51 @@ public static class MenuScene
 		game.effect_AudioPlayers = new AudioSource[] { EngineHost.CreateSceneObject("Effect", game.transform).AddComponent<AudioSource>() };
 
 		level.level_Transforms = Children(level.level_Anchor, "Previous", "Current", "Next");
+		// The texts of a level slot and of a title card, which their managers fill by name.
+		foreach (Transform slot in level.level_Transforms)
+		{
+			Children(slot.Find("Texts"), "Price", "Entry", "Condition", "PerCard", "Section");
+		}
 		purchase.diamond_Transforms = Children(purchase.diamond_Anchor, "1", "2", "3", "4", "5", "6");
 		purchase.coin_Transforms = Children(purchase.coin_Anchor, "1", "2", "3", "4", "5");
 		purchase.other_Transforms = Children(purchase.other_Anchor, "Item_1", "Item_2", "Item_3", "Item_4", "Item_5", "Item_6");
 		// The frame shop's page is the anchor's parent (shown and hidden with its page).
 		purchase.avatarFrame_Anchor.SetParent(EngineHost.CreateSceneObject("AvatarFrame_Page", purchase.transform).transform, false);
+		// The card pool holds instances of its prefabs with the parts that their managers walk
+		// through: 60 avatar frames, and the 9 quest and 22 achievement cards (their first child is
+		// the card, whose parts are picked by tag).
+		Preload("AvatarFrame", 60, frame =>
+		{
+			Children(frame, "Price", "Level", "LevelRequirement");
+			Children(Children(frame, "Profile")[0], "front_Frame", "back_Frame");
+			Children(Children(frame, "btn_purchase_buyframe")[0], "Text", "Background");
+		});
+		Preload("Quest", 31, quest =>
+		{
+			Transform card = Children(quest, "Card")[0];
+			Children(card, "Completed", "Title", "Content");
+			foreach (Transform star in Children(card, "Star_1", "Star_2", "Star_3", "Crown"))
+			{
+				star.tag = "Star";
+			}
+			Children(card, "Quest_Progress")[0].tag = "Exp";
+			Children(card, "Reward")[0].tag = "Reward";
+		});
 		// 35 title cards, 5 apart from x = -5.
 		titles.title_Transforms = new Transform[35];
 		for (int i = 0; i < titles.title_Transforms.Length; i++)
 		{
 			titles.title_Transforms[i] = EngineHost.CreateSceneObject((i + 1).ToString(), titles.title_Anchor).transform;
 			titles.title_Transforms[i].localPosition = new Vector3(-5 + i * 5, 0.35f, 0);
+			Children(titles.title_Transforms[i].Find("Texts"), "Name", "Upgrade", "Contents", "Price");
 		}
+		// The coin page's arrow is its confirm button.
+		titles.arrow_Transform.name = "btn_UpgradeConfirm";
+
+		// The leaderboard's tab buttons, which it shows pressed or released.
+		leaderboards.leaderboards_Transforms = Children(leaderboards.transform, "btn_Coin", "btn_Diamond", "btn_Played", "btn_Won", "btn_Village");
+		// The friend screen's confirm button is the sprite that it greys out.
+		friend.btn_Confirm_Sprite.name = "btn_Confirm";
 
 		// A screen's parts sit inside the object that shows and hides it (the header icon and the
 		// leaderboard's opponent panel stay outside).
@@ -70,6 +104,14 @@ public static class MenuScene
 		Nest(level, level.level_Obj);
 		Nest(signIn, signIn.signIn_Obj);
 		Nest(leaderboards, leaderboards.leaderboards_Obj);
+		// The shop's and the quest screen's pages sit inside the box that their pages show (their
+		// main pages stay outside).
+		foreach (Transform page in new Transform[] { purchase.diamond_Anchor, purchase.coin_Anchor, purchase.other_Anchor, purchase.avatarFrame_Anchor.parent })
+		{
+			page.SetParent(purchase.purchase_Obj.transform, false);
+		}
+		quest.dailyQuest_Anchor.SetParent(quest.questAchievement_Obj.transform, false);
+		quest.achievement_Anchor.SetParent(quest.questAchievement_Obj.transform, false);
 
 		// Hidden until their screen opens.
 		GameObject[] hidden = {
@@ -107,6 +149,22 @@ public static class MenuScene
 	static AudioClip Clip(string name)
 	{
 		return Resources.Load<AudioClip>("Sounds/" + name);
+	}
+
+	/// <summary>Spawns count instances of a prefab, builds each and gives them back to the pool.</summary>
+	static void Preload(string prefab, int count, System.Action<Transform> build)
+	{
+		SpawnPool pool = PoolManager.Pools["CardSpawner"];
+		Transform[] instances = new Transform[count];
+		for (int i = 0; i < count; i++)
+		{
+			instances[i] = pool.Spawn(prefab, pool.transform);
+			build(instances[i]);
+		}
+		foreach (Transform instance in instances)
+		{
+			pool.Despawn(instance);
+		}
 	}
 
 	static Transform[] Children(Transform parent, params string[] names)

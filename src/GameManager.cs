@@ -341,7 +341,8 @@ public class GameManager : MonoBehaviour
 	{
 		switch (scene)
 		{
-		case CurrentScene.Menu: menu_Manager.Initialization(); break;
+		// The menu's reward badge shows the quest screen's total, brought up to date on every entry.
+		case CurrentScene.Menu: questAchievement_Manager.Reset(); menu_Manager.Initialization(); break;
 		case CurrentScene.Purchase: purchase_Manager.Initialization(currentPurchasePage); break;
 		case CurrentScene.WIP: wip_Manager.Initialization(); break;
 		case CurrentScene.Daily: daily_Manager.Initialization(); break;

@@ -103,6 +103,8 @@ public class GameManagerTests
 		BootNew();
 		GameSave save = GameManager.gameSave;
 
+		// The menu's entry has raised the lifetime coin record to the coins held.
+		double lifetimeCoins = save.Achievement_Coin;
 		GameManager.CoinUpdate(1000, false);
 		GameManager.DiamondUpdate(5, false);
 		Assert.Equal(31000, GameManager.GetCurrency());
@@ -115,7 +117,7 @@ public class GameManagerTests
 		Assert.Equal(31500, GameManager.GetCurrency());
 		Assert.Equal(15, GameManager.GetDiamond());
 		Assert.Equal(500, (double)save.Daily_Coin);
-		Assert.Equal(500, (double)save.Achievement_Coin);
+		Assert.Equal(lifetimeCoins + 500, (double)save.Achievement_Coin);
 		Assert.Equal(10, (int)save.Daily_Diamond);
 		Assert.Equal(10, (int)save.Achievement_Diamond);
 	}
@@ -125,6 +127,7 @@ public class GameManagerTests
 	{
 		BootNew();
 		GameSave save = GameManager.gameSave;
+		double lifetimeCoins = save.Achievement_Coin;
 
 		GameManager.ReportProgress(Achievement.Played);
 		GameManager.ReportProgress(Achievement.Wins);
@@ -148,7 +151,7 @@ public class GameManagerTests
 		Assert.Equal(1, (int)save.Daily_Share);
 		Assert.Equal(1, (int)save.Achievement_Share);
 		Assert.Equal(2500, (double)save.Daily_Coin);
-		Assert.Equal(2500, (double)save.Achievement_Coin);
+		Assert.Equal(lifetimeCoins + 2500, (double)save.Achievement_Coin);
 		Assert.Equal(1, (int)save.Achievement_Pair);
 		Assert.Equal(1, (int)save.Achievement_KnockOuts);
 		Assert.Equal(1, (int)save.Achievement_ShowHand);
