@@ -40,9 +40,13 @@ public static class GameplayScene
 		Under(game.bettingWindowObj, game.bettingChipText, game.bettingScrollTouch, game.bettingScrollObj.transform,
 			game.btnBettingBetRaise, game.btnBettingShowHand, game.btnBettingClose, game.btnBetting10Per, game.btnBetting30Per,
 			game.btnBetting50Per, game.btnBetting70Per, game.btnBetting100Per);
-		Under(game.shareWindowObj, game.shareWindowTouch, game.shareWindowBgImg, game.shareWindowMessageText,
+		// A window's touch area covers its buttons (the hit test knows only the touched object, so
+		// what lies inside the area is under it).
+		Under(game.shareWindowObj, game.shareWindowTouch);
+		Under(game.shareWindowTouch.gameObject, game.shareWindowBgImg, game.shareWindowMessageText,
 			game.btnShare01, game.btnShare02, game.btnShareCamera);
-		Under(game.bonusWindowObj, game.bonusWindowTouch, game.bonusWindowImg, game.bonusMessageText, game.btnBonusAccept);
+		Under(game.bonusWindowObj, game.bonusWindowTouch);
+		Under(game.bonusWindowTouch.gameObject, game.bonusWindowImg, game.bonusMessageText, game.btnBonusAccept);
 		Under(game.commisionInfoObj, game.commisionValueText);
 		return root;
 	}

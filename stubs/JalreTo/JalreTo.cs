@@ -82,10 +82,13 @@ public static class JalreTo
 	{
 	}
 
-	/// <summary>No alert: null.</summary>
+	/// <summary>The alert the service has for the table ({message, button text}), set by the host;
+	/// null (no alert) unless it sets one.</summary>
+	public static string[] InGameAlertMessage;
+
 	public static string[] GetInGameAlertMessage()
 	{
-		return null;
+		return InGameAlertMessage;
 	}
 
 	public static void Share(string subject, string body, Texture2D image)
