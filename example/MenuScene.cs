@@ -112,6 +112,8 @@ public static class MenuScene
 		}
 		quest.dailyQuest_Anchor.SetParent(quest.questAchievement_Obj.transform, false);
 		quest.achievement_Anchor.SetParent(quest.questAchievement_Obj.transform, false);
+		// The sign-in tab's badge is on the quest screen, beside its btn_SignIn.
+		quest.signIn_Icon.SetParent(quest.questAchievement_Obj.transform, false);
 
 		// Hidden until their screen opens.
 		GameObject[] hidden = {

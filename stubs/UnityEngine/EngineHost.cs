@@ -292,19 +292,37 @@ namespace UnityEngine
 			return t.gameObject;
 		}
 
-		/// <summary>Invokes onClick of the active uGUI Button of that name.</summary>
+		/// <summary>The active object at a path ("Root/Child/Leaf") among the objects that exist (nothing is made), or null.</summary>
+		public static GameObject Shown(string path)
+		{
+			string[] parts = path.Split('/');
+			GameObject found = AllObjects().FirstOrDefault(g => g.transform.parent == null && g.activeInHierarchy && g.name == parts[0]);
+			for (int i = 1; i < parts.Length && found != null; i++)
+			{
+				Transform parent = found.transform;
+				found = null;
+				for (int c = 0; c < parent.childCount && found == null; c++)
+					if (parent.GetChild(c).name == parts[i] && parent.GetChild(c).gameObject.activeInHierarchy)
+						found = parent.GetChild(c).gameObject;
+			}
+			return found;
+		}
+
+		/// <summary>A touch on the active uGUI Button of that name: pressed in the next frame, its
+		/// onClick invoked when the touch ends, the frame after.</summary>
 		public static void Click(string buttonName)
 		{
 			foreach (GameObject go in AllObjects())
-				if (go.name == buttonName && go.activeInHierarchy && go.GetComponentInternal(typeof(Button)) is Button b)
+				if (go.name == buttonName && go.activeInHierarchy && go.GetComponentInternal(typeof(Button)) is Button)
 				{
-					b.onClick.Invoke();
+					Touch(go);
 					return;
 				}
 			throw new InvalidOperationException("No active Button named '" + buttonName + "'");
 		}
 
-		/// <summary>One line per active TextMesh or UI.Text with text: "path: text" (line breaks shown as \n).</summary>
+		/// <summary>One line per active TextMesh or UI.Text with text: "path: text" (line breaks shown as \n),
+		/// and one per active uGUI Button: "path: (button)".</summary>
 		public static string ScreenText()
 		{
 			var sb = new StringBuilder();
@@ -313,7 +331,7 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				foreach (Component c in go.components)
 				{
-					string text = c is TextMesh tm ? tm.text : c is Text ui && ui.enabled ? ui.text : null;
+					string text = c is TextMesh tm ? tm.text : c is Text ui && ui.enabled ? ui.text : c is Button ? "(button)" : null;
 					if (string.IsNullOrEmpty(text) || !c.IsAlive) continue;
 					sb.Append(PathOf(go.transform)).Append(": ").Append(text.Replace("\r", "").Replace("\n", "\\n")).Append('\n');
 				}
