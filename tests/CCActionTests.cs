@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The action library (issue 4): actions run by CocosAction and stepped by the engine's frames of
 // 1/30 s.
@@ -136,7 +137,7 @@ public class CCActionTests
 
 		Assert.Equal(7, receiver.number);
 		Assert.Same(args, receiver.args);
-		Assert.Empty(EngineHost.Errors);
+		NoErrors();
 	}
 
 	[Fact]

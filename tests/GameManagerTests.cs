@@ -1,40 +1,16 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// GameManager's rules, with the game booted as the host boots it (MenuScene.Load, then frames).
 /// </summary>
 public class GameManagerTests
 {
-	static string NewPrefsFolder()
-	{
-		string folder = Path.Combine(Path.GetTempPath(), "gm-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		return folder;
-	}
-
-	/// <summary>Boots the menu scene and lets it reach the menu.</summary>
-	static void Boot(string prefsFolder)
-	{
-		EngineHost.Reset();
-		EngineHost.PrefsFolder = prefsFolder;
-		MenuScene.Load();
-		EngineHost.RunFrames(30);
-	}
-
-	static void BootNew()
-	{
-		Boot(NewPrefsFolder());
-		Assert.Empty(EngineHost.Errors);
-		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-	}
-
 	static long InDays(double days)
 	{
 		return GameManager.GetTimestamp(DateTime.Now.AddDays(days));
@@ -84,9 +60,7 @@ public class GameManagerTests
 	[Fact]
 	public void StartReadsTheStoredVolumes()
 	{
-		string folder = NewPrefsFolder();
-		EngineHost.Reset();
-		EngineHost.PrefsFolder = folder;
+		NewEngine(NewPrefsFolder());
 		ObscuredPrefs.SetFloat("MusicVolume", 0.25f);
 		ObscuredPrefs.SetFloat("EffectVolume", 0f);
 		MenuScene.Load();
@@ -319,7 +293,7 @@ public class GameManagerTests
 
 		EngineHost.RunFrames(15);
 		Assert.Equal(State.Idle, GameManager.sceneState);
-		Assert.Empty(EngineHost.Errors);
+		NoErrors();
 	}
 
 	[Fact]
@@ -373,11 +347,10 @@ public class GameManagerTests
 
 		Boot(folder);
 		Assert.Equal(CurrentScene.Init, GameManager.currentScene);
-		Assert.True(GameManager.popUp_Manager.popUpMessage_Obj.activeSelf);
+		Assert.True(PopUpShows());
 		Assert.Equal(15, GameManager.popUp_Manager.popUpMessage_Type);
 
-		EngineHost.Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_No");
-		EngineHost.RunFrames(30);
+		TapAndWait(PopUp + "btn_pop_No");
 
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		Assert.Equal(State.Idle, GameManager.sceneState);
@@ -395,7 +368,7 @@ public class GameManagerTests
 		JalreTo.SubscribeItem(hub, "onSubscribeItem", "com.calvinex.funshowhand.product.vip");
 		Assert.Equal(0, GameManager.GetDiamond());
 		Assert.False(GameManager.isVIP);
-		Assert.Equal(GameManager.TextString("Message", "TEXT_NOTICE_PURCHASEFAILED", "EN_US"), GameManager.popUp_Manager.popUpMessage_Text.text.Replace("\n", " "));
+		Assert.Equal(GameManager.TextString("Message", "TEXT_NOTICE_PURCHASEFAILED", "EN_US"), PopUpText());
 
 		// The first purchase is doubled.
 		hub.SendMessage("onPurchaseItem", "com.calvinex.funshowhand.product.gem.pouch|1");
@@ -422,6 +395,6 @@ public class GameManagerTests
 		Assert.Null(GameManager.gambleBehavior);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<GamePlay>());
 		Assert.True(GameManager.menu_Manager.menu_Obj.activeInHierarchy);
-		Assert.Empty(EngineHost.Errors);
+		NoErrors();
 	}
 }

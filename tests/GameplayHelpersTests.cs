@@ -2,6 +2,7 @@ using System.Linq;
 using ShowHand;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The table's helpers: GTouch's states, GAudio's re-trigger interval, GUtil.DiceWeight, and
 // PokerCard's sprites in the gameplay scene that the host builds.
@@ -9,9 +10,8 @@ public class GameplayHelpersTests
 {
 	static GTouch Area(out GameObject inner)
 	{
-		GameObject area = new GameObject("Area", typeof(RectTransform));
-		inner = new GameObject("Inner", typeof(RectTransform));
-		inner.transform.SetParent(area.transform, false);
+		GameObject area = UIObject("Area");
+		inner = UIObject("Inner", area.transform);
 		return area.AddComponent<GTouch>();
 	}
 
@@ -35,7 +35,7 @@ public class GameplayHelpersTests
 	{
 		EngineHost.Reset();
 		GTouch touch = Area(out GameObject inner);
-		GameObject other = new GameObject("Other", typeof(RectTransform));
+		GameObject other = UIObject("Other");
 
 		EngineHost.Touch(other);
 		EngineHost.RunFrame();

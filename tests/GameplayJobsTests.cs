@@ -1,9 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using ShowHand;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// Hands at the table, its settings overlay and its share window, with the game booted as the host
@@ -14,25 +14,6 @@ using Xunit;
 public class GameplayJobsTests
 {
 	const int FastSpeed = 2;
-
-	static string NewPrefsFolder()
-	{
-		string folder = Path.Combine(Path.GetTempPath(), "gameplay-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		return folder;
-	}
-
-	static void Tap(string path)
-	{
-		EngineHost.Tap(path);
-		EngineHost.RunFrames(3);
-	}
-
-	static void Click(string button)
-	{
-		EngineHost.Click(button);
-		EngineHost.RunFrames(3);
-	}
 
 	static bool Shown(GameObject obj)
 	{
@@ -55,18 +36,16 @@ public class GameplayJobsTests
 	/// </summary>
 	static GamePlay SitAtTable()
 	{
-		EngineHost.Reset();
-		EngineHost.PrefsFolder = NewPrefsFolder();
+		NewEngine(NewPrefsFolder());
 		EngineHost.Seed(1);
 		MenuScene.Load();
 		EngineHost.RunFrames(30);
 		GameManager.gameSave.GameSpeed = FastSpeed;
-		Tap("MenuManager/menu_Obj/btn_menu_Play");
-		EngineHost.RunFrames(30);
+		TapAndWait("MenuManager/menu_Obj/btn_menu_Play");
 		Assert.Equal(CurrentScene.Level, GameManager.currentScene);
 		Tap("LevelManager/level_Obj/level_Anchor/1/btn_Level");
-		Assert.True(GameManager.popUp_Manager.popUpMessage_Obj.activeSelf);
-		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
+		Assert.True(PopUpShows());
+		Tap(PopUp + "btn_pop_Yes");
 		RunUntil(() => GamePlay.Game() != null && GameSystem.GetMoneyText(GamePlay.Game().buyInChipText) > 0);
 		Assert.Equal(CurrentScene.Gameplay, GameManager.currentScene);
 		Assert.Equal(1, GameManager.GetCurrentLevel());
@@ -79,8 +58,7 @@ public class GameplayJobsTests
 	{
 		// Level 1 asks 5,000 to 10,000; the slider starts at the least.
 		Assert.Equal(5000, GameSystem.GetMoneyText(game.buyInChipText));
-		RunUntil(() => game.buyInWindowObj.transform.localScale == Vector3.one);
-		EngineHost.RunFrame();
+		WaitOpen(game.buyInWindowObj);
 		Click("btnBuyIn");
 		RunUntil(() => game.gamePlayers[0].dataPlayer != null && game.gamePlayers[0].dataPlayer.core.getPlayerInPlay(0) != null);
 		return game.gamePlayers[0].dataPlayer;
@@ -92,34 +70,40 @@ public class GameplayJobsTests
 		return game.btnAllObj.transform.localEulerAngles.z == 0;
 	}
 
-	/// <summary>The stacks of the players dealt into the hand.</summary>
-	static double Stacks(Core core)
+	/// <summary>The sum of money over the players dealt into the hand.</summary>
+	static double InPlay(Core core, Func<Player, double> money)
 	{
-		double money = 0;
+		double sum = 0;
 		for (int i = 0; i < core.getPlayerMaxCount(); i++)
 		{
 			Player player = core.getPlayerInPlay(i);
 			if (player != null)
 			{
-				money += player.gameMoney;
+				sum += money(player);
 			}
 		}
-		return money;
+		return sum;
 	}
 
+	/// <summary>The stacks of the players dealt into the hand.</summary>
+	static double Stacks(Core core) { return InPlay(core, p => p.gameMoney); }
+
 	/// <summary>What the players dealt into the hand put in the pot, antes included.</summary>
-	static double Stakes(Core core)
+	static double Stakes(Core core) { return InPlay(core, p => p.totalBet); }
+
+	/// <summary>Waits until the window has scaled up, and a frame more, so that it takes touches.</summary>
+	static void WaitOpen(GameObject window)
 	{
-		double money = 0;
-		for (int i = 0; i < core.getPlayerMaxCount(); i++)
-		{
-			Player player = core.getPlayerInPlay(i);
-			if (player != null)
-			{
-				money += player.totalBet;
-			}
-		}
-		return money;
+		RunUntil(() => window.transform.localScale == Vector3.one);
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>OK on the hand's result, then waits until the share window offers the next level.</summary>
+	static void NextLevelOffer(GamePlay game)
+	{
+		Click("btnShare01");
+		RunUntil(() => Shown(game.shareWindowObj) && game.shareWindowMessageText.text == GameSystem.GetText("TEXT_INFO_YOU_WIN"));
+		WaitOpen(game.shareWindowObj);
 	}
 
 	/// <summary>
@@ -176,8 +160,7 @@ public class GameplayJobsTests
 		double least = game.GetAnte() + core.currentBet;
 		double most = core.getMaxBetAble(me);
 		Click("btnBetRaise");
-		RunUntil(() => game.bettingWindowObj.transform.localScale == Vector3.one);
-		EngineHost.RunFrame();
+		WaitOpen(game.bettingWindowObj);
 		Click("btnBetting50Per");
 		double bet = GameSystem.GetMoneyText(game.bettingChipText);
 		Assert.Equal(least + (most - least) * 0.5, bet, 6);
@@ -223,25 +206,19 @@ public class GameplayJobsTests
 
 		// OK, then the next level's offer (30,000 coins cover level 2): no keeps the seat for the
 		// next hand.
-		Click("btnShare01");
-		RunUntil(() => Shown(game.shareWindowObj) && game.shareWindowMessageText.text == GameSystem.GetText("TEXT_INFO_YOU_WIN"));
-		RunUntil(() => game.shareWindowObj.transform.localScale == Vector3.one);
-		EngineHost.RunFrame();
+		NextLevelOffer(game);
 		Click("btnShare02");
 		RunUntil(() => !Shown(game.shareWindowObj));
 		PlayHand(game, true);
 		Assert.Equal(2, (int)save.Daily_Played);
 
 		// Yes to the offer leaves the table for the lobby.
-		Click("btnShare01");
-		RunUntil(() => Shown(game.shareWindowObj) && game.shareWindowMessageText.text == GameSystem.GetText("TEXT_INFO_YOU_WIN"));
-		RunUntil(() => game.shareWindowObj.transform.localScale == Vector3.one);
-		EngineHost.RunFrame();
+		NextLevelOffer(game);
 		Click("btnShare01");
 		RunUntil(() => GameManager.currentScene == CurrentScene.Menu && GameManager.sceneState == State.Idle);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<GamePlay>());
 		Assert.True(GameManager.menu_Manager.menu_Obj.activeInHierarchy);
-		Assert.Empty(EngineHost.Errors);
+		NoErrors();
 	}
 
 	/// <summary>Buys in, waits for the player's turn and opens the settings with the table's button.</summary>
@@ -286,13 +263,12 @@ public class GameplayJobsTests
 		Click("btnFold");
 		Assert.True(MyTurn(game));
 
-		Tap("SettingManager/setting_Obj/btn_Exit");
-		EngineHost.RunFrames(30);
+		TapAndWait("SettingManager/setting_Obj/btn_Exit");
 		Assert.False(GameManager.setting_Manager.setting_Obj.activeInHierarchy);
 		Click("btnFold");
 		RunUntil(() => me.getLastDecision() == Player.DecisionType.Fold);
 		Assert.Equal(1, (int)GameManager.gameSave.Achievement_Folded);
-		Assert.Empty(EngineHost.Errors);
+		NoErrors();
 	}
 
 	[Fact]
@@ -302,14 +278,14 @@ public class GameplayJobsTests
 
 		Tap("SettingManager/setting_Obj/btn_Home");
 		Assert.Equal(10, GameManager.popUp_Manager.popUpMessage_Type);
-		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
+		Tap(PopUp + "btn_pop_Yes");
 
 		RunUntil(() => GameManager.currentScene == CurrentScene.Menu && GameManager.sceneState == State.Idle);
 		Assert.False(GameManager.setting_Manager.setting_Obj.activeInHierarchy);
 		Assert.Null(GameManager.gambleBehavior);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<GamePlay>());
 		Assert.True(GameManager.menu_Manager.menu_Obj.activeInHierarchy);
-		Assert.Empty(EngineHost.Errors);
+		NoErrors();
 	}
 
 	[Fact]
@@ -348,7 +324,7 @@ public class GameplayJobsTests
 		Assert.True(game.bonusWindowObj.activeSelf);
 		Click("btnShare01");
 		RunUntil(() => game.shareWindowMessageText.text == GameSystem.GetText("TEXT_INFO_YOU_WIN"));
-		Assert.Empty(EngineHost.Errors);
+		NoErrors();
 	}
 
 	[Fact]

@@ -1,9 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The lobby's jobs walked through as a player does them: the game booted as the host boots it,
@@ -12,71 +12,13 @@ using Xunit;
 /// </summary>
 public class MenuJobsTests
 {
-	const string PopUp = "PopUp/PopUpMessage/popUpMessage_Obj/";
-
-	static string NewPrefsFolder()
-	{
-		string folder = Path.Combine(Path.GetTempPath(), "menu-jobs-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		return folder;
-	}
-
-	static void Boot(string prefsFolder)
-	{
-		EngineHost.Reset();
-		EngineHost.PrefsFolder = prefsFolder;
-		MenuScene.Load();
-		EngineHost.RunFrames(30);
-	}
-
-	static void BootToMenu(string prefsFolder)
-	{
-		Boot(prefsFolder);
-		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-	}
-
-	static void Tap(string path)
-	{
-		EngineHost.Tap(path);
-		EngineHost.RunFrames(3);
-	}
-
-	/// <summary>Taps and lets the screen change finish.</summary>
-	static void TapAndWait(string path)
-	{
-		Tap(path);
-		EngineHost.RunFrames(30);
-	}
-
-	static bool PopUpShows()
-	{
-		return GameManager.popUp_Manager.popUpMessage_Obj.activeSelf;
-	}
-
-	static string PopUpText()
-	{
-		return GameManager.popUp_Manager.popUpMessage_Text.text.Replace("\n", " ");
-	}
-
-	static string Screen()
-	{
-		return EngineHost.ScreenText();
-	}
-
-	static void NoErrors()
-	{
-		Assert.Empty(EngineHost.Errors);
-	}
-
 	// J1
 
 	[Fact]
 	public void AFirstStartTakesTheSystemLanguageMakesANewSaveAndOpensTheMenu()
 	{
 		string folder = NewPrefsFolder();
-		EngineHost.Reset();
-		EngineHost.PrefsFolder = folder;
+		NewEngine(folder);
 		EngineHost.SystemLanguage = SystemLanguage.ChineseTraditional;
 		JalreTo.LanguageSetting = JalreTo.Language.EN_US;
 		MenuScene.Load();

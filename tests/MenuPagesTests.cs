@@ -1,7 +1,6 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The lobby's pages (shop, avatar frames, quests and achievements, daily guide, leaderboards,
@@ -10,43 +9,8 @@ using Xunit;
 /// </summary>
 public class MenuPagesTests
 {
-	const string PopUp = "PopUp/PopUpMessage/popUpMessage_Obj/";
 	// The menu bar stays on every lobby screen, outside the screens' own objects.
 	const string Bar = "MenuManager/";
-
-	static string NewPrefsFolder()
-	{
-		string folder = Path.Combine(Path.GetTempPath(), "pages-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		return folder;
-	}
-
-	static void Boot()
-	{
-		Boot(NewPrefsFolder());
-	}
-
-	static void Boot(string prefsFolder)
-	{
-		EngineHost.Reset();
-		EngineHost.PrefsFolder = prefsFolder;
-		MenuScene.Load();
-		EngineHost.RunFrames(30);
-		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-	}
-
-	/// <summary>A touch on the object at path, then frames until the screen it leads to is idle.</summary>
-	static void Tap(string path)
-	{
-		EngineHost.Tap(path);
-		EngineHost.RunFrames(30);
-	}
-
-	static bool PopUpShows()
-	{
-		return GameManager.popUp_Manager.popUpMessage_Obj.activeSelf;
-	}
 
 	/// <summary>The number on the menu's reward badge; empty while it is hidden.</summary>
 	static string Badge()
@@ -55,57 +19,52 @@ public class MenuPagesTests
 		return badge.gameObject.activeSelf ? badge.Find("Number").GetComponent<TextMesh>().text : "";
 	}
 
-	static void NoErrors()
-	{
-		Assert.Empty(EngineHost.Errors);
-	}
-
 	[Fact]
 	public void TheShopSellsDiamondPacksOnlyWhenPaidAndExchangesAndSpendsDiamonds()
 	{
-		Boot();
+		BootNew();
 		GameSave save = GameManager.gameSave;
 		save.Diamond = 1000;
 		double coins = save.Currency;
 
-		Tap(Bar + "btn_menu_PurchasePage");
+		TapAndWait(Bar + "btn_menu_PurchasePage");
 		Assert.Equal(CurrentScene.Purchase, GameManager.currentScene);
 		Assert.Equal(Page.MainPurchase, GameManager.purchase_Manager.page);
 
 		// Diamond packs and VIP: the billing stand-in answers unpaid, so nothing is credited.
-		Tap("PurchaseManager/main_Anchor/btn_purchase_Diamond");
+		TapAndWait("PurchaseManager/main_Anchor/btn_purchase_Diamond");
 		Assert.Equal(Page.Diamond, GameManager.purchase_Manager.page);
-		Tap("PurchaseManager/purchase_Obj/diamond_Anchor/2/btn_Buy");
+		TapAndWait("PurchaseManager/purchase_Obj/diamond_Anchor/2/btn_Buy");
 		Assert.True(PopUpShows());
-		Assert.Equal(GameManager.TextString("Message", "TEXT_NOTICE_PURCHASEFAILED", "EN_US"), GameManager.popUp_Manager.popUpMessage_Text.text.Replace("\n", " "));
-		Tap(PopUp + "btn_pop_No");
-		Tap("PurchaseManager/purchase_Obj/diamond_Anchor/1/btn_Buy");
-		Tap(PopUp + "btn_pop_No");
+		Assert.Equal(GameManager.TextString("Message", "TEXT_NOTICE_PURCHASEFAILED", "EN_US"), PopUpText());
+		TapAndWait(PopUp + "btn_pop_No");
+		TapAndWait("PurchaseManager/purchase_Obj/diamond_Anchor/1/btn_Buy");
+		TapAndWait(PopUp + "btn_pop_No");
 		Assert.Equal(1000, (int)save.Diamond);
 		Assert.False(GameManager.isVIP);
 
 		// 200 diamonds for the first coin pack.
-		Tap(Bar + "btn_menu_PurchasePage");
-		Tap("PurchaseManager/main_Anchor/btn_purchase_Coin");
+		TapAndWait(Bar + "btn_menu_PurchasePage");
+		TapAndWait("PurchaseManager/main_Anchor/btn_purchase_Coin");
 		Assert.Equal(Page.Coin, GameManager.purchase_Manager.page);
 		double pack = GameManager.purchase_Manager.coinExchange[0];
 		Assert.True(pack > 0);
-		Tap("PurchaseManager/purchase_Obj/coin_Anchor/1/btn_Exchange");
-		Tap(PopUp + "btn_pop_Yes");
+		TapAndWait("PurchaseManager/purchase_Obj/coin_Anchor/1/btn_Exchange");
+		TapAndWait(PopUp + "btn_pop_Yes");
 		Assert.Equal(800, (int)save.Diamond);
 		Assert.Equal(coins + pack, (double)save.Currency);
 		Assert.Equal(pack, (double)save.Daily_Coin);
 
 		// Double experience (10), no commission for 7 days (350) and ten forced bets (100).
-		Tap(Bar + "btn_menu_PurchasePage");
-		Tap("PurchaseManager/main_Anchor/btn_purchase_Other");
+		TapAndWait(Bar + "btn_menu_PurchasePage");
+		TapAndWait("PurchaseManager/main_Anchor/btn_purchase_Other");
 		Assert.Equal(Page.Other, GameManager.purchase_Manager.page);
-		Tap("PurchaseManager/purchase_Obj/other_Anchor/Item_1/btn_Exchange");
-		Tap(PopUp + "btn_pop_Yes");
-		Tap("PurchaseManager/purchase_Obj/other_Anchor/Item_2/btn_Exchange");
-		Tap(PopUp + "btn_pop_Yes");
-		Tap("PurchaseManager/purchase_Obj/other_Anchor/Item_6/btn_Exchange");
-		Tap(PopUp + "btn_pop_Yes");
+		TapAndWait("PurchaseManager/purchase_Obj/other_Anchor/Item_1/btn_Exchange");
+		TapAndWait(PopUp + "btn_pop_Yes");
+		TapAndWait("PurchaseManager/purchase_Obj/other_Anchor/Item_2/btn_Exchange");
+		TapAndWait(PopUp + "btn_pop_Yes");
+		TapAndWait("PurchaseManager/purchase_Obj/other_Anchor/Item_6/btn_Exchange");
+		TapAndWait(PopUp + "btn_pop_Yes");
 		Assert.Equal(340, (int)save.Diamond);
 		Assert.True(GameManager.expDoubleTime > DateTime.Now.AddHours(23));
 		Assert.Equal(0, GameManager.GetCommission());
@@ -117,16 +76,16 @@ public class MenuPagesTests
 	[Fact]
 	public void AnExchangeWithTooFewDiamondsChangesNothingAndOffersTheDiamondGuide()
 	{
-		Boot();
+		BootNew();
 		GameSave save = GameManager.gameSave;
 		save.Diamond = 199;
 		double coins = save.Currency;
-		Tap(Bar + "btn_menuCurrency_Coin");
+		TapAndWait(Bar + "btn_menuCurrency_Coin");
 		Assert.Equal(Page.Coin, GameManager.purchase_Manager.page);
 
-		Tap("PurchaseManager/purchase_Obj/coin_Anchor/1/btn_Exchange");
+		TapAndWait("PurchaseManager/purchase_Obj/coin_Anchor/1/btn_Exchange");
 		Assert.Equal(0, GameManager.popUp_Manager.popUpMessage_Type);
-		Tap(PopUp + "btn_pop_Yes");
+		TapAndWait(PopUp + "btn_pop_Yes");
 
 		Assert.Equal(199, (int)save.Diamond);
 		Assert.Equal(coins, (double)save.Currency);
@@ -138,30 +97,30 @@ public class MenuPagesTests
 	[Fact]
 	public void AFrameIsBoughtWithDiamondsOnlyAtItsLevelAndEquipped()
 	{
-		Boot();
+		BootNew();
 		GameSave save = GameManager.gameSave;
 		save.Diamond = 1000;
 		const string frames = "PurchaseManager/purchase_Obj/AvatarFrame_Page/avatarFrame_Anchor/";
-		Tap(Bar + "btn_menu_PurchasePage");
-		Tap("PurchaseManager/main_Anchor/btn_purchase_Frame");
+		TapAndWait(Bar + "btn_menu_PurchasePage");
+		TapAndWait("PurchaseManager/main_Anchor/btn_purchase_Frame");
 		Assert.Equal(Page.AvatarFrame, GameManager.purchase_Manager.page);
 		Assert.False(GameManager.game_Manager.loading_Obj.activeSelf);
 
 		// Tier 2 needs title level 10: its button is locked.
-		Tap(frames + "2_1/btn_purchase_buyframe");
+		TapAndWait(frames + "2_1/btn_purchase_buyframe");
 		Assert.False(PopUpShows());
 
-		Tap(frames + "1_1/btn_purchase_buyframe");
+		TapAndWait(frames + "1_1/btn_purchase_buyframe");
 		Assert.Equal(2, GameManager.popUp_Manager.popUpMessage_Type);
-		Tap(PopUp + "btn_pop_Yes");
-		Tap(frames + "1_2/btn_purchase_buyframe");
-		Tap(PopUp + "btn_pop_Yes");
+		TapAndWait(PopUp + "btn_pop_Yes");
+		TapAndWait(frames + "1_2/btn_purchase_buyframe");
+		TapAndWait(PopUp + "btn_pop_Yes");
 		Assert.Equal(800, (int)save.Diamond);
 		Assert.Equal(new[] { "1_1", "1_2" }, save.avatarList);
 		Assert.Equal("1_2", save.CurrentAvatarFrame);
 
 		// An owned frame is equipped at once, for free.
-		Tap(frames + "1_1/btn_purchase_buyframe");
+		TapAndWait(frames + "1_1/btn_purchase_buyframe");
 		Assert.False(PopUpShows());
 		Assert.Equal("1_1", save.CurrentAvatarFrame);
 		Assert.Equal(800, (int)save.Diamond);
@@ -172,7 +131,7 @@ public class MenuPagesTests
 	[Fact]
 	public void PlayRaisesQuestsWhoseRewardsAreCountedInTheBadgeAndClaimedLevelByLevel()
 	{
-		Boot();
+		BootNew();
 		GameSave save = GameManager.gameSave;
 		// Today's sign-in waits from the start.
 		Assert.Equal(1, GameManager.rewardCounts);
@@ -183,9 +142,9 @@ public class MenuPagesTests
 		{
 			GameManager.ReportProgress(Achievement.Played);
 		}
-		Tap(Bar + "btn_menu_QuestPage");
+		TapAndWait(Bar + "btn_menu_QuestPage");
 		Assert.Equal(CurrentScene.Quest, GameManager.currentScene);
-		Tap(Bar + "btn_menu_QuestPage");
+		TapAndWait(Bar + "btn_menu_QuestPage");
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		Assert.Equal(3, GameManager.rewardCounts);
 		Assert.Equal("3", Badge());
@@ -197,20 +156,20 @@ public class MenuPagesTests
 		Assert.Equal(Page.Daily, GameManager.questAchievement_Manager.page);
 		double coins = save.Currency;
 		const string played = "QuestAchievementManager/questAchievement_Obj/dailyQuest_Anchor/1/1/";
-		Tap(played + "btn_GetReward");
+		TapAndWait(played + "btn_GetReward");
 		Assert.Equal(coins + 500, (double)save.Currency);
 		Assert.Equal(1, (int)save.Daily_Played_Level);
 		Assert.Equal(3, GameManager.rewardCounts);
 		Assert.True(PopUpShows());
-		Tap(PopUp + "btn_pop_No");
-		Tap(played + "btn_GetReward");
+		TapAndWait(PopUp + "btn_pop_No");
+		TapAndWait(played + "btn_GetReward");
 		Assert.Equal(coins + 1500, (double)save.Currency);
 		Assert.Equal(2, (int)save.Daily_Played_Level);
-		Tap(PopUp + "btn_pop_No");
+		TapAndWait(PopUp + "btn_pop_No");
 		Assert.Equal("2", Badge());
 
 		// Level 3 is not reached: nothing more to claim.
-		Tap(played + "btn_GetReward");
+		TapAndWait(played + "btn_GetReward");
 		Assert.Equal(2, (int)save.Daily_Played_Level);
 		Assert.Equal(coins + 1500, (double)save.Currency);
 		NoErrors();
@@ -219,29 +178,29 @@ public class MenuPagesTests
 	[Fact]
 	public void TheDailyGuideLeadsToItsPagesAndFromThemToTheShopAndTheComingSoonScreen()
 	{
-		Boot();
+		BootNew();
 		const string daily = "DailyManager/daily_Obj/";
-		Tap(Bar + "btn_menu_Daily");
+		TapAndWait(Bar + "btn_menu_Daily");
 		Assert.Equal(CurrentScene.Daily, GameManager.currentScene);
 		Assert.True(GameManager.daily_Manager.main_Obj.activeSelf);
 
-		Tap(daily + "main_Obj/btn_daily_All");
+		TapAndWait(daily + "main_Obj/btn_daily_All");
 		Assert.Equal(Page.All, GameManager.daily_Manager.page);
 		Assert.True(GameManager.daily_Manager.rules_Obj.activeSelf);
-		Tap(daily + "rules_Obj/btn_Rules_Exit");
+		TapAndWait(daily + "rules_Obj/btn_Rules_Exit");
 		Assert.Equal(Page.MainDaily, GameManager.daily_Manager.page);
 
-		Tap(daily + "main_Obj/btn_daily_Coin");
+		TapAndWait(daily + "main_Obj/btn_daily_Coin");
 		Assert.Equal(Page.Coin, GameManager.daily_Manager.page);
 		Assert.True(GameManager.daily_Manager.coin_Anchor.gameObject.activeInHierarchy);
-		Tap(daily + "coin_Anchor/btn_GoToExchange");
+		TapAndWait(daily + "coin_Anchor/btn_GoToExchange");
 		Assert.Equal(CurrentScene.Purchase, GameManager.currentScene);
 		Assert.Equal(Page.Coin, GameManager.purchase_Manager.page);
 
-		Tap(Bar + "btn_menu_Daily");
-		Tap(daily + "main_Obj/btn_daily_Diamond");
+		TapAndWait(Bar + "btn_menu_Daily");
+		TapAndWait(daily + "main_Obj/btn_daily_Diamond");
 		Assert.Equal(Page.Diamond, GameManager.daily_Manager.page);
-		Tap(daily + "diamond_Anchor/btn_GoToQuest");
+		TapAndWait(daily + "diamond_Anchor/btn_GoToQuest");
 		Assert.Equal(CurrentScene.WIP, GameManager.currentScene);
 		Assert.Equal(GameManager.TextString("Others", "WIP", "EN_US"), UnityEngine.Object.FindObjectOfType<WIP>().wip_Text.text);
 		NoErrors();
@@ -250,11 +209,11 @@ public class MenuPagesTests
 	[Fact]
 	public void TheLeaderboardsFourTabsShowThePlayersOwnRowWhenTheRankingsAreEmpty()
 	{
-		Boot();
+		BootNew();
 		GameManager.gameSave.PlayerName = "Mia";
 		LeaderboardsManager board = GameManager.leaderboards_Manager;
 		const string tabs = "LeaderboardsManager/leaderboards_Obj/";
-		Tap(Bar + "btn_menu_LeaderboardsPage");
+		TapAndWait(Bar + "btn_menu_LeaderboardsPage");
 		Assert.Equal(CurrentScene.Leaderboard, GameManager.currentScene);
 		Assert.Equal(Tab.Coin, board.tab);
 		Assert.Equal(0, board.leaderboardsCounts);
@@ -262,13 +221,13 @@ public class MenuPagesTests
 
 		foreach (Tab tab in new[] { Tab.Diamond, Tab.Played, Tab.Won, Tab.Coin })
 		{
-			Tap(tabs + "btn_" + tab);
+			TapAndWait(tabs + "btn_" + tab);
 			Assert.Equal(tab, board.tab);
 			Assert.Equal(18, board.leaderboards_Transforms[(int)tab].GetComponent<tk2dSprite>().SortingOrder);
 			Assert.Equal(0, board.rankList_Transform.childCount);
 		}
 
-		Tap(Bar + "btn_menu_LeaderboardsPage");
+		TapAndWait(Bar + "btn_menu_LeaderboardsPage");
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		NoErrors();
 	}
@@ -281,17 +240,17 @@ public class MenuPagesTests
 		{
 			// A rankings server with one row.
 			JalreToGamble.RankingCoin.rankingDatas = new[] { new JalreToGamble.Ranking.Data { uid = 7, name = "Rival", titleLevel = 12, coin = 5000000, playCount = 40, winCount = 10 } };
-			Boot();
+			BootNew();
 			LeaderboardsManager board = GameManager.leaderboards_Manager;
-			Tap(Bar + "btn_menu_LeaderboardsPage");
+			TapAndWait(Bar + "btn_menu_LeaderboardsPage");
 			Assert.Equal(1, board.leaderboardsCounts);
 
-			Tap("LeaderboardsManager/leaderboards_Obj/rankList_Transform/1/btn_Leaderboard_Opponent");
+			TapAndWait("LeaderboardsManager/leaderboards_Obj/rankList_Transform/1/btn_Leaderboard_Opponent");
 			Assert.True(board.opponentInfo.gameObject.activeSelf);
 			Assert.Equal("12", board.opponentInfo.Find("Level").GetComponent<TextMesh>().text);
 			Assert.Equal("25 %", board.opponentInfo.Find("WinRate/Percentage").GetComponent<TextMesh>().text);
 
-			Tap("LeaderboardsManager/opponentInfo/btn_leaderboard_Info");
+			TapAndWait("LeaderboardsManager/opponentInfo/btn_leaderboard_Info");
 			Assert.Equal("Info", board.currentPage);
 			Assert.False(board.opponentInfo.gameObject.activeSelf);
 			Assert.Equal("Rival", board.nameText.text);
@@ -300,10 +259,10 @@ public class MenuPagesTests
 			Assert.Equal(GameManager.CurrencyType(5000000), board.coinText.text);
 
 			// The menu bar button goes back to the list first, then to the menu.
-			Tap(Bar + "btn_menu_LeaderboardsPage");
+			TapAndWait(Bar + "btn_menu_LeaderboardsPage");
 			Assert.Equal("Leaderboard", board.currentPage);
 			Assert.Equal(CurrentScene.Leaderboard, GameManager.currentScene);
-			Tap(Bar + "btn_menu_LeaderboardsPage");
+			TapAndWait(Bar + "btn_menu_LeaderboardsPage");
 			Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 			NoErrors();
 		}
@@ -316,12 +275,12 @@ public class MenuPagesTests
 	[Fact]
 	public void FriendsLeadToTheComingSoonScreenAndBack()
 	{
-		Boot();
-		Tap(Bar + "btn_menu_FriendsPage");
+		BootNew();
+		TapAndWait(Bar + "btn_menu_FriendsPage");
 		Assert.Equal(CurrentScene.WIP, GameManager.currentScene);
 		Assert.Contains("WIP/wip_Text: " + GameManager.TextString("Others", "WIP", "EN_US"), EngineHost.ScreenText());
 
-		Tap("WIP/btn_WIP_Exit");
+		TapAndWait("WIP/btn_WIP_Exit");
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		Assert.True(GameManager.menu_Manager.menu_Obj.activeSelf);
 		NoErrors();
@@ -330,20 +289,20 @@ public class MenuPagesTests
 	[Fact]
 	public void AnInviteCodeIsCutToSixLettersAndTheInviteServerRefusesIt()
 	{
-		Boot();
+		BootNew();
 		FriendManager friends = GameManager.friend_Manager;
 		// No button leads to the friend screen in this build (the menu's leads to the coming-soon one).
 		GameManager.SceneTransition(GameManager.currentScene, CurrentScene.Friend);
 		EngineHost.RunFrames(30);
 
-		Tap("FriendManager/Input_Code");
+		TapAndWait("FriendManager/Input_Code");
 		friends.keyboard.text = "abcdefgh";
 		friends.keyboard.done = true;
 		EngineHost.RunFrame();
 		Assert.Equal("ABCDEF", friends.inviteCode.text);
 		Assert.True(friends.btn_Confirm_Sprite.GetComponent<BoxCollider>().enabled);
 
-		Tap("FriendManager/btn_Confirm");
+		TapAndWait("FriendManager/btn_Confirm");
 		Assert.Equal(GameManager.TextString("Others", "WrongCode", "EN_US"), friends.inviteCode.text);
 		Assert.True(friends.friend_Obj.activeSelf);
 		Assert.False(friends.btn_Confirm_Sprite.GetComponent<BoxCollider>().enabled);
@@ -355,13 +314,13 @@ public class MenuPagesTests
 	[Fact]
 	public void TheProfileScreenOpensFromTheMenuAndItsExitLeadsBack()
 	{
-		Boot();
-		Tap(Bar + "btn_menuPersonal_Personal");
+		BootNew();
+		TapAndWait(Bar + "btn_menuPersonal_Personal");
 		Assert.Equal(CurrentScene.Personal, GameManager.currentScene);
 		Assert.Equal(State.Idle, GameManager.sceneState);
 		Assert.False(GameManager.menu_Manager.menu_Obj.activeSelf);
 
-		Tap("MenuManager/btn_Personal_Exit");
+		TapAndWait("MenuManager/btn_Personal_Exit");
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		Assert.True(GameManager.menu_Manager.menu_Obj.activeSelf);
 		NoErrors();
@@ -371,26 +330,26 @@ public class MenuPagesTests
 	public void TheOfferWallGivesNothingSupportTakesNoCoinsAndLeavingSavesAndQuits()
 	{
 		string folder = NewPrefsFolder();
-		Boot(folder);
+		BootToMenu(folder);
 		GameSave save = GameManager.gameSave;
 		double coins = save.Currency;
 
-		Tap(Bar + "btn_menu_More");
+		TapAndWait(Bar + "btn_menu_More");
 		Assert.False(GameManager.inMissionWall);
 		Assert.Equal(coins, (double)save.Currency);
 		Assert.Equal(0, (int)save.Diamond);
-		Tap(Bar + "btn_menuCurrency_Setting");
-		Tap("SettingManager/setting_Obj/btn_Support");
+		TapAndWait(Bar + "btn_menuCurrency_Setting");
+		TapAndWait("SettingManager/setting_Obj/btn_Support");
 		Assert.Equal(coins, (double)save.Currency);
 
 		save.Currency = 12345;
-		Tap("SettingManager/setting_Obj/btn_Home");
+		TapAndWait("SettingManager/setting_Obj/btn_Home");
 		Assert.True(PopUpShows());
-		Tap(PopUp + "btn_pop_Leave");
+		TapAndWait(PopUp + "btn_pop_Leave");
 		Assert.True(EngineHost.QuitRequested);
 		NoErrors();
 
-		Boot(folder);
+		BootToMenu(folder);
 		Assert.Equal(12345, (double)GameManager.gameSave.Currency);
 	}
 }

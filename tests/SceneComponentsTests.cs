@@ -2,20 +2,13 @@ using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 using UIGradient = UnityEngine.UI.Gradient;
 
 // Components that scenes place, run by the engine stand-in as Unity would: MultiImageButton,
 // Gradient, SetRenderQueue and TransparencyAnimation.
 public class SceneComponentsTests
 {
-	static GameObject UIObject(string name, Transform parent = null)
-	{
-		var go = new GameObject(name, typeof(RectTransform));
-		if (parent != null)
-			go.transform.SetParent(parent, false);
-		return go;
-	}
-
 	// A button whose target graphic has a label and a hidden icon below it.
 	static MultiImageButton Button(out Graphic[] graphics)
 	{

@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The rules of the lobby's screens (rename, chests, sign-in, the currency header), with the game
@@ -9,23 +9,6 @@ using Xunit;
 /// </summary>
 public class ScreenManagersTests
 {
-	static string NewPrefsFolder()
-	{
-		string folder = Path.Combine(Path.GetTempPath(), "screens-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		return folder;
-	}
-
-	static void Boot(string prefsFolder)
-	{
-		EngineHost.Reset();
-		EngineHost.PrefsFolder = prefsFolder;
-		MenuScene.Load();
-		EngineHost.RunFrames(30);
-		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-	}
-
 	/// <summary>Leaves the current screen for scene through the state machine, until it is idle.</summary>
 	static void Open(CurrentScene scene)
 	{
@@ -33,17 +16,6 @@ public class ScreenManagersTests
 		EngineHost.RunFrames(30);
 		Assert.Equal(scene, GameManager.currentScene);
 		Assert.Equal(State.Idle, GameManager.sceneState);
-	}
-
-	static void Tap(string path)
-	{
-		EngineHost.Tap(path);
-		EngineHost.RunFrames(3);
-	}
-
-	static bool PopUpShows()
-	{
-		return GameManager.popUp_Manager.popUpMessage_Obj.activeSelf;
 	}
 
 	/// <summary>Types on the keyboard that the name field opens.</summary>
@@ -56,15 +28,10 @@ public class ScreenManagersTests
 		Assert.Equal(name, GameManager.rename_Manager.nameText.text);
 	}
 
-	static void NoErrors()
-	{
-		Assert.Empty(EngineHost.Errors);
-	}
-
 	[Fact]
 	public void TheFirstRenameIsFreeAndTheNextCosts250Diamonds()
 	{
-		Boot(NewPrefsFolder());
+		BootNew();
 		GameSave save = GameManager.gameSave;
 		save.PlayerName = "Player";
 		save.Diamond = 300;
@@ -74,7 +41,7 @@ public class ScreenManagersTests
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
 		Assert.True(PopUpShows());
 		Assert.Equal(1, GameManager.popUp_Manager.popUpMessage_Type);
-		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
+		Tap(PopUp + "btn_pop_Yes");
 
 		Assert.Equal("Alice", save.PlayerName);
 		Assert.True(save.NameChanged);
@@ -83,7 +50,7 @@ public class ScreenManagersTests
 		TypeName("Bobby");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
 		Assert.Equal(2, GameManager.popUp_Manager.popUpMessage_Type);
-		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
+		Tap(PopUp + "btn_pop_Yes");
 
 		Assert.Equal("Bobby", save.PlayerName);
 		Assert.Equal(50, (int)save.Diamond);
@@ -97,7 +64,7 @@ public class ScreenManagersTests
 	[Fact]
 	public void ANameOutside3To15BytesIsRefusedAndCleared()
 	{
-		Boot(NewPrefsFolder());
+		BootNew();
 		GameManager.gameSave.PlayerName = "Player";
 		Open(CurrentScene.Rename);
 
@@ -114,7 +81,7 @@ public class ScreenManagersTests
 	[Fact]
 	public void TheSameNameIsRefused()
 	{
-		Boot(NewPrefsFolder());
+		BootNew();
 		GameManager.gameSave.PlayerName = "Player";
 		Open(CurrentScene.Rename);
 
@@ -129,7 +96,7 @@ public class ScreenManagersTests
 	[Fact]
 	public void APaidRenameWithTooFewDiamondsOffersTheDiamondGuideInstead()
 	{
-		Boot(NewPrefsFolder());
+		BootNew();
 		GameSave save = GameManager.gameSave;
 		save.PlayerName = "Player";
 		save.NameChanged = true;
@@ -139,8 +106,7 @@ public class ScreenManagersTests
 		TypeName("Carol");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
 		Assert.Equal(4, GameManager.popUp_Manager.popUpMessage_Type);
-		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_Yes");
-		EngineHost.RunFrames(30);
+		TapAndWait(PopUp + "btn_pop_Yes");
 
 		Assert.Equal("Player", save.PlayerName);
 		Assert.Equal(249, (int)save.Diamond);
@@ -153,7 +119,7 @@ public class ScreenManagersTests
 	public void TheChestOpensOnceADay()
 	{
 		string folder = NewPrefsFolder();
-		Boot(folder);
+		BootToMenu(folder);
 		double coins = GameManager.gameSave.Currency;
 		Open(CurrentScene.Chest);
 		Assert.Equal(State.Idle, GameManager.chest_Manager.chestState);
@@ -167,11 +133,10 @@ public class ScreenManagersTests
 		Assert.False(GameManager.chest_Manager.chest_Obj.transform.Find("Chest_Close").gameObject.activeSelf);
 
 		// The reward pop-up's button leads back to the menu; the chest is still shut after a restart.
-		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_No");
-		EngineHost.RunFrames(30);
+		TapAndWait(PopUp + "btn_pop_No");
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		NoErrors();
-		Boot(folder);
+		BootToMenu(folder);
 		Open(CurrentScene.Chest);
 
 		Assert.NotEqual(State.Idle, GameManager.chest_Manager.chestState);
@@ -184,7 +149,7 @@ public class ScreenManagersTests
 	[Fact]
 	public void TheVipChestOpensOnlyForVip()
 	{
-		Boot(NewPrefsFolder());
+		BootNew();
 		GameSave save = GameManager.gameSave;
 		Open(CurrentScene.Chest);
 		Assert.NotEqual(State.Idle, GameManager.chest_Manager.vipChestState);
@@ -193,8 +158,7 @@ public class ScreenManagersTests
 		Tap("ChestManager/chest_Obj/Chest_Close_VIP");
 		Assert.Equal(0, (int)save.Diamond);
 		Assert.False(GameManager.isVIP);
-		Tap("PopUp/PopUpMessage/popUpMessage_Obj/btn_pop_No");
-		EngineHost.RunFrames(30);
+		TapAndWait(PopUp + "btn_pop_No");
 
 		save.vipExpirationDate = GameManager.GetTimestamp(DateTime.Now.AddDays(30));
 		EngineHost.RunFrame();
@@ -211,7 +175,7 @@ public class ScreenManagersTests
 	public void SignInGivesTodaysRewardOnceADay()
 	{
 		string folder = NewPrefsFolder();
-		Boot(folder);
+		BootToMenu(folder);
 		double coins = GameManager.gameSave.Currency;
 		Assert.Equal(1, GameManager.signInDay);
 		Assert.Equal(1, GameManager.questAchievement_Manager.tempSignInCounts);
@@ -228,7 +192,7 @@ public class ScreenManagersTests
 		Assert.Equal(coins + 1000, (double)GameManager.gameSave.Currency);
 		NoErrors();
 
-		Boot(folder);
+		BootToMenu(folder);
 		Assert.Equal(1, GameManager.signInDay);
 		Assert.Equal(0, GameManager.questAchievement_Manager.tempSignInCounts);
 		NoErrors();
@@ -237,7 +201,7 @@ public class ScreenManagersTests
 	[Fact]
 	public void UpdateCurrencyShowsTheSavesAmountsOfTheChosenCurrencies()
 	{
-		Boot(NewPrefsFolder());
+		BootNew();
 		MenuManager menu = GameManager.menu_Manager;
 		GameManager.gameSave.Currency = 1234567;
 		GameManager.gameSave.Diamond = 89;
