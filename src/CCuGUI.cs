@@ -39,16 +39,39 @@ public class CCuGUI
 }
 
 /////////////////////////////////////////////////////
-// uGUI AlphaTo
+// uGUI actions
 /////////////////////////////////////////////////////
-public class CCuGUIAlphaTo : CCActionInterval
+public class CCuGUIAction : CCActionInterval
 {
 	protected Graphic m_pGraphic;
 	protected bool m_bRecursively;
+	protected Graphic[] m_pGraphics;
+
+	protected void initWithTarget(float duration, GameObject target, bool recursively)
+	{
+		initWithDuration(duration);
+		m_pCreateTarget = target;
+		m_bRecursively = recursively;
+	}
+
+	/// <summary>
+	/// The Graphics to change are found when the action starts.
+	/// </summary>
+	public override void startWithTarget(GameObject pTarget)
+	{
+		base.startWithTarget(pTarget);
+		m_pGraphics = CCuGUI.GetGraphics(m_pTarget, m_pGraphic, m_bRecursively);
+	}
+}
+
+/////////////////////////////////////////////////////
+// uGUI AlphaTo
+/////////////////////////////////////////////////////
+public class CCuGUIAlphaTo : CCuGUIAction
+{
 	protected bool m_bHasFrom;
 	protected float m_fFrom;
 	protected float m_fTo;
-	protected Graphic[] m_pGraphics;
 	protected float[] m_fStartAlphas;
 
 	/// <summary>
@@ -57,10 +80,8 @@ public class CCuGUIAlphaTo : CCActionInterval
 	public static CCuGUIAlphaTo Create(float duration, GameObject target, float to, bool recursively = true)
 	{
 		CCuGUIAlphaTo pRet = new CCuGUIAlphaTo();
-		pRet.initWithDuration(duration);
-		pRet.m_pCreateTarget = target;
+		pRet.initWithTarget(duration, target, recursively);
 		pRet.m_fTo = to;
-		pRet.m_bRecursively = recursively;
 		return pRet;
 	}
 
@@ -89,7 +110,6 @@ public class CCuGUIAlphaTo : CCActionInterval
 	public override void startWithTarget(GameObject pTarget)
 	{
 		base.startWithTarget(pTarget);
-		m_pGraphics = CCuGUI.GetGraphics(m_pTarget, m_pGraphic, m_bRecursively);
 		m_fStartAlphas = new float[m_pGraphics.Length];
 		for (int i = 0; i < m_pGraphics.Length; i++)
 		{
@@ -111,22 +131,17 @@ public class CCuGUIAlphaTo : CCActionInterval
 /////////////////////////////////////////////////////
 // uGUI ColorTo
 /////////////////////////////////////////////////////
-public class CCuGUIColorTo : CCActionInterval
+public class CCuGUIColorTo : CCuGUIAction
 {
-	protected Graphic m_pGraphic;
-	protected bool m_bRecursively;
 	protected Color m_from;
 	protected Color m_to;
-	protected Graphic[] m_pGraphics;
 
 	public static CCuGUIColorTo Create(float duration, GameObject target, Color from, Color to, bool recursively = true)
 	{
 		CCuGUIColorTo pRet = new CCuGUIColorTo();
-		pRet.initWithDuration(duration);
-		pRet.m_pCreateTarget = target;
+		pRet.initWithTarget(duration, target, recursively);
 		pRet.m_from = from;
 		pRet.m_to = to;
-		pRet.m_bRecursively = recursively;
 		return pRet;
 	}
 
@@ -135,12 +150,6 @@ public class CCuGUIColorTo : CCActionInterval
 		CCuGUIColorTo pRet = Create(duration, target.gameObject, from, to, recursively);
 		pRet.m_pGraphic = target;
 		return pRet;
-	}
-
-	public override void startWithTarget(GameObject pTarget)
-	{
-		base.startWithTarget(pTarget);
-		m_pGraphics = CCuGUI.GetGraphics(m_pTarget, m_pGraphic, m_bRecursively);
 	}
 
 	public override void update(float time)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -33,13 +32,13 @@ public class ChestManager : MonoBehaviour
     /// </summary>
     public void Initialization()
     {
-        LanguageSetting();
+        GameManager.SetLanguageSprites(localization_Sprites);
 
-        bool opened = OpenedToday("ChestDate");
+        bool opened = GameManager.IsToday("ChestDate");
         chestState = opened ? State.WaitingForAnimation : State.Idle;
         ShowChest("Chest_Close", "Chest_Open", opened, chestState);
 
-        bool vipOpened = OpenedToday("VIPChestDate");
+        bool vipOpened = GameManager.IsToday("VIPChestDate");
         vipChestState = (!vipOpened && GameManager.isVIP) ? State.Idle : State.WaitingForAnimation;
         ShowChest("Chest_Close_VIP", "Chest_Open_VIP", vipOpened, vipChestState);
 
@@ -62,15 +61,6 @@ public class ChestManager : MonoBehaviour
         chest_Obj.SetActive(false);
     }
 
-    void LanguageSetting()
-    {
-        for (int i = 0; i < localization_Sprites.Length; i++)
-        {
-            string name = localization_Sprites[i].transform.name;
-            localization_Sprites[i].SetSprite(name + GameManager.language_Type);
-        }
-    }
-
     /// <summary>
     /// Opens the "normal" or the "vip" chest (TouchManager checks State.Idle, and VIP first): the
     /// chest opens with its sparkle, the reward goes into the save and is shown with the reward
@@ -81,28 +71,26 @@ public class ChestManager : MonoBehaviour
         if (type == "vip")
         {
             vipChestState = State.WaitingForAnimation;
-            ObscuredPrefs.SetString("VIPChestDate", Today());
+            ObscuredPrefs.SetString("VIPChestDate", GameManager.Today());
             ShowChest("Chest_Close_VIP", "Chest_Open_VIP", true, vipChestState);
 
             GameManager.DiamondUpdate(vipChestDiamonds, false);
             GameManager.SaveGame();
             GameManager.menu_Manager.UpdateCurrency(false, true);
 
-            GameManager.popUp_Manager.rewards = vipChestDiamonds;
-            GameManager.popUp_Manager.Initialization(GameManager.TextString("Message", "TEXT_NOTICE_REWARD_DIAMOND", GameManager.language_Type), new string[] { "Submit" }, 0);
+            GameManager.ShowReward(vipChestDiamonds, "TEXT_NOTICE_REWARD_DIAMOND", 0);
         }
         else
         {
             chestState = State.WaitingForAnimation;
-            ObscuredPrefs.SetString("ChestDate", Today());
+            ObscuredPrefs.SetString("ChestDate", GameManager.Today());
             ShowChest("Chest_Close", "Chest_Open", true, chestState);
 
             GameManager.CoinUpdate(chestCoins, false);
             GameManager.SaveGame();
             GameManager.menu_Manager.UpdateCurrency(true, false);
 
-            GameManager.popUp_Manager.rewards = chestCoins;
-            GameManager.popUp_Manager.Initialization(GameManager.TextString("Message", "TEXT_NOTICE_REWARD_COIN", GameManager.language_Type), new string[] { "Submit" }, 0);
+            GameManager.ShowReward(chestCoins, "TEXT_NOTICE_REWARD_COIN", 0);
         }
     }
 
@@ -122,15 +110,5 @@ public class ChestManager : MonoBehaviour
         {
             close.GetComponent<Animation>().Play("Chest_Idle");
         }
-    }
-
-    static string Today()
-    {
-        return DateTime.Now.ToString("yyyyMMdd");
-    }
-
-    static bool OpenedToday(string key)
-    {
-        return ObscuredPrefs.GetString(key, string.Empty) == Today();
     }
 }

@@ -46,7 +46,7 @@ public class DailyManager : MonoBehaviour
     /// </summary>
     public void Initialization()
     {
-        LanguageSetting();
+        GameManager.SetLanguageSprites(localization_Sprites);
 
         rules_Transform.localPosition = Vector3.zero;
         coin_Anchor.localPosition = Vector3.zero;
@@ -118,20 +118,9 @@ public class DailyManager : MonoBehaviour
 
     public void Close()
     {
-        page = Page.MainDaily;
-        goal = 0;
         daily_Obj.SetActive(false);
         iconSprite.gameObject.SetActive(false);
         GameManager.menu_Manager.icon_Obj.SetActive(true);
-    }
-
-    void LanguageSetting()
-    {
-        for (int i = 0; i < localization_Sprites.Length; i++)
-        {
-            string name = localization_Sprites[i].transform.name;
-            localization_Sprites[i].SetSprite(name + GameManager.language_Type);
-        }
     }
 
     /// <summary>
@@ -169,24 +158,13 @@ public class DailyManager : MonoBehaviour
     /// </summary>
     void Motion(Transform main, float min, float max, bool vertical)
     {
-        goal = Mathf.Clamp(goal, min - boundaryMargin, max + boundaryMargin);
-
-        if (Input.touchCount == 0)
-        {
-            goal = Mathf.Clamp(goal, min, max);
-        }
+        bool touching = Input.touchCount > 0;
+        goal = touching ? Mathf.Clamp(goal, min - boundaryMargin, max + boundaryMargin) : Mathf.Clamp(goal, min, max);
 
         Vector3 target = vertical
             ? new Vector3(main.position.x, goal, main.position.z)
             : new Vector3(goal, main.position.y, main.position.z);
 
-        if (Input.touchCount > 0)
-        {
-            main.position = target;
-        }
-        else
-        {
-            main.position = Vector3.Lerp(main.position, target, Time.deltaTime * 10);
-        }
+        main.position = touching ? target : Vector3.Lerp(main.position, target, Time.deltaTime * 10);
     }
 }

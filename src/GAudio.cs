@@ -57,11 +57,6 @@ public static class GAudio {
 	{
 		init();
 		runner.StopAllCoroutines();
-		if(fadeDuration <= 0)
-		{
-			bgmSource.Stop();
-			return;
-		}
 		runner.StartCoroutine(fadeOutBGM(fadeDuration));
 	}
 

@@ -44,7 +44,6 @@ public class GTouch : MonoBehaviour {
 	/// </summary>
 	public Vector3 getPointerInLocal(int index)
 	{
-		if(index >= Input.touchCount) return Vector3.zero;
 		Vector2 position = Input.GetTouch(index).position;
 		return transform.InverseTransformPoint(new Vector3(position.x, position.y, 0f));
 	}

@@ -543,6 +543,20 @@ public class GameManager : MonoBehaviour
 		return epoch.AddSeconds(timestamp).ToLocalTime();
 	}
 
+	/// <summary>
+	/// The day as the once-a-day screens keep it in ObscuredPrefs; IsToday tells whether the day
+	/// kept under key is today.
+	/// </summary>
+	public static string Today()
+	{
+		return DateTime.Now.ToString("yyyyMMdd");
+	}
+
+	public static bool IsToday(string key)
+	{
+		return ObscuredPrefs.GetString(key, string.Empty) == Today();
+	}
+
 	#endregion
 
 	#region Money and progress
@@ -783,12 +797,6 @@ public class GameManager : MonoBehaviour
 			cpuProfile[i] = profile;
 		}
 
-		if (count == 0)
-		{
-			isQuering = false;
-			behavior.CPUInfo(cpuProfile);
-			return;
-		}
 		for (int i = 0; i < count; i++)
 		{
 			// No server gives CPU pictures: the load fails and the default avatar is used.
@@ -924,6 +932,27 @@ public class GameManager : MonoBehaviour
 		loading_Obj.SetActive(show);
 	}
 
+	/// <summary>
+	/// Each sprite shows the image of its own name in the current language.
+	/// </summary>
+	public static void SetLanguageSprites(tk2dSprite[] sprites)
+	{
+		for (int i = 0; i < sprites.Length; i++)
+		{
+			string name = sprites[i].transform.name;
+			sprites[i].SetSprite(name + language_Type);
+		}
+	}
+
+	/// <summary>
+	/// The reward pop-up: the Message text of key with the amount, and a Submit button.
+	/// </summary>
+	public static void ShowReward(double rewards, string key, int type)
+	{
+		popUp_Manager.rewards = rewards;
+		popUp_Manager.Initialization(TextString("Message", key, language_Type), new string[] { "Submit" }, type);
+	}
+
 	#endregion
 
 	#region SDK callbacks
@@ -971,8 +1000,7 @@ public class GameManager : MonoBehaviour
 
 		menu_Manager.UpdateCurrency(false, true);
 		purchase_Manager.RewardUpdate();
-		popUp_Manager.rewards = amount;
-		popUp_Manager.Initialization(TextString("Message", "TEXT_NOTICE_REWARD_DIAMOND", language_Type), new string[] { "Submit" }, 0);
+		ShowReward(amount, "TEXT_NOTICE_REWARD_DIAMOND", 0);
 	}
 
 	/// <summary>

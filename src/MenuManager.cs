@@ -58,11 +58,7 @@ public class MenuManager : MonoBehaviour
 
     public void LanguageSetting()
     {
-        for (int i = 0; i < localization_Sprites.Length; i++)
-        {
-            string name = localization_Sprites[i].transform.name;
-            localization_Sprites[i].SetSprite(name + GameManager.language_Type);
-        }
+        GameManager.SetLanguageSprites(localization_Sprites);
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public class RenameManager : MonoBehaviour
 
     public void Initialization()
     {
-        LanguageSetting();
+        GameManager.SetLanguageSprites(localization_Sprites);
         keyboard = null;
         nameText.text = GameManager.gameSave.PlayerName;
         rename_Obj.SetActive(true);
@@ -47,15 +47,6 @@ public class RenameManager : MonoBehaviour
     public void Close()
     {
         rename_Obj.SetActive(false);
-    }
-
-    void LanguageSetting()
-    {
-        for (int i = 0; i < localization_Sprites.Length; i++)
-        {
-            string name = localization_Sprites[i].transform.name;
-            localization_Sprites[i].SetSprite(name + GameManager.language_Type);
-        }
     }
 
     /// <summary>

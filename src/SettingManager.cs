@@ -52,7 +52,7 @@ public class SettingManager : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        LanguageSetting();
+        GameManager.SetLanguageSprites(localization_Sprites);
 
         music_Text.text = Mathf.RoundToInt(GameManager.musicVolume * 100) + "%";
         effect_Text.text = Mathf.RoundToInt(GameManager.effectVolume * 100) + "%";
@@ -60,14 +60,5 @@ public class SettingManager : MonoBehaviour
 
         zh_TW_Sprite.SetSprite(GameManager.language_Type == "ZH_TW" ? "btn_ZH_TW_Press" : "btn_ZH_TW");
         en_US_Sprite.SetSprite(GameManager.language_Type == "EN_US" ? "btn_EN_US_Press" : "btn_EN_US");
-    }
-
-    void LanguageSetting()
-    {
-        for (int i = 0; i < localization_Sprites.Length; i++)
-        {
-            string name = localization_Sprites[i].transform.name;
-            localization_Sprites[i].SetSprite(name + GameManager.language_Type);
-        }
     }
 }

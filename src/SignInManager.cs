@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -35,7 +34,7 @@ public class SignInManager : MonoBehaviour
 
     public void Initialization()
     {
-        LanguageSetting();
+        GameManager.SetLanguageSprites(localization_Sprites);
         CheckDay();
         UpdateDays();
         signIn_Obj.SetActive(true);
@@ -57,29 +56,20 @@ public class SignInManager : MonoBehaviour
         signIn_Obj.SetActive(false);
     }
 
-    void LanguageSetting()
-    {
-        for (int i = 0; i < localization_Sprites.Length; i++)
-        {
-            string name = localization_Sprites[i].transform.name;
-            localization_Sprites[i].SetSprite(name + GameManager.language_Type);
-        }
-    }
-
     /// <summary>
     /// Gives today's reward, once a day: the coins go into the save, the day is marked and the
     /// reward pop-up shows the amount.
     /// </summary>
     public void SignIn()
     {
-        if (SignedInToday())
+        if (GameManager.IsToday("SignInDate"))
         {
             return;
         }
 
         int rewards = GameManager.signInDay * dayCoins;
         ObscuredPrefs.SetInt("SignInCounts", GameManager.signInDay);
-        ObscuredPrefs.SetString("SignInDate", Today());
+        ObscuredPrefs.SetString("SignInDate", GameManager.Today());
 
         GameManager.CoinUpdate(rewards, false);
         GameManager.SaveGame();
@@ -90,8 +80,7 @@ public class SignInManager : MonoBehaviour
         GameManager.questAchievement_Manager.Reset();
         GameManager.menu_Manager.UpdateIcons();
 
-        GameManager.popUp_Manager.rewards = rewards;
-        GameManager.popUp_Manager.Initialization(GameManager.TextString("Message", "TEXT_NOTICE_REWARD_COIN", GameManager.language_Type), new string[] { "Submit" }, isFromMenu ? 1 : 0);
+        GameManager.ShowReward(rewards, "TEXT_NOTICE_REWARD_COIN", isFromMenu ? 1 : 0);
     }
 
     /// <summary>
@@ -102,7 +91,7 @@ public class SignInManager : MonoBehaviour
     {
         int counts = ObscuredPrefs.GetInt("SignInCounts", 0);
 
-        if (SignedInToday())
+        if (GameManager.IsToday("SignInDate"))
         {
             GameManager.signInDay = counts;
             GameManager.questAchievement_Manager.tempSignInCounts = 0;
@@ -120,7 +109,7 @@ public class SignInManager : MonoBehaviour
     /// </summary>
     void UpdateDays()
     {
-        bool signedIn = SignedInToday();
+        bool signedIn = GameManager.IsToday("SignInDate");
 
         for (int day = 1; day <= cycleDays; day++)
         {
@@ -129,15 +118,5 @@ public class SignInManager : MonoBehaviour
             slot.Find("icon_Received").gameObject.SetActive(day < GameManager.signInDay || (day == GameManager.signInDay && signedIn));
             slot.Find("Reward").GetComponent<TextMesh>().text = GameManager.CurrencyType(day * dayCoins);
         }
-    }
-
-    static string Today()
-    {
-        return DateTime.Now.ToString("yyyyMMdd");
-    }
-
-    static bool SignedInToday()
-    {
-        return ObscuredPrefs.GetString("SignInDate", string.Empty) == Today();
     }
 }

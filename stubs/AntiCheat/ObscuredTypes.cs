@@ -25,7 +25,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
 		public static implicit operator int(ObscuredInt value) { return value.value; }
 		public static ObscuredInt operator ++(ObscuredInt a) { return new ObscuredInt(a.value + 1); }
-		public static ObscuredInt operator --(ObscuredInt a) { return new ObscuredInt(a.value - 1); }
 
 		public override bool Equals(object obj) { return obj is ObscuredInt o && value.Equals(o.value); }
 		public override int GetHashCode() { return value.GetHashCode(); }
@@ -54,7 +53,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredDouble(double value) { return new ObscuredDouble(value); }
 		public static implicit operator double(ObscuredDouble value) { return value.value; }
 		public static ObscuredDouble operator ++(ObscuredDouble a) { return new ObscuredDouble(a.value + 1); }
-		public static ObscuredDouble operator --(ObscuredDouble a) { return new ObscuredDouble(a.value - 1); }
 
 		public override bool Equals(object obj) { return obj is ObscuredDouble o && value.Equals(o.value); }
 		public override int GetHashCode() { return value.GetHashCode(); }
@@ -74,12 +72,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
 		public static implicit operator float(ObscuredFloat value) { return value.value; }
-		public static ObscuredFloat operator ++(ObscuredFloat a) { return new ObscuredFloat(a.value + 1); }
-		public static ObscuredFloat operator --(ObscuredFloat a) { return new ObscuredFloat(a.value - 1); }
 
 		public override bool Equals(object obj) { return obj is ObscuredFloat o && value.Equals(o.value); }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }
-		public string ToString(string format) { return value.ToString(format); }
 	}
 }

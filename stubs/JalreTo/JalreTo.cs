@@ -82,8 +82,8 @@ public static class JalreTo
 	{
 	}
 
-	/// <summary>The alert the service has for the table ({message, button text}), set by the host;
-	/// null (no alert) unless it sets one.</summary>
+	/// <summary>The alert the service has for the table ({message, button text}), set from outside
+	/// the game (a test does); null (no alert) unless it is set.</summary>
 	public static string[] InGameAlertMessage;
 
 	public static string[] GetInGameAlertMessage()

@@ -239,7 +239,7 @@ namespace UnityEngine
 				touch.phase = TouchPhase.Ended;
 				if (touch.pressed != null && touch.pressed.IsAlive)
 				{
-					var data = new PointerEventData { position = touch.position, pressPosition = touch.position, pointerPress = touch.pressed.gameObject };
+					var data = new PointerEventData();
 					(touch.pressed as IPointerUpHandler)?.OnPointerUp(data);
 					if (touch.target != null && touch.target.activeInHierarchy)
 					{
@@ -260,7 +260,7 @@ namespace UnityEngine
 			if (down != null)
 			{
 				touch.pressed = down;
-				var data = new PointerEventData { position = touch.position, pressPosition = touch.position, pointerPress = down.gameObject };
+				var data = new PointerEventData();
 				Call(() => ((IPointerDownHandler)down).OnPointerDown(data));
 			}
 		}

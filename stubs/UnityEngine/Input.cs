@@ -28,8 +28,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Transform transform { get; internal set; }
-		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 	}
 
 	public static class Physics
@@ -42,7 +40,7 @@ namespace UnityEngine
 			if (target == null || !target.activeInHierarchy) return false;
 			var collider = target.GetComponentInternal(typeof(Collider)) as Collider;
 			if (collider != null && !collider.enabled) return false;
-			hitInfo = new RaycastHit { transform = target.transform, collider = collider, point = target.transform.position };
+			hitInfo = new RaycastHit { transform = target.transform };
 			return true;
 		}
 	}
@@ -54,12 +52,10 @@ namespace UnityEngine
 		public TouchScreenKeyboard(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
 		{
 			this.text = text;
-			active = true;
 			EngineHost.Keyboard = this;
 		}
 		public string text { get; set; }
 		public bool done { get; set; }
-		public bool active { get; set; }
 	}
 
 	public static class Screen

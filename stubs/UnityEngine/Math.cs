@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (math types): Vector2/3/4, Quaternion (Unity's Z-X-Y Euler
+// Stand-in for the Unity engine (math types): Vector2/3, Quaternion (Unity's Z-X-Y Euler
 // order), Color, Color32, Rect, Ray, Mathf, Random (seeded by EngineHost.Seed) and Gradient.
 using System;
 using System.Globalization;
@@ -9,10 +9,8 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 one { get { return new Vector2(1, 1); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
-		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
@@ -32,9 +30,7 @@ namespace UnityEngine
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -53,15 +49,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0); }
-		public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	public struct Quaternion
@@ -135,8 +122,6 @@ namespace UnityEngine
 		public static Color operator *(float d, Color x) { return x * d; }
 		public static bool operator ==(Color x, Color y) { return Math.Abs(x.r - y.r) < 1e-5f && Math.Abs(x.g - y.g) < 1e-5f && Math.Abs(x.b - y.b) < 1e-5f && Math.Abs(x.a - y.a) < 1e-5f; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
-		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 		public override bool Equals(object o) { return o is Color c && r == c.r && g == c.g && b == c.b && a == c.a; }
 		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
@@ -179,11 +164,8 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-		public static float Log(float f) { return (float)Math.Log(f); }
 		public static float Log10(float f) { return (float)Math.Log10(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
@@ -200,47 +182,39 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 	}
 
-	public enum GradientMode { Blend = 0, Fixed = 1 }
 	public struct GradientColorKey
 	{
 		public Color color;
 		public float time;
 		public GradientColorKey(Color col, float time) { color = col; this.time = time; }
 	}
-	public struct GradientAlphaKey
-	{
-		public float alpha, time;
-		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
-	}
 	public class Gradient
 	{
 		public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-		public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-		public GradientMode mode { get; set; }
 
-		/// <summary>The colour at time t (clamped to 0..1), blended between the keys.</summary>
+		/// <summary>The colour at time t (clamped to 0..1), blended between the colour keys; the
+		/// alpha is that of Unity's default alpha keys, 1.</summary>
 		public Color Evaluate(float t)
 		{
 			t = Mathf.Clamp01(t);
-			Color c = Sample(colorKeys, t, k => k.color, k => k.time, Color.Lerp, Color.white);
-			c.a = Sample(alphaKeys, t, k => k.alpha, k => k.time, Mathf.Lerp, 1f);
+			Color c = Sample(t);
+			c.a = 1f;
 			return c;
 		}
 
-		T Sample<K, T>(K[] keys, float t, Func<K, T> value, Func<K, float> time, Func<T, T, float, T> lerp, T fallback)
+		Color Sample(float t)
 		{
-			if (keys == null || keys.Length == 0) return fallback;
-			K[] sorted = (K[])keys.Clone();
-			Array.Sort(sorted, (p, q) => time(p).CompareTo(time(q)));
-			if (t <= time(sorted[0])) return value(sorted[0]);
+			if (colorKeys == null || colorKeys.Length == 0) return Color.white;
+			GradientColorKey[] sorted = (GradientColorKey[])colorKeys.Clone();
+			Array.Sort(sorted, (p, q) => p.time.CompareTo(q.time));
+			if (t <= sorted[0].time) return sorted[0].color;
 			for (int i = 1; i < sorted.Length; i++)
-				if (t <= time(sorted[i]))
+				if (t <= sorted[i].time)
 				{
-					if (mode == GradientMode.Fixed) return value(sorted[i]);
-					float span = time(sorted[i]) - time(sorted[i - 1]);
-					return lerp(value(sorted[i - 1]), value(sorted[i]), span > 0f ? (t - time(sorted[i - 1])) / span : 1f);
+					float span = sorted[i].time - sorted[i - 1].time;
+					return Color.Lerp(sorted[i - 1].color, sorted[i].color, span > 0f ? (t - sorted[i - 1].time) / span : 1f);
 				}
-			return value(sorted[sorted.Length - 1]);
+			return sorted[sorted.Length - 1].color;
 		}
 	}
 }

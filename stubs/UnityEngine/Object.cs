@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Object): Unity's null semantics for destroyed
-// objects, Destroy (deferred to the end of the frame), DontDestroyOnLoad, Instantiate (clones a
+// objects, Destroy (deferred to the end of the frame), DontDestroyOnLoad (a no-op), Instantiate (clones a
 // hierarchy and its components' fields, remapping references inside the clone), the attributes
 // and small enums the scripts name, and the by-name message calls the engine makes.
 using System;
@@ -13,7 +13,6 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
-		internal bool keepOnLoad;
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
@@ -32,12 +31,8 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { if (!(obj is null)) EngineHost.pendingDestroy.Add(obj); }
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go is null) { target.keepOnLoad = true; return; }
-			go.transform.root.gameObject.keepOnLoad = true;
-		}
+		/// <summary>Scenes load only additively here, which destroys nothing, so there is nothing to keep.</summary>
+		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type)
@@ -118,7 +113,7 @@ namespace UnityEngine
 					bool engine = t.Assembly == engineAssembly;
 					if (!engine && !Messages.IsSerialized(f)) continue;
 					object v = f.GetValue(from);
-					if (engine && v is Events.UnityEventBase) v = Activator.CreateInstance(v.GetType());
+					if (engine && v is Events.UnityEvent) v = Activator.CreateInstance(v.GetType());
 					else v = CopyValue(v, map, 0);
 					f.SetValue(to, v);
 				}
@@ -171,7 +166,7 @@ namespace UnityEngine
 	}
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 
 	/// <summary>Unity's by-name calls: lifecycle messages, SendMessage, Invoke, StartCoroutine(string).</summary>
 	static class Messages
@@ -274,7 +269,6 @@ namespace UnityEngine.Serialization
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class FormerlySerializedAsAttribute : Attribute
 	{
-		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-		public string oldName { get; }
+		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }

@@ -90,15 +90,11 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
 			Dictionary<string, object> all = Values;
@@ -121,11 +117,9 @@ namespace UnityEngine
 	{
 		readonly int startFrame;
 		Texture2D failure;
-		public WWW(string url) { this.url = url; startFrame = Time.frameCount; }
-		public string url { get; private set; }
+		public WWW(string url) { startFrame = Time.frameCount; }
 		public bool isDone { get { return Time.frameCount > startFrame; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public string error { get { return isDone ? "no network" : null; } }
 		public Texture2D texture { get { return failure ?? (failure = new Texture2D(8, 8)); } }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
 	}

@@ -10,16 +10,9 @@ namespace UnityEngine.SceneManagement
 	{
 		internal static readonly Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
 
-		/// <summary>Single first destroys every root not kept by DontDestroyOnLoad; the scene is the root that SceneLoader builds.</summary>
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+		/// <summary>The scene is the root that SceneLoader builds, added to what is loaded (the game loads only additively).</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
-			if (mode == LoadSceneMode.Single)
-			{
-				foreach (GameObject go in EngineHost.AllObjects())
-					if (go.transform.parent == null && !go.keepOnLoad) EngineHost.DestroyNow(go);
-				built.Clear();
-			}
 			if (EngineHost.SceneLoader == null) throw new System.InvalidOperationException("EngineHost.SceneLoader is not set; cannot load scene " + sceneName);
 			built[sceneName] = EngineHost.SceneLoader(sceneName);
 		}

@@ -11,40 +11,22 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
-	public abstract class UnityEventBase { }
-
-	public class UnityEvent : UnityEventBase
+	public class UnityEvent
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-	}
-
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
 	}
 }
 
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler { }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
-	public class PointerEventData
-	{
-		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public GameObject pointerPress { get; set; }
-	}
+	public class PointerEventData { }
 
 	public class UIBehaviour : MonoBehaviour
 	{
@@ -59,15 +41,11 @@ namespace UnityEngine.UI
 	public struct UIVertex
 	{
 		public Vector3 position;
-		public Vector3 normal;
-		public Vector4 tangent;
 		public Color32 color;
-		public Vector2 uv0;
-		public static UIVertex simpleVert { get { return new UIVertex { color = Color.white, normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1) }; } }
 	}
 
 	/// <summary>The vertices and triangles of a Graphic's mesh while it is being built.</summary>
-	public class VertexHelper : IDisposable
+	public class VertexHelper
 	{
 		readonly List<UIVertex> vertices = new List<UIVertex>();
 		readonly List<int> indices = new List<int>();
@@ -75,13 +53,7 @@ namespace UnityEngine.UI
 		public void Clear() { vertices.Clear(); indices.Clear(); }
 		public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = vertices[i]; }
 		public void SetUIVertex(UIVertex vertex, int i) { vertices[i] = vertex; }
-		public void AddVert(UIVertex v) { vertices.Add(v); }
-		public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
-		{
-			UIVertex v = UIVertex.simpleVert;
-			v.position = position; v.color = color; v.uv0 = uv0;
-			vertices.Add(v);
-		}
+		public void AddVert(Vector3 position, Color32 color) { vertices.Add(new UIVertex { position = position, color = color }); }
 		public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
 		/// <summary>One vertex per triangle corner, as Unity streams it.</summary>
 		public void GetUIVertexStream(List<UIVertex> stream)
@@ -90,7 +62,6 @@ namespace UnityEngine.UI
 			foreach (int i in indices) stream.Add(vertices[i]);
 		}
 		internal List<UIVertex> Vertices { get { return new List<UIVertex>(vertices); } }
-		public void Dispose() { }
 	}
 
 	public class CanvasRenderer : Component
@@ -109,7 +80,6 @@ namespace UnityEngine.UI
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public CanvasRenderer canvasRenderer { get { return (gameObject.GetComponentInternal(typeof(CanvasRenderer)) ?? gameObject.AddComponent<CanvasRenderer>()) as CanvasRenderer; } }
 
-		public virtual void SetAllDirty() { SetVerticesDirty(); }
 		public virtual void SetVerticesDirty() { EngineHost.dirtyGraphics.Add(this); }
 		Material m_Material;
 		/// <summary>Never null, as Unity answers with the default UI material when none is set.</summary>
@@ -131,25 +101,24 @@ namespace UnityEngine.UI
 		{
 			Rect r = rectTransform != null ? rectTransform.rect : new Rect(-50, -50, 100, 100);
 			vh.Clear();
-			vh.AddVert(new Vector3(r.xMin, r.yMin, 0f), color, new Vector2(0, 0));
-			vh.AddVert(new Vector3(r.xMin, r.yMax, 0f), color, new Vector2(0, 1));
-			vh.AddVert(new Vector3(r.xMax, r.yMax, 0f), color, new Vector2(1, 1));
-			vh.AddVert(new Vector3(r.xMax, r.yMin, 0f), color, new Vector2(1, 0));
+			vh.AddVert(new Vector3(r.xMin, r.yMin, 0f), color);
+			vh.AddVert(new Vector3(r.xMin, r.yMax, 0f), color);
+			vh.AddVert(new Vector3(r.xMax, r.yMax, 0f), color);
+			vh.AddVert(new Vector3(r.xMax, r.yMin, 0f), color);
 			vh.AddTriangle(0, 1, 2);
 			vh.AddTriangle(2, 3, 0);
 		}
 
 		/// <summary>Sets the CanvasRenderer's colour at once (no tween).</summary>
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true); }
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
+		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
 		{
 			Color c = canvasRenderer.GetColor();
-			if (useRGB) { c.r = targetColor.r; c.g = targetColor.g; c.b = targetColor.b; }
+			c.r = targetColor.r; c.g = targetColor.g; c.b = targetColor.b;
 			if (useAlpha) c.a = targetColor.a;
 			canvasRenderer.SetColor(c);
 		}
 
-		internal override void OnEnableInternal() { SetAllDirty(); }
+		internal override void OnEnableInternal() { SetVerticesDirty(); }
 	}
 
 	public abstract class MaskableGraphic : Graphic
@@ -178,7 +147,6 @@ namespace UnityEngine.UI
 		public Color normalColor { get; set; }
 		public Color highlightedColor { get; set; }
 		public Color pressedColor { get; set; }
-		public Color selectedColor { get; set; }
 		public Color disabledColor { get; set; }
 		public float colorMultiplier { get; set; }
 		public float fadeDuration { get; set; }
@@ -189,7 +157,7 @@ namespace UnityEngine.UI
 				return new ColorBlock
 				{
 					normalColor = new Color32(255, 255, 255, 255), highlightedColor = new Color32(245, 245, 245, 255),
-					pressedColor = new Color32(200, 200, 200, 255), selectedColor = new Color32(245, 245, 245, 255),
+					pressedColor = new Color32(200, 200, 200, 255),
 					disabledColor = new Color32(200, 200, 200, 128), colorMultiplier = 1f, fadeDuration = 0.1f
 				};
 			}
@@ -200,7 +168,7 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		public enum Transition { None, ColorTint, SpriteSwap, Animation }
-		protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+		protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
 
 		bool m_Interactable = true;
 		[NonSerialized] bool pointerDown;
@@ -211,7 +179,6 @@ namespace UnityEngine.UI
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 		public bool interactable { get { return m_Interactable; } set { if (m_Interactable == value) return; m_Interactable = value; Evaluate(false); } }
 		public virtual bool IsInteractable() { return m_Interactable; }
-		protected SelectionState currentSelectionState { get { return state; } }
 
 		void Evaluate(bool instant)
 		{
@@ -222,8 +189,7 @@ namespace UnityEngine.UI
 		protected virtual void DoStateTransition(SelectionState state, bool instant)
 		{
 			if (transition != Transition.ColorTint || targetGraphic == null) return;
-			Color c = state == SelectionState.Disabled ? colors.disabledColor : state == SelectionState.Pressed ? colors.pressedColor
-				: state == SelectionState.Highlighted ? colors.highlightedColor : state == SelectionState.Selected ? colors.selectedColor : colors.normalColor;
+			Color c = state == SelectionState.Disabled ? colors.disabledColor : state == SelectionState.Pressed ? colors.pressedColor : colors.normalColor;
 			targetGraphic.CrossFadeColor(c * colors.colorMultiplier, instant ? 0f : colors.fadeDuration, true, true);
 		}
 
