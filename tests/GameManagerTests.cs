@@ -364,16 +364,16 @@ public class GameManagerTests
 		BootNew();
 		GameObject hub = GameManager.game_Manager.gameObject;
 
-		JalreTo.PurchaseItem(hub, "onPurchaseItem", "com.calvinex.funshowhand.product.gem.pouch");
-		JalreTo.SubscribeItem(hub, "onSubscribeItem", "com.calvinex.funshowhand.product.vip");
+		JalreTo.PurchaseItem(hub, "onPurchaseItem", "store.product.gem.pouch");
+		JalreTo.SubscribeItem(hub, "onSubscribeItem", "store.product.vip");
 		Assert.Equal(0, GameManager.GetDiamond());
 		Assert.False(GameManager.isVIP);
 		Assert.Equal(GameManager.TextString("Message", "TEXT_NOTICE_PURCHASEFAILED", "EN_US"), PopUpText());
 
 		// The first purchase is doubled.
-		hub.SendMessage("onPurchaseItem", "com.calvinex.funshowhand.product.gem.pouch|1");
+		hub.SendMessage("onPurchaseItem", "store.product.gem.pouch|1");
 		Assert.Equal(1300, GameManager.GetDiamond());
-		hub.SendMessage("onSubscribeItem", "com.calvinex.funshowhand.product.vip|1");
+		hub.SendMessage("onSubscribeItem", "store.product.vip|1");
 		Assert.True(GameManager.isVIP);
 	}
 
