@@ -79,6 +79,7 @@ namespace UnityEngine
 			SceneLoader = null;
 			SystemLanguage = SystemLanguage.English;
 			QuitRequested = false;
+			Keyboard = null;
 			LogWriter = null;
 			Errors.Clear();
 			Seed(0);
