@@ -239,8 +239,8 @@ public class GameManager : MonoBehaviour
 
 		if (currentScene == CurrentScene.Init)
 		{
-			// The save conversion runs again whenever its pop-up has been answered, until it lets
-			// the menu in.
+			// The save conversion starts while none of its pop-ups waits for an answer; each answer
+			// leads on to its next step (TouchManager), until it lets the menu in.
 			if (sceneState != State.EnteringMenu && !PopUpShows())
 			{
 				version_Control.VersionUpdate();

@@ -2433,6 +2433,8 @@ public class TouchManager : MonoBehaviour
                                         break;
 
                                     case CurrentScene.Init:
+                                        // The answered pop-up closes first: the next step of the conversion may open its own.
+                                        GameManager.popUp_Manager.Transition();
                                         switch (GameManager.popUp_Manager.popUpMessage_Type)
                                         {
                                             case 15:
@@ -2516,7 +2518,10 @@ public class TouchManager : MonoBehaviour
                                         break;
                                 }
 
-                                GameManager.popUp_Manager.Transition();
+                                if (GameManager.currentScene != CurrentScene.Init)
+                                {
+                                    GameManager.popUp_Manager.Transition();
+                                }
                                 if (raycastHit.transform.GetComponent<Animation>() != null)
                                 {
                                     raycastHit.transform.GetComponent<Animation>().Play("Button_Out");

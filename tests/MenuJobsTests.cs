@@ -63,6 +63,9 @@ public class MenuJobsTests
 		Tap(PopUp + "btn_pop_No");
 
 		// Titles 2 and 3 gave back 25,000 coins; the unlocked tables 300 diamonds.
+		Assert.Equal(16, GameManager.popUp_Manager.popUpMessage_Type);
+		Assert.True(PopUpShows());
+		Tap(PopUp + "btn_pop_No");
 		Assert.Equal(17, GameManager.popUp_Manager.popUpMessage_Type);
 		Assert.Equal("Tables no longer need unlocking: 300 diamonds were returned to you.", PopUpText());
 		Assert.Equal(CurrentScene.Init, GameManager.currentScene);
