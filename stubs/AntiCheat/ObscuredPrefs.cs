@@ -17,11 +17,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return PlayerPrefs.HasKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			PlayerPrefs.DeleteKey(key);
-		}
-
 		public static string GetString(string key, string defaultValue)
 		{
 			return PlayerPrefs.GetString(key, defaultValue);

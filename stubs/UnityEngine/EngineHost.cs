@@ -48,8 +48,6 @@ namespace UnityEngine
 		public static bool QuitRequested { get; set; }
 		/// <summary>Builds a scene's root for SceneManager.LoadScene(name).</summary>
 		public static Func<string, GameObject> SceneLoader { get; set; }
-		/// <summary>Where Debug.Log output goes (null: only errors, to standard error).</summary>
-		public static TextWriter LogWriter { get; set; }
 		/// <summary>Errors and exceptions logged since the last Reset (exceptions in Unity messages are caught and logged, as Unity does).</summary>
 		public static List<string> Errors { get; } = new List<string>();
 
@@ -80,7 +78,6 @@ namespace UnityEngine
 			SystemLanguage = SystemLanguage.English;
 			QuitRequested = false;
 			Keyboard = null;
-			LogWriter = null;
 			Errors.Clear();
 			Seed(0);
 		}

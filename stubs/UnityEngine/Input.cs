@@ -86,17 +86,12 @@ namespace UnityEngine
 		public static void OpenURL(string url) { }
 	}
 
+	/// <summary>Errors and exceptions land in EngineHost.Errors (the host prints them); plain logs go nowhere.</summary>
 	public static class Debug
 	{
-		public static void Log(object message) { Write("Log", message); }
-		public static void LogError(object message) { EngineHost.Errors.Add(message?.ToString()); Write("Error", message); }
-		public static void LogException(Exception exception) { EngineHost.Errors.Add(exception.ToString()); Write("Exception", exception); }
-
-		static void Write(string kind, object message)
-		{
-			System.IO.TextWriter w = EngineHost.LogWriter ?? (kind == "Log" ? null : Console.Error);
-			w?.WriteLine("[" + kind + "] " + message);
-		}
+		public static void Log(object message) { }
+		public static void LogError(object message) { EngineHost.Errors.Add(message?.ToString()); }
+		public static void LogException(Exception exception) { EngineHost.Errors.Add(exception.ToString()); }
 	}
 
 	public static class GUI
