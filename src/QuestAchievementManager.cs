@@ -101,6 +101,8 @@ public class QuestAchievementManager : MonoBehaviour
             case Page.MainQuest:
                 questAchievement_Obj.SetActive(false);
                 page = Page.MainQuest;
+                // Close hid the main page; it shows again here.
+                questAchievement_Anim.transform.Find("Main").gameObject.SetActive(true);
                 dailyQuest_Anchor.gameObject.SetActive(false);
                 achievement_Anchor.gameObject.SetActive(false);
                 questAchievement_Anim.Play("MainQuest_In");

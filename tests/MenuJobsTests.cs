@@ -311,6 +311,8 @@ public class MenuJobsTests
 		Assert.Equal("25%", GameManager.setting_Manager.music_Text.text);
 		Assert.Equal("0%", GameManager.setting_Manager.effect_Text.text);
 		Assert.Equal("Speed_2", GameManager.setting_Manager.speed_Sprite.spriteName);
+		Tap("SettingManager/setting_Obj/btn_EN_US");
+		Assert.Equal("EN_US", GameManager.language_Type);
 		NoErrors();
 	}
 

@@ -119,7 +119,12 @@ public class MenuPagesTests
 		Assert.Equal(new[] { "1_1", "1_2" }, save.avatarList);
 		Assert.Equal("1_2", save.CurrentAvatarFrame);
 
-		// An owned frame is equipped at once, for free.
+		// The profile's avatar frame leads back to the frames; an owned frame is equipped at once, for free.
+		TapAndWait(Bar + "btn_menuPersonal_Personal");
+		TapAndWait(Bar + "btn_avatarFrame");
+		Assert.Equal(CurrentScene.Purchase, GameManager.currentScene);
+		Assert.Equal(Page.AvatarFrame, GameManager.purchase_Manager.page);
+		Assert.False(GameManager.game_Manager.loading_Obj.activeSelf);
 		TapAndWait(frames + "1_1/btn_purchase_buyframe");
 		Assert.False(PopUpShows());
 		Assert.Equal("1_1", save.CurrentAvatarFrame);
@@ -172,6 +177,14 @@ public class MenuPagesTests
 		TapAndWait(played + "btn_GetReward");
 		Assert.Equal(2, (int)save.Daily_Played_Level);
 		Assert.Equal(coins + 1500, (double)save.Currency);
+
+		// The achievement page (no button either): its first level pays 1 diamond.
+		GameManager.SceneTransition(GameManager.currentScene, CurrentScene.Quest);
+		GameManager.currentPage = Page.Achievement;
+		EngineHost.RunFrames(30);
+		TapAndWait("QuestAchievementManager/questAchievement_Obj/achievement_Anchor/1/1/btn_GetReward");
+		Assert.Equal(1, (int)save.Diamond);
+		Assert.Equal(1, (int)save.Achievement_Played_Level);
 		NoErrors();
 	}
 

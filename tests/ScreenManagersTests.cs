@@ -9,11 +9,10 @@ using static TestGame;
 /// </summary>
 public class ScreenManagersTests
 {
-	/// <summary>Leaves the current screen for scene through the state machine, until it is idle.</summary>
-	static void Open(CurrentScene scene)
+	/// <summary>Taps the button at path that opens scene, and waits until the screen is idle.</summary>
+	static void Open(string path, CurrentScene scene)
 	{
-		GameManager.SceneTransition(GameManager.currentScene, scene);
-		EngineHost.RunFrames(30);
+		TapAndWait(path);
 		Assert.Equal(scene, GameManager.currentScene);
 		Assert.Equal(State.Idle, GameManager.sceneState);
 	}
@@ -35,7 +34,7 @@ public class ScreenManagersTests
 		GameSave save = GameManager.gameSave;
 		save.PlayerName = "Player";
 		save.Diamond = 300;
-		Open(CurrentScene.Rename);
+		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
 
 		TypeName("Alice");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
@@ -66,7 +65,7 @@ public class ScreenManagersTests
 	{
 		BootNew();
 		GameManager.gameSave.PlayerName = "Player";
-		Open(CurrentScene.Rename);
+		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
 
 		TypeName("ab");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
@@ -83,7 +82,7 @@ public class ScreenManagersTests
 	{
 		BootNew();
 		GameManager.gameSave.PlayerName = "Player";
-		Open(CurrentScene.Rename);
+		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
 
 		TypeName("Player");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
@@ -101,7 +100,7 @@ public class ScreenManagersTests
 		save.PlayerName = "Player";
 		save.NameChanged = true;
 		save.Diamond = 249;
-		Open(CurrentScene.Rename);
+		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
 
 		TypeName("Carol");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
@@ -121,7 +120,7 @@ public class ScreenManagersTests
 		string folder = NewPrefsFolder();
 		BootToMenu(folder);
 		double coins = GameManager.gameSave.Currency;
-		Open(CurrentScene.Chest);
+		Open("MenuManager/btn_menu_ChestPage", CurrentScene.Chest);
 		Assert.Equal(State.Idle, GameManager.chest_Manager.chestState);
 
 		Tap("ChestManager/chest_Obj/Chest_Close");
@@ -137,7 +136,7 @@ public class ScreenManagersTests
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		NoErrors();
 		BootToMenu(folder);
-		Open(CurrentScene.Chest);
+		Open("MenuManager/btn_menu_ChestPage", CurrentScene.Chest);
 
 		Assert.NotEqual(State.Idle, GameManager.chest_Manager.chestState);
 		Assert.False(GameManager.chest_Manager.chest_Obj.transform.Find("Chest_Close").gameObject.activeSelf);
@@ -151,7 +150,7 @@ public class ScreenManagersTests
 	{
 		BootNew();
 		GameSave save = GameManager.gameSave;
-		Open(CurrentScene.Chest);
+		Open("MenuManager/btn_menu_ChestPage", CurrentScene.Chest);
 		Assert.NotEqual(State.Idle, GameManager.chest_Manager.vipChestState);
 
 		// Without VIP the closed chest offers the subscription, which the billing stand-in leaves unpaid.
@@ -162,7 +161,7 @@ public class ScreenManagersTests
 
 		save.vipExpirationDate = GameManager.GetTimestamp(DateTime.Now.AddDays(30));
 		EngineHost.RunFrame();
-		Open(CurrentScene.Chest);
+		Open("MenuManager/btn_menu_ChestPage", CurrentScene.Chest);
 		Assert.Equal(State.Idle, GameManager.chest_Manager.vipChestState);
 		Tap("ChestManager/chest_Obj/Chest_Close_VIP");
 
@@ -179,7 +178,11 @@ public class ScreenManagersTests
 		double coins = GameManager.gameSave.Currency;
 		Assert.Equal(1, GameManager.signInDay);
 		Assert.Equal(1, GameManager.questAchievement_Manager.tempSignInCounts);
-		Open(CurrentScene.SignIn);
+		// The sign-in button is on the quest screen's main page, there again on a second visit.
+		Open("MenuManager/btn_menu_QuestPage", CurrentScene.Quest);
+		Open("MenuManager/btn_menu_QuestPage", CurrentScene.Menu);
+		Open("MenuManager/btn_menu_QuestPage", CurrentScene.Quest);
+		Open("QuestAchievementManager/questAchievement_Anim/Main/btn_SignIn", CurrentScene.SignIn);
 
 		Tap("SignInManager/days_Anchor/1/btn_On");
 
