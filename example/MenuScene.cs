@@ -88,6 +88,11 @@ public static class MenuScene
 		// The coin page's arrow is its confirm button.
 		titles.arrow_Transform.name = "btn_UpgradeConfirm";
 
+		// The profile screen: the player's picture with its two frame layers, and its buttons.
+		game.profileSprite.transform.SetParent(game.personal_Obj.transform, false);
+		Children(game.profileSprite.transform, "front_Frame", "back_Frame");
+		Children(game.personal_Obj.transform, "btn_avatarFrame", "btn_Personal_Exit");
+
 		// The leaderboard's tab buttons, which it shows pressed or released.
 		leaderboards.leaderboards_Transforms = Children(leaderboards.transform, "btn_Coin", "btn_Diamond", "btn_Played", "btn_Won", "btn_Village");
 		// The friend screen's confirm button is the sprite that it greys out.
@@ -117,7 +122,7 @@ public static class MenuScene
 
 		// Hidden until their screen opens.
 		GameObject[] hidden = {
-			game.loading_Obj, game.background_Obj, popUp.popUpMessage_Obj, menu.menu_Obj, purchase.purchase_Obj,
+			game.loading_Obj, game.background_Obj, game.personal_Obj, popUp.popUpMessage_Obj, menu.menu_Obj, purchase.purchase_Obj,
 			titles.title_Obj, daily.daily_Obj, quest.questAchievement_Obj, setting.setting_Obj, rename.rename_Obj,
 			history.history_Obj, chest.chest_Obj, level.level_Obj, signIn.signIn_Obj, friend.friend_Obj, leaderboards.leaderboards_Obj,
 			leaderboards.opponentInfo.gameObject, friend.opponentInfo.gameObject };

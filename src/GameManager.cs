@@ -34,6 +34,10 @@ public class GameManager : MonoBehaviour
 	public GameObject mainCamera;
 	public GameObject background_Obj;
 	public GameObject loading_Obj;
+	/// <summary>
+	/// The profile screen; it holds profileSprite, the player's picture in the saved avatar frame.
+	/// </summary>
+	public GameObject personal_Obj;
 	public SpriteRenderer profileSprite;
 	/// <summary>
 	/// 0 is the button click, 2 the coin upgrade.
@@ -249,6 +253,10 @@ public class GameManager : MonoBehaviour
 			{
 				firstBootUp = false;
 				ObscuredPrefs.SetBool("FirstBootUp", false);
+				// The profile's picture is the player's own, in the saved frame (the frame shop has
+				// started by now).
+				profileSprite.sprite = Sprite.Create(selfTexture, new Rect(0, 0, selfTexture.width, selfTexture.height), new Vector2(0.5f, 0.5f), 100);
+				purchase_Manager.ChangeAvatarFrame(profileSprite, gameSave.CurrentAvatarFrame);
 				currentScene = CurrentScene.Menu;
 				Initialization(currentScene);
 				sceneState = State.WaitingForAnimation;
@@ -357,6 +365,7 @@ public class GameManager : MonoBehaviour
 		case CurrentScene.Friend: friend_Manager.Initialization(); break;
 		case CurrentScene.Level: level_Manager.Initialization(); break;
 		case CurrentScene.Rename: rename_Manager.Initialization(); break;
+		case CurrentScene.Personal: game_Manager.personal_Obj.SetActive(true); break;
 		}
 	}
 
@@ -421,6 +430,7 @@ public class GameManager : MonoBehaviour
 		case CurrentScene.Friend: friend_Manager.Close(); break;
 		case CurrentScene.Level: level_Manager.Close(); break;
 		case CurrentScene.Rename: rename_Manager.Close(); break;
+		case CurrentScene.Personal: game_Manager.personal_Obj.SetActive(false); break;
 		}
 	}
 

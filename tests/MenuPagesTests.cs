@@ -119,17 +119,6 @@ public class MenuPagesTests
 		Assert.Equal(new[] { "1_1", "1_2" }, save.avatarList);
 		Assert.Equal("1_2", save.CurrentAvatarFrame);
 
-		// The profile's avatar frame leads back to the frames; an owned frame is equipped at once, for free.
-		TapAndWait(Bar + "btn_menuPersonal_Personal");
-		TapAndWait(Bar + "btn_avatarFrame");
-		Assert.Equal(CurrentScene.Purchase, GameManager.currentScene);
-		Assert.Equal(Page.AvatarFrame, GameManager.purchase_Manager.page);
-		Assert.False(GameManager.game_Manager.loading_Obj.activeSelf);
-		TapAndWait(frames + "1_1/btn_purchase_buyframe");
-		Assert.False(PopUpShows());
-		Assert.Equal("1_1", save.CurrentAvatarFrame);
-		Assert.Equal(800, (int)save.Diamond);
-		Assert.False(GameManager.purchase_Manager.avatarFrame_Anchor.Find("1_1/btn_purchase_buyframe").GetComponent<BoxCollider>().enabled);
 		NoErrors();
 	}
 
@@ -325,18 +314,61 @@ public class MenuPagesTests
 	}
 
 	[Fact]
-	public void TheProfileScreenOpensFromTheMenuAndItsExitLeadsBack()
+	public void TheProfileShowsThePlayersPictureInTheSavedFrameWhichItsFrameButtonChanges()
 	{
-		BootNew();
+		string folder = NewPrefsFolder();
+		BootToMenu(folder);
+		GameSave save = GameManager.gameSave;
+		// Two frames owned, the second worn.
+		foreach (AvatarFrame frame in save.avatarFrames)
+		{
+			if (frame.id == "1_1" || frame.id == "1_2")
+			{
+				frame.unlocked = true;
+				save.avatarList.Add(frame.id);
+			}
+		}
+		save.CurrentAvatarFrame = "1_2";
+		GameManager.SaveGame();
+		BootToMenu(folder);
+		save = GameManager.gameSave;
+		const string profile = "GameManager/personal_Obj/";
+		SpriteRenderer picture = GameManager.game_Manager.profileSprite;
+
 		TapAndWait(Bar + "btn_menuPersonal_Personal");
 		Assert.Equal(CurrentScene.Personal, GameManager.currentScene);
-		Assert.Equal(State.Idle, GameManager.sceneState);
 		Assert.False(GameManager.menu_Manager.menu_Obj.activeSelf);
+		Assert.True(picture.gameObject.activeInHierarchy);
+		Assert.Same(GameManager.selfTexture, picture.sprite.texture);
+		Assert.Equal(PurchaseManager.goldColor[0], FrameColor(picture));
 
-		TapAndWait("MenuManager/btn_Personal_Exit");
+		// The frames page: an owned frame is equipped at once, for free, and the picture wears it.
+		TapAndWait(profile + "btn_avatarFrame");
+		Assert.Equal(CurrentScene.Purchase, GameManager.currentScene);
+		Assert.Equal(Page.AvatarFrame, GameManager.purchase_Manager.page);
+		Assert.False(GameManager.game_Manager.personal_Obj.activeSelf);
+		TapAndWait("PurchaseManager/purchase_Obj/AvatarFrame_Page/avatarFrame_Anchor/1_1/btn_purchase_buyframe");
+		Assert.False(PopUpShows());
+		Assert.Equal("1_1", save.CurrentAvatarFrame);
+		Assert.Equal(0, (int)save.Diamond);
+		TapAndWait(Bar + "btn_menuPersonal_Personal");
+		Assert.Equal(PurchaseManager.silverColor[0], FrameColor(picture));
+
+		TapAndWait(profile + "btn_Personal_Exit");
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
+		Assert.False(GameManager.game_Manager.personal_Obj.activeSelf);
 		Assert.True(GameManager.menu_Manager.menu_Obj.activeSelf);
 		NoErrors();
+
+		// After a restart the picture still wears it.
+		BootToMenu(folder);
+		Assert.Equal(PurchaseManager.silverColor[0], FrameColor(GameManager.game_Manager.profileSprite));
+		NoErrors();
+	}
+
+	static Color FrameColor(SpriteRenderer picture)
+	{
+		return picture.transform.Find("front_Frame").GetComponent<SpriteRenderer>().color;
 	}
 
 	[Fact]
