@@ -116,6 +116,8 @@ public class GameManager : MonoBehaviour
 	private static WIP wip_Manager;
 	private static Hashtable table;
 	private static bool transitionStarted;
+	// The scene whose screen was opened last.
+	private static CurrentScene shownScene;
 
 	private const string SAVE_KEY = "GameSave";
 	private const float COMMISSION = 0.05f;
@@ -141,6 +143,7 @@ public class GameManager : MonoBehaviour
 		destinationScene = CurrentScene.Init;
 		sceneState = State.Initialization;
 		transitionStarted = false;
+		shownScene = CurrentScene.Init;
 		currentPage = Page.MainQuest;
 		currentPurchasePage = Page.MainPurchase;
 		currentDailyPage = Page.MainDaily;
@@ -267,7 +270,13 @@ public class GameManager : MonoBehaviour
 			switch (sceneState)
 			{
 			case State.Initialization:
-				// A direct entry: currentScene was set without a transition.
+				// A direct entry: currentScene was set without a transition. The screen that shows
+				// still leaves first, as in a transition.
+				if (shownScene != currentScene)
+				{
+					SceneTransition(shownScene, currentScene);
+					break;
+				}
 				Initialization(currentScene);
 				sceneState = State.WaitingForAnimation;
 				break;
@@ -347,6 +356,7 @@ public class GameManager : MonoBehaviour
 
 	static void Initialization(CurrentScene scene)
 	{
+		shownScene = scene;
 		switch (scene)
 		{
 		// The menu's reward badge shows the quest screen's total, brought up to date on every entry.

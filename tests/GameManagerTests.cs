@@ -317,24 +317,6 @@ public class GameManagerTests
 	}
 
 	[Fact]
-	public void TheInitializationStateOpensASceneEnteredDirectly()
-	{
-		BootNew();
-		GameManager.SceneTransition(GameManager.currentScene, CurrentScene.Chest);
-		EngineHost.RunFrames(30);
-		Assert.False(GameManager.menu_Manager.menu_Obj.activeSelf);
-
-		GameManager.currentScene = CurrentScene.Menu;
-		GameManager.sceneState = State.Initialization;
-		EngineHost.RunFrame();
-
-		Assert.True(GameManager.menu_Manager.menu_Obj.activeSelf);
-		Assert.Equal(State.WaitingForAnimation, GameManager.sceneState);
-		EngineHost.RunFrames(15);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-	}
-
-	[Fact]
 	public void InitRunsTheSaveConversionUntilItLetsTheMenuIn()
 	{
 		string folder = NewPrefsFolder();

@@ -184,7 +184,7 @@ public class ScreenManagersTests
 		Open("MenuManager/btn_menu_QuestPage", CurrentScene.Quest);
 		Open("QuestAchievementManager/questAchievement_Anim/Main/btn_SignIn", CurrentScene.SignIn);
 
-		Tap("SignInManager/days_Anchor/1/btn_On");
+		Tap("SignInManager/signIn_Obj/days_Anchor/1/btn_On");
 
 		Assert.Equal(coins + 1000, (double)GameManager.gameSave.Currency);
 		Assert.True(PopUpShows());
@@ -193,6 +193,15 @@ public class ScreenManagersTests
 
 		GameManager.signIn_Manager.SignIn();
 		Assert.Equal(coins + 1000, (double)GameManager.gameSave.Currency);
+
+		// The reward's OK leads back to the quest screen, and the sign-in screen leaves.
+		TapAndWait(PopUp + "btn_pop_No");
+		Assert.Equal(CurrentScene.Quest, GameManager.currentScene);
+		Assert.Equal(State.Idle, GameManager.sceneState);
+		Assert.False(GameManager.signIn_Manager.signIn_Obj.activeSelf);
+		Assert.True(GameManager.questAchievement_Manager.questAchievement_Anim.transform.Find("Main").gameObject.activeInHierarchy);
+		Assert.DoesNotContain("SignInManager/", Screen());
+		Open("MenuManager/btn_menu_QuestPage", CurrentScene.Menu);
 		NoErrors();
 
 		BootToMenu(folder);
