@@ -9,6 +9,7 @@ using UnityEngine;
 ///   tap PATH          a touch on the object at PATH ("Root/Child/Leaf"), then the touch's frames
 ///   click NAME        a touch on the table's uGUI button NAME, then the touch's frames
 ///   type TEXT         the text typed into the open on-screen keyboard, and done
+///   alert MSG|BUTTON  the SDK's service posts a message for the table, shown at the next hand's end
 ///   screen            the texts on screen
 ///   save              coins, diamonds, title and levels, quest and achievement counters, history
 ///   # ...             a comment, echoed
@@ -98,6 +99,9 @@ public static class Program
 				EngineHost.Keyboard.text = rest;
 				EngineHost.Keyboard.done = true;
 				EngineHost.RunFrame();
+				break;
+			case "alert":
+				JalreTo.InGameAlertMessage = rest.Split('|');
 				break;
 			case "screen":
 				Console.Write(EngineHost.ScreenText());

@@ -778,11 +778,14 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The ad after each hand: none while removeAds runs, and otherwise none either, as there is no
-	/// ad network here.
+	/// The ad after each hand, from the SDK; none while removeAds runs.
 	/// </summary>
 	public static void ShowAd()
 	{
+		if (removeAds <= DateTime.Now)
+		{
+			JalreTo.ShowAd();
+		}
 	}
 
 	/// <summary>

@@ -171,11 +171,12 @@ public class GameplayJobsTests
 	}
 
 	[Fact]
-	public void AHandIsPlayedToTheShowdownAndItsResultReachesTheWalletHistoryAndQuests()
+	public void AHandIsPlayedToTheShowdownAndItsResultReachesTheWalletHistoryQuestsAndTheAd()
 	{
 		GamePlay game = SitAtTable();
 		GameSave save = GameManager.gameSave;
 		double coins = save.Currency;
+		int ads = JalreTo.AdRequests;
 		Player me = BuyIn(game);
 		Core core = me.core;
 		// The CPUs warmed up and sat down before the player.
@@ -203,14 +204,17 @@ public class GameplayJobsTests
 		Assert.Equal(change < 0 ? 1 : 0, (int)save.Daily_Lost);
 		Assert.Equal(change != 0 ? 1 : 0, GameManager.historyData.Count);
 		Assert.Equal(GameSystem.GetText("TEXT_SHARE_PAGE_INFO"), game.shareWindowMessageText.text);
+		Assert.Equal(ads + 1, JalreTo.AdRequests);
 
 		// OK, then the next level's offer (30,000 coins cover level 2): no keeps the seat for the
-		// next hand.
+		// next hand. "No ads" runs now: that hand ends without one.
 		NextLevelOffer(game);
 		Click("btnShare02");
 		RunUntil(() => !Shown(game.shareWindowObj));
+		save.removeAds = GameManager.GetTimestamp(DateTime.Now.AddDays(7));
 		PlayHand(game, true);
 		Assert.Equal(2, (int)save.Daily_Played);
+		Assert.Equal(ads + 1, JalreTo.AdRequests);
 
 		// Yes to the offer leaves the table for the lobby.
 		NextLevelOffer(game);

@@ -10,6 +10,8 @@
 //       The argument is the product id, a '|', then 1 when paid or 0 when not. The stand-in
 //       bills nothing, so it always sends 0 (unpaid).
 //   ShowOfferWall(listener, callback)              -> callback() with no argument
+//   ShowAd()                                       -> no callback (the ad shows nothing and returns;
+//       AdRequests counts the ads asked for)
 //   ConfirmLobbyPopupMessage(listener, callback)   -> callback() with no argument
 //       (the offer wall closes at once, having given nothing)
 //   UploadUserName(name, listener, success, failed) -> success() with no argument (name accepted)
@@ -73,6 +75,14 @@ public static class JalreTo
 		listener.SendMessage(callback, SendMessageOptions.DontRequireReceiver);
 	}
 
+	/// <summary>How many ads the game has asked for.</summary>
+	public static int AdRequests { get; private set; }
+
+	public static void ShowAd()
+	{
+		AdRequests++;
+	}
+
 	public static void ConfirmLobbyPopupMessage(GameObject listener, string callback)
 	{
 		listener.SendMessage(callback, SendMessageOptions.DontRequireReceiver);
@@ -82,13 +92,16 @@ public static class JalreTo
 	{
 	}
 
-	/// <summary>The alert the service has for the table ({message, button text}), set from outside
-	/// the game (a test does); null (no alert) unless it is set.</summary>
+	/// <summary>The alert the service has for the table ({message, button text}), posted from
+	/// outside the game (the host's alert command, or a test); null (no alert) unless it is set.
+	/// It is handed out once, as a service's message is shown once.</summary>
 	public static string[] InGameAlertMessage;
 
 	public static string[] GetInGameAlertMessage()
 	{
-		return InGameAlertMessage;
+		string[] alert = InGameAlertMessage;
+		InGameAlertMessage = null;
+		return alert;
 	}
 
 	public static void Share(string subject, string body, Texture2D image)
