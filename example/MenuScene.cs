@@ -54,6 +54,11 @@ public static class MenuScene
 		}
 		purchase.diamond_Transforms = Children(purchase.diamond_Anchor, "1", "2", "3", "4", "5", "6");
 		purchase.coin_Transforms = Children(purchase.coin_Anchor, "1", "2", "3", "4", "5");
+		// A coin pack's amount and diamond price, which the shop fills by name.
+		foreach (Transform pack in purchase.coin_Transforms)
+		{
+			Children(pack, "Coin", "Price");
+		}
 		purchase.other_Transforms = Children(purchase.other_Anchor, "Item_1", "Item_2", "Item_3", "Item_4", "Item_5", "Item_6");
 		// The frame shop's page is the anchor's parent (shown and hidden with its page).
 		purchase.avatarFrame_Anchor.SetParent(EngineHost.CreateSceneObject("AvatarFrame_Page", purchase.transform).transform, false);
@@ -87,6 +92,13 @@ public static class MenuScene
 		}
 		// The coin page's arrow is its confirm button.
 		titles.arrow_Transform.name = "btn_UpgradeConfirm";
+		// The coin page's texts, which it fills by name: the tiers before and after (their row is
+		// their parent's name), the arrow's label, the upgrade's cheer and the top tier's note.
+		Transform coinLevel = Children(titles.coin_Obj.transform, "CoinLevel")[0];
+		Transform[] coinTexts = {
+			Children(coinLevel, "Before")[0], Children(coinLevel, "After")[0], Children(titles.arrow_Transform, "Exchange")[0],
+			Children(titles.upgrade_Anim.transform, "Awesome")[0], Children(titles.max_Obj.transform, "Body")[0] };
+		titles.localization_Texts = System.Array.ConvertAll(coinTexts, text => text.GetComponent<TextMesh>());
 
 		// The profile screen: the player's picture with its two frame layers, and its buttons.
 		game.profileSprite.transform.SetParent(game.personal_Obj.transform, false);
@@ -95,6 +107,14 @@ public static class MenuScene
 
 		// The leaderboard's tab buttons, which it shows pressed or released.
 		leaderboards.leaderboards_Transforms = Children(leaderboards.transform, "btn_Coin", "btn_Diamond", "btn_Played", "btn_Won", "btn_Village");
+		// A tab's label as pressed ("On") and as released ("Off"), picked by tag.
+		for (int i = 0; i < 4; i++)
+		{
+			foreach (Transform label in Children(leaderboards.leaderboards_Transforms[i], "On", "Off"))
+			{
+				label.tag = label.name;
+			}
+		}
 		// The friend screen's confirm button is the sprite that it greys out.
 		friend.btn_Confirm_Sprite.name = "btn_Confirm";
 

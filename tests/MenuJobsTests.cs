@@ -258,6 +258,7 @@ public class MenuJobsTests
 		Assert.Equal(20000, GameManager.GetCurrency());
 		Assert.Equal("20,000", GameManager.titles_Manager.before_Coin.text);
 		Assert.Equal(GameManager.CurrencyType(20000), GameManager.menu_Manager.coin_Text.text);
+		Assert.Contains("coin_Obj/CoinLevel/Before: Coin level 2\n", Screen());
 		EngineHost.RunFrames(15);
 		Assert.Equal(State.Idle, GameManager.sceneState);
 

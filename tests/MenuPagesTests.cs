@@ -49,6 +49,7 @@ public class MenuPagesTests
 		Assert.Equal(Page.Coin, GameManager.purchase_Manager.page);
 		double pack = GameManager.purchase_Manager.coinExchange[0];
 		Assert.True(pack > 0);
+		Assert.Contains("coin_Anchor/1/Coin: " + GameManager.CurrencyType(pack) + "\n", Screen());
 		TapAndWait("PurchaseManager/purchase_Obj/coin_Anchor/1/btn_Exchange");
 		TapAndWait(PopUp + "btn_pop_Yes");
 		Assert.Equal(800, (int)save.Diamond);
@@ -226,6 +227,7 @@ public class MenuPagesTests
 			TapAndWait(tabs + "btn_" + tab);
 			Assert.Equal(tab, board.tab);
 			Assert.Equal(18, board.leaderboards_Transforms[(int)tab].GetComponent<tk2dSprite>().SortingOrder);
+			Assert.Contains("btn_" + tab + "/On: " + GameManager.TextString("Others", "btn_" + tab, "EN_US") + "\n", Screen());
 			Assert.Equal(0, board.rankList_Transform.childCount);
 		}
 
