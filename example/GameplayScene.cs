@@ -35,9 +35,9 @@ public static class GameplayScene
 
 		// Each window holds its texts, buttons and touch areas, so they show and take touches
 		// only while it is open.
-		Under(game.buyInWindowObj, game.buyInChipText, game.buyInScrollTouch, game.buyInScrollObj.transform, game.btnBuyIn,
+		Under(game.buyInWindowObj, game.buyInChipText, game.buyInScrollTouch, game.btnBuyIn,
 			game.btnBuyInTextZHTWObj.transform, game.btnBuyInTextENUSObj.transform);
-		Under(game.bettingWindowObj, game.bettingChipText, game.bettingScrollTouch, game.bettingScrollObj.transform,
+		Under(game.bettingWindowObj, game.bettingChipText, game.bettingScrollTouch,
 			game.btnBettingBetRaise, game.btnBettingShowHand, game.btnBettingClose, game.btnBetting10Per, game.btnBetting30Per,
 			game.btnBetting50Per, game.btnBetting70Per, game.btnBetting100Per);
 		// A window's touch area covers its buttons (the hit test knows only the touched object, so
@@ -48,6 +48,14 @@ public static class GameplayScene
 		Under(game.bonusWindowObj, game.bonusWindowTouch);
 		Under(game.bonusWindowTouch.gameObject, game.bonusWindowImg, game.bonusMessageText, game.btnBonusAccept);
 		Under(game.commisionInfoObj, game.commisionValueText);
+		// A slider's touch area covers its track and knob; the buy-in's track runs from left to
+		// right, the bet's from bottom to top.
+		Under(game.buyInScrollTouch.gameObject, game.buyInScrollObj.transform);
+		Under(game.bettingScrollTouch.gameObject, game.bettingScrollObj.transform);
+		game.dragLeft = -200;
+		game.dragRight = 200;
+		game.dragDown = -150;
+		game.dragUp = 150;
 		return root;
 	}
 

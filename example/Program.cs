@@ -7,6 +7,8 @@ using UnityEngine;
 ///   frames N          run N frames (1/30 s each)
 ///   wait PATH         run frames until the object at PATH is shown (at most 30 s)
 ///   tap PATH          a touch on the object at PATH ("Root/Child/Leaf"), then the touch's frames
+///   drag PATH DX DY   a touch that begins on the object at PATH, moves by DX, DY screen pixels over
+///                     five frames and ends, then the touch's frames
 ///   click NAME        a touch on the table's uGUI button NAME, then the touch's frames
 ///   type TEXT         the text typed into the open on-screen keyboard, and done
 ///   alert MSG|BUTTON  the SDK's service posts a message for the table, shown at the next hand's end
@@ -88,6 +90,11 @@ public static class Program
 			case "tap":
 				EngineHost.Tap(rest);
 				EngineHost.RunFrames(3);
+				break;
+			case "drag":
+				string[] drag = rest.Split(' ');
+				EngineHost.Drag(drag[0], new Vector2(float.Parse(drag[1]), float.Parse(drag[2])), 5);
+				EngineHost.RunFrames(8);
 				break;
 			case "click":
 				EngineHost.Click(rest);

@@ -52,13 +52,18 @@ public class GameplayJobsTests
 		return GamePlay.Game();
 	}
 
-	/// <summary>Buys in at the slider's start and waits until the player is dealt in (the hand's
-	/// seats are taken, its antes not yet).</summary>
-	static Player BuyIn(GamePlay game)
+	/// <summary>Buys in at the slider's start, or where a drag of that many screen pixels puts it,
+	/// and waits until the player is dealt in (the hand's seats are taken, its antes not yet).</summary>
+	static Player BuyIn(GamePlay game, float drag = 0)
 	{
 		// Level 1 asks 5,000 to 10,000; the slider starts at the least.
 		Assert.Equal(5000, GameSystem.GetMoneyText(game.buyInChipText));
 		WaitOpen(game.buyInWindowObj);
+		if (drag != 0)
+		{
+			EngineHost.Drag("GamePlay/buyInWindowObj/buyInScrollTouch/buyInScrollObj", new Vector2(drag, 0), 5);
+			EngineHost.RunFrames(8);
+		}
 		Click("btnBuyIn");
 		RunUntil(() => game.gamePlayers[0].dataPlayer != null && game.gamePlayers[0].dataPlayer.core.getPlayerInPlay(0) != null);
 		return game.gamePlayers[0].dataPlayer;
@@ -177,7 +182,10 @@ public class GameplayJobsTests
 		GameSave save = GameManager.gameSave;
 		double coins = save.Currency;
 		int ads = JalreTo.AdRequests;
-		Player me = BuyIn(game);
+		// The buy-in slider's track is 400 pixels long: a quarter of it to the right buys in a
+		// quarter of the way from 5,000 to 10,000.
+		Player me = BuyIn(game, 100);
+		const double stack = 6250;
 		Core core = me.core;
 		// The CPUs warmed up and sat down before the player.
 		Assert.Contains(game.gamePlayers.Skip(1), p => p.isJoinGame);
@@ -192,11 +200,11 @@ public class GameplayJobsTests
 		double commission = (Stakes(core) - winner.totalBet) * game.GetCommision();
 		Assert.Equal(Stakes(core) - commission, core.getTotalPot(), 3);
 		Assert.Equal(stacks - commission + winner.winAdditionMoney, Stacks(core), 3);
-		Assert.Equal(5000 - me.totalBet + (winner == me ? core.getTotalPot() + me.winAdditionMoney : 0), me.gameMoney, 3);
+		Assert.Equal(stack - me.totalBet + (winner == me ? core.getTotalPot() + me.winAdditionMoney : 0), me.gameMoney, 3);
 		Assert.Equal(0, game.potAnime.potMoney);
 
 		// The wallet moves by the seat's change; the hand is counted and logged as a win or a loss.
-		double change = me.gameMoney - 5000;
+		double change = me.gameMoney - stack;
 		Assert.Equal(coins + change, save.Currency, 3);
 		Assert.Equal(1, (int)save.Daily_Played);
 		Assert.Equal(1, (int)save.Achievement_Played);

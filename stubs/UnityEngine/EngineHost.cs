@@ -19,6 +19,9 @@ namespace UnityEngine
 			public TouchPhase phase;
 			public Vector2 position;
 			public Component pressed;
+			// A drag: the move of each Moved frame, and how many are left.
+			public Vector2 step;
+			public int moves;
 		}
 		internal sealed class PendingInvoke
 		{
@@ -32,7 +35,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		internal static readonly HashSet<Graphic> dirtyGraphics = new HashSet<Graphic>();
-		static readonly Queue<GameObject> touchQueue = new Queue<GameObject>();
+		static readonly Queue<InjectedTouch> touchQueue = new Queue<InjectedTouch>();
 		internal static InjectedTouch touch;
 		internal static int frame;
 
@@ -223,8 +226,15 @@ namespace UnityEngine
 		/// <summary>Injects one touch on the object: Began in the next frame, Ended in the one after.</summary>
 		public static void Touch(GameObject target)
 		{
+			Drag(target, default(Vector2), 0);
+		}
+
+		/// <summary>Injects a touch that begins on the object, moves by delta (screen pixels) over
+		/// the next frames (Moved), and ends in the frame after.</summary>
+		public static void Drag(GameObject target, Vector2 delta, int frames)
+		{
 			if (target == null) throw new ArgumentNullException(nameof(target));
-			touchQueue.Enqueue(target);
+			touchQueue.Enqueue(new InjectedTouch { target = target, step = new Vector2(delta.x / Math.Max(frames, 1), delta.y / Math.Max(frames, 1)), moves = frames });
 		}
 
 		/// <summary>The object the current touch is on (null when none).</summary>
@@ -232,7 +242,14 @@ namespace UnityEngine
 
 		static void AdvanceTouch()
 		{
-			if (touch != null && touch.phase == TouchPhase.Began)
+			if (touch != null && touch.moves > 0)
+			{
+				touch.moves--;
+				touch.phase = TouchPhase.Moved;
+				touch.position += touch.step;
+				return;
+			}
+			if (touch != null && touch.phase != TouchPhase.Ended)
 			{
 				touch.phase = TouchPhase.Ended;
 				if (touch.pressed != null && touch.pressed.IsAlive)
@@ -249,10 +266,13 @@ namespace UnityEngine
 			}
 			touch = null;
 			if (touchQueue.Count == 0) return;
-			GameObject target = touchQueue.Dequeue();
-			if (target == null) return;
-			Camera cam = Camera.main;
-			touch = new InjectedTouch { target = target, phase = TouchPhase.Began, position = cam.WorldToScreenPoint(target.transform.position) };
+			touch = touchQueue.Dequeue();
+			GameObject target = touch.target;
+			if (target == null) { touch = null; return; }
+			touch.phase = TouchPhase.Began;
+			// Where the object is, as on a screen-space canvas (whose units are screen pixels); the
+			// lobby's touch code reads only how far a touch moves.
+			touch.position = target.transform.position;
 			if (!target.activeInHierarchy) return;
 			Component down = Handler<IPointerDownHandler>(target);
 			if (down != null)
@@ -281,12 +301,18 @@ namespace UnityEngine
 		/// <summary>Finds an active object by path ("Root/Child/Leaf": a root by the first name, then Transform.Find) and touches it.</summary>
 		public static GameObject Tap(string path)
 		{
+			return Drag(path, default(Vector2), 0);
+		}
+
+		/// <summary>Finds an active object by path, as Tap does, and drags it by delta over frames.</summary>
+		public static GameObject Drag(string path, Vector2 delta, int frames)
+		{
 			string[] parts = path.Split(new[] { '/' }, 2);
 			GameObject root = AllObjects().FirstOrDefault(g => g.transform.parent == null && g.activeInHierarchy && g.name == parts[0]);
 			if (root == null) throw new InvalidOperationException("No active root object named '" + parts[0] + "'");
 			Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
 			if (t == null || !t.gameObject.activeInHierarchy) throw new InvalidOperationException("No active object at '" + path + "'");
-			Touch(t.gameObject);
+			Drag(t.gameObject, delta, frames);
 			return t.gameObject;
 		}
 

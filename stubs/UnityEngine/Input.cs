@@ -21,7 +21,7 @@ namespace UnityEngine
 		{
 			EngineHost.InjectedTouch t = EngineHost.touch;
 			if (t == null || index != 0) throw new ArgumentException("Index out of bounds.");
-			return new Touch { position = t.position, phase = t.phase };
+			return new Touch { position = t.position, deltaPosition = t.phase == TouchPhase.Moved ? t.step : default(Vector2), phase = t.phase };
 		}
 	}
 

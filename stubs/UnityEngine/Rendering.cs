@@ -138,11 +138,6 @@ namespace UnityEngine
 		{
 			return transform.position + new Vector3((p.x - Screen.width / 2f) * UnitsPerPixel, (p.y - Screen.height / 2f) * UnitsPerPixel, p.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 d = p - transform.position;
-			return new Vector3(d.x / UnitsPerPixel + Screen.width / 2f, d.y / UnitsPerPixel + Screen.height / 2f, d.z);
-		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), Vector3.forward); }
 	}
 
