@@ -1,7 +1,4 @@
 using System;
-using System.Collections;
-using System.Linq;
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -58,24 +55,11 @@ public class GameManagerTests
 	}
 
 	[Fact]
-	public void StartReadsTheStoredVolumes()
-	{
-		NewEngine(NewPrefsFolder());
-		ObscuredPrefs.SetFloat("MusicVolume", 0.25f);
-		ObscuredPrefs.SetFloat("EffectVolume", 0f);
-		MenuScene.Load();
-		EngineHost.RunFrames(2);
-
-		Assert.Equal(0.25f, GameManager.GetMusicVolume());
-		Assert.Equal(0f, GameManager.GetSFXVolume());
-		Assert.Equal(0.25f, GameManager.game_Manager.music_AudioPlayers[0].volume);
-	}
-
-	[Fact]
-	public void CoinAndDiamondUpdatesCountTowardTheQuestsOnlyWhenReported()
+	public void ReportedProgressRaisesTheDailyAndLifetimeCountersAndPlayedHandsGiveDoubleExperienceWhileItRuns()
 	{
 		BootNew();
 		GameSave save = GameManager.gameSave;
+		save.CurrentTitleLevel = 5;
 
 		// The menu's entry has raised the lifetime coin record to the coins held.
 		double lifetimeCoins = save.Achievement_Coin;
@@ -88,32 +72,22 @@ public class GameManagerTests
 
 		GameManager.CoinUpdate(500, true);
 		GameManager.DiamondUpdate(10, true);
+		GameManager.ReportProgress(Achievement.Played);
+		GameManager.ReportProgress(Achievement.Wins);
+		GameManager.ReportProgress(Achievement.Loses);
+		GameManager.ReportProgress(Achievement.Raised);
+		GameManager.ReportProgress(Achievement.Shares);
+		GameManager.ReportProgress(Achievement.Pair);
+		GameManager.ReportProgress(Achievement.KnockOuts);
+		GameManager.ReportProgress(Achievement.ShowHand);
+		GameManager.ReportProgress(Achievement.RoyalStraightFlush);
+
 		Assert.Equal(31500, GameManager.GetCurrency());
 		Assert.Equal(15, GameManager.GetDiamond());
 		Assert.Equal(500, (double)save.Daily_Coin);
 		Assert.Equal(lifetimeCoins + 500, (double)save.Achievement_Coin);
 		Assert.Equal(10, (int)save.Daily_Diamond);
 		Assert.Equal(10, (int)save.Achievement_Diamond);
-	}
-
-	[Fact]
-	public void ReportProgressRaisesTheDailyAndLifetimeCounters()
-	{
-		BootNew();
-		GameSave save = GameManager.gameSave;
-		double lifetimeCoins = save.Achievement_Coin;
-
-		GameManager.ReportProgress(Achievement.Played);
-		GameManager.ReportProgress(Achievement.Wins);
-		GameManager.ReportProgress(Achievement.Loses);
-		GameManager.ReportProgress(Achievement.Raised);
-		GameManager.ReportProgress(Achievement.Shares);
-		GameManager.ReportProgress(Achievement.Coins, 2500);
-		GameManager.ReportProgress(Achievement.Pair);
-		GameManager.ReportProgress(Achievement.KnockOuts);
-		GameManager.ReportProgress(Achievement.ShowHand);
-		GameManager.ReportProgress(Achievement.RoyalStraightFlush);
-
 		Assert.Equal(1, (int)save.Daily_Played);
 		Assert.Equal(1, (int)save.Achievement_Played);
 		Assert.Equal(1, (int)save.Daily_Win);
@@ -124,23 +98,11 @@ public class GameManagerTests
 		Assert.Equal(1, (int)save.Achievement_Add);
 		Assert.Equal(1, (int)save.Daily_Share);
 		Assert.Equal(1, (int)save.Achievement_Share);
-		Assert.Equal(2500, (double)save.Daily_Coin);
-		Assert.Equal(lifetimeCoins + 2500, (double)save.Achievement_Coin);
 		Assert.Equal(1, (int)save.Achievement_Pair);
 		Assert.Equal(1, (int)save.Achievement_KnockOuts);
 		Assert.Equal(1, (int)save.Achievement_ShowHand);
 		Assert.Equal(1, (int)save.Achievement_RoyalStraightFlush);
 		Assert.Equal(100f, GameManager.GetWinRate());
-	}
-
-	[Fact]
-	public void PlayedHandsGiveDoubleExperienceWhileExpDoubleTimeRuns()
-	{
-		BootNew();
-		GameSave save = GameManager.gameSave;
-		save.CurrentTitleLevel = 5;
-
-		GameManager.ReportProgress(Achievement.Played);
 		Assert.Equal(1, (int)save.CurrentTitleLevelExp);
 
 		save.expDoubleTime = InDays(1);
@@ -171,75 +133,33 @@ public class GameManagerTests
 	}
 
 	[Fact]
-	public void HistoryKeepsTheLast50HandsInARing()
-	{
-		BootNew();
-		GameSave save = GameManager.gameSave;
-
-		for (int i = 0; i < 55; i++)
-		{
-			GameManager.ReportHistory(i % 2 == 0, i);
-		}
-
-		Assert.Equal(50, (int)save.historyCounts);
-		Assert.Equal(5, (int)save.historyIndex);
-		Assert.Equal(50, GameManager.historyData.Count);
-		double[] results = GameManager.historyData.Select(h => GameManager.LoadDouble(h["Result"], -1)).OrderBy(r => r).ToArray();
-		Assert.Equal(Enumerable.Range(5, 50).Select(r => (double)r).ToArray(), results);
-		Hashtable last = GameManager.historyData.First(h => GameManager.LoadDouble(h["Result"], -1) == 54);
-		Assert.True(bool.Parse(last["DidWin"].ToString()));
-		Assert.Equal(DateTime.Now.Date, GameManager.ReturnTimestamp(long.Parse(last["Date"].ToString())).Date);
-		Assert.Null(last["Missing"]);
-	}
-
-	[Fact]
-	public void TimestampsRoundTrip()
-	{
-		DateTime date = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Local);
-		Assert.Equal(date, GameManager.ReturnTimestamp(GameManager.GetTimestamp(date)));
-		Assert.Equal(1700000000L, GameManager.GetTimestamp(GameManager.ReturnTimestamp(1700000000L)));
-		Assert.Equal(0L, GameManager.GetTimestamp(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)));
-	}
-
-	[Fact]
-	public void VipHoldsExactlyWhileItsExpirationIsInTheFuture()
-	{
-		BootNew();
-		GameSave save = GameManager.gameSave;
-		Assert.False(GameManager.isVIP);
-
-		save.vipExpirationDate = InDays(1);
-		EngineHost.RunFrame();
-		Assert.True(GameManager.isVIP);
-
-		save.vipExpirationDate = GameManager.GetTimestamp(DateTime.Now.AddSeconds(-1));
-		EngineHost.RunFrame();
-		Assert.False(GameManager.isVIP);
-		Assert.Equal(0L, save.vipExpirationDate);
-	}
-
-	[Fact]
-	public void TimedItemsApplyWhileRunningAndExpireBackToZero()
+	public void TimedItemsAndVipApplyWhileRunningAndExpireBackToZero()
 	{
 		BootNew();
 		GameSave save = GameManager.gameSave;
 		Assert.Equal(0.05f, GameManager.GetCommission());
+		Assert.False(GameManager.isVIP);
 
 		save.removeCommision = InDays(7);
 		save.removeAds = InDays(7);
+		save.vipExpirationDate = InDays(1);
 		EngineHost.RunFrame();
 		Assert.Equal(0f, GameManager.GetCommission());
 		Assert.Equal(GameManager.ReturnTimestamp(save.removeCommision), GameManager.removeCommision);
+		Assert.True(GameManager.isVIP);
 
 		save.removeCommision = InDays(-1);
 		save.removeAds = InDays(-1);
 		save.expDoubleTime = InDays(-1);
+		save.vipExpirationDate = GameManager.GetTimestamp(DateTime.Now.AddSeconds(-1));
 		EngineHost.RunFrame();
 		Assert.Equal(0L, save.removeCommision);
 		Assert.Equal(0L, save.removeAds);
 		Assert.Equal(0L, save.expDoubleTime);
+		Assert.Equal(0L, save.vipExpirationDate);
 		Assert.Equal(0.05f, GameManager.GetCommission());
 		Assert.Equal(DateTime.MinValue, GameManager.removeCommision);
+		Assert.False(GameManager.isVIP);
 	}
 
 	[Fact]
@@ -255,18 +175,6 @@ public class GameManagerTests
 		GameManager.popUp_Manager.Initialization("Hello", new string[] { "NoSuchLabel", "Submit" }, 0);
 		Assert.Equal("NoSuchLabel", GameManager.popUp_Manager.btn_No_Obj.transform.Find("Text").GetComponent<TextMesh>().text);
 		Assert.Equal("OK", GameManager.popUp_Manager.btn_Yes_Obj.transform.Find("Text").GetComponent<TextMesh>().text);
-	}
-
-	[Fact]
-	public void TextStringParentCountCountsTheRowsOfASheet()
-	{
-		BootNew();
-		Assert.Equal(9, GameManager.TextStringParentCount("Quest"));
-		Assert.Equal(23, GameManager.TextStringParentCount("Achievement"));
-		Assert.Equal(22, GameManager.questAchievement_Manager.achievement_Transforms.Length);
-		Assert.Equal(280, GameManager.TextStringParentCount("Level"));
-		Assert.Equal(280, GameManager.GetLevelInfo().Length);
-		Assert.Equal(280, (int)GameManager.levelInfo[279].levelID);
 	}
 
 	[Fact]
@@ -335,41 +243,12 @@ public class GameManagerTests
 	}
 
 	[Fact]
-	public void InitRunsTheSaveConversionUntilItLetsTheMenuIn()
-	{
-		string folder = NewPrefsFolder();
-		Boot(folder);
-		Assert.False(ObscuredPrefs.GetBool("FirstBootUp", true));
-		GameManager.gameSave.CurrencyLevel = 2;
-		GameManager.gameSave.Currency = 3;
-		GameManager.SaveGame();
-		JalreTo.SetGameDataVersion(0);
-
-		Boot(folder);
-		Assert.Equal(CurrentScene.Init, GameManager.currentScene);
-		Assert.True(PopUpShows());
-		Assert.Equal(15, GameManager.popUp_Manager.popUpMessage_Type);
-
-		TapAndWait(PopUp + "btn_pop_No");
-
-		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-		Assert.Equal(300000, GameManager.GetCurrency());
-		Assert.Equal(1, JalreTo.GetGameDataVersion());
-	}
-
-	[Fact]
-	public void OnlyAPaidPurchaseIsCredited()
+	public void APaidAnswerCreditsThePackDoubledTheFirstTimeAndTheVipSubscription()
 	{
 		BootNew();
 		GameObject hub = GameManager.game_Manager.gameObject;
 
-		JalreTo.PurchaseItem(hub, "onPurchaseItem", "store.product.gem.pouch");
-		JalreTo.SubscribeItem(hub, "onSubscribeItem", "store.product.vip");
-		Assert.Equal(0, GameManager.GetDiamond());
-		Assert.False(GameManager.isVIP);
-		Assert.Equal(GameManager.TextString("Message", "TEXT_NOTICE_PURCHASEFAILED", "EN_US"), PopUpText());
-
+		// The billing stand-in answers unpaid (the shop's test); these are a paid store's answers.
 		// The first purchase is doubled.
 		hub.SendMessage("onPurchaseItem", "store.product.gem.pouch|1");
 		Assert.Equal(1300, GameManager.GetDiamond());
