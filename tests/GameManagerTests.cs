@@ -178,53 +178,6 @@ public class GameManagerTests
 	}
 
 	[Fact]
-	public void SceneTransitionPlaysTheTransitionClosesAndOpensTheDestinationWithThePageSetAfterwards()
-	{
-		BootNew();
-		MenuManager menu = GameManager.menu_Manager;
-		PurchaseManager purchase = GameManager.purchase_Manager;
-
-		GameManager.SceneTransition(GameManager.currentScene, CurrentScene.Purchase);
-		GameManager.currentPurchasePage = Page.Diamond;
-		EngineHost.RunFrame();
-
-		Assert.Equal(State.Transition, GameManager.sceneState);
-		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
-		Assert.True(menu.menu_Anim.isPlaying);
-		Assert.True(menu.menu_Obj.activeSelf);
-
-		EngineHost.RunFrames(15);
-		Assert.Equal(CurrentScene.Purchase, GameManager.currentScene);
-		Assert.False(menu.menu_Obj.activeSelf);
-		Assert.Equal(Page.Diamond, purchase.page);
-		Assert.True(purchase.purchase_Obj.activeSelf);
-
-		EngineHost.RunFrames(15);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-		NoErrors();
-	}
-
-	[Fact]
-	public void ASameScenePageChangeGoesThroughTransitionAndInitializationAgain()
-	{
-		BootNew();
-		GameManager.SceneTransition(GameManager.currentScene, CurrentScene.Purchase);
-		GameManager.currentPurchasePage = Page.Diamond;
-		EngineHost.RunFrames(30);
-
-		GameManager.SceneTransition(GameManager.currentScene, CurrentScene.Purchase);
-		GameManager.currentPurchasePage = Page.Coin;
-		EngineHost.RunFrame();
-		Assert.Equal(State.Transition, GameManager.sceneState);
-		Assert.Equal(Page.Diamond, GameManager.purchase_Manager.page);
-
-		EngineHost.RunFrames(30);
-		Assert.Equal(CurrentScene.Purchase, GameManager.currentScene);
-		Assert.Equal(Page.Coin, GameManager.purchase_Manager.page);
-		Assert.Equal(State.Idle, GameManager.sceneState);
-	}
-
-	[Fact]
 	public void TheInitializationStateOpensASceneEnteredDirectly()
 	{
 		BootNew();

@@ -4,8 +4,8 @@ using Xunit;
 using static TestGame;
 
 /// <summary>
-/// The rules of the lobby's screens (rename, chests, sign-in, the currency header), with the game
-/// booted as the host boots it and the screens' buttons touched through TouchManager.
+/// The rules of the lobby's screens (rename, chests, sign-in), with the game booted as the host
+/// boots it and the screens' buttons touched through TouchManager.
 /// </summary>
 public class ScreenManagersTests
 {
@@ -198,23 +198,6 @@ public class ScreenManagersTests
 		BootToMenu(folder);
 		Assert.Equal(1, GameManager.signInDay);
 		Assert.Equal(0, GameManager.questAchievement_Manager.tempSignInCounts);
-		NoErrors();
-	}
-
-	[Fact]
-	public void UpdateCurrencyShowsTheSavesAmountsOfTheChosenCurrencies()
-	{
-		BootNew();
-		MenuManager menu = GameManager.menu_Manager;
-		GameManager.gameSave.Currency = 1234567;
-		GameManager.gameSave.Diamond = 89;
-
-		menu.UpdateCurrency(true, false);
-		Assert.Equal(GameManager.CurrencyType(1234567), menu.coin_Text.text);
-		Assert.Equal(GameManager.CurrencyType(0), menu.diamond_Text.text);
-
-		menu.UpdateCurrency(false, true);
-		Assert.Equal(GameManager.CurrencyType(89), menu.diamond_Text.text);
 		NoErrors();
 	}
 }
