@@ -61,47 +61,30 @@ public class ScreenManagersTests
 	}
 
 	[Fact]
-	public void ANameOutside3To15BytesIsRefusedAndCleared()
-	{
-		BootNew();
-		GameManager.gameSave.PlayerName = "Player";
-		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
-
-		TypeName("ab");
-		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
-
-		Assert.True(PopUpShows());
-		Assert.Equal(0, GameManager.popUp_Manager.popUpMessage_Type);
-		Assert.Equal(string.Empty, GameManager.rename_Manager.nameText.text);
-		Assert.Equal("Player", GameManager.gameSave.PlayerName);
-		NoErrors();
-	}
-
-	[Fact]
-	public void TheSameNameIsRefused()
-	{
-		BootNew();
-		GameManager.gameSave.PlayerName = "Player";
-		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
-
-		TypeName("Player");
-		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
-
-		Assert.Equal(6, GameManager.popUp_Manager.popUpMessage_Type);
-		Assert.False(GameManager.gameSave.NameChanged);
-		NoErrors();
-	}
-
-	[Fact]
-	public void APaidRenameWithTooFewDiamondsOffersTheDiamondGuideInstead()
+	public void ANameOutside3To15BytesOrUnchangedIsRefusedAndAPaidRenameWithTooFewDiamondsOffersTheDiamondGuide()
 	{
 		BootNew();
 		GameSave save = GameManager.gameSave;
 		save.PlayerName = "Player";
-		save.NameChanged = true;
 		save.Diamond = 249;
 		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
 
+		// Too short: refused, and the field is cleared.
+		TypeName("ab");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+		Assert.True(PopUpShows());
+		Assert.Equal(0, GameManager.popUp_Manager.popUpMessage_Type);
+		Assert.Equal(string.Empty, GameManager.rename_Manager.nameText.text);
+		Tap(PopUp + "btn_pop_No");
+
+		TypeName("Player");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+		Assert.Equal(6, GameManager.popUp_Manager.popUpMessage_Type);
+		Tap(PopUp + "btn_pop_No");
+		Assert.False(save.NameChanged);
+
+		// After the free change, 249 diamonds do not pay for another: the pop-up leads to the guide.
+		save.NameChanged = true;
 		TypeName("Carol");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
 		Assert.Equal(4, GameManager.popUp_Manager.popUpMessage_Type);
