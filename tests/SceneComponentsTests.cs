@@ -210,23 +210,6 @@ public class SceneComponentsTests
 	}
 
 	[Fact]
-	public void SetRenderQueue_EveryFrameRestoresTheQueueBeforeRendering()
-	{
-		EngineHost.Reset();
-		var (root, child, grandchild, shared) = Renderers();
-		root.gameObject.AddComponent<SetRenderQueue>();
-		root.sortingOrder = 1;
-		root.material.renderQueue = 10;
-		grandchild.material.renderQueue = 10;
-
-		EngineHost.RunFrame();
-
-		Assert.Equal(50, root.sortingOrder);
-		Assert.Equal(3000, root.material.renderQueue);
-		Assert.Equal(3000, grandchild.material.renderQueue);
-	}
-
-	[Fact]
 	public void SetRenderQueue_SpawnFromThePoolRestoresTheQueue()
 	{
 		EngineHost.Reset();

@@ -114,7 +114,7 @@ namespace UnityEngine
 
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
 
-		/// <summary>One frame of Time.deltaTime: touch, Start, Update, Invoke, coroutines, LateUpdate, OnPreRender, UI rebuild, end of frame, destroys.</summary>
+		/// <summary>One frame of Time.deltaTime: touch, Start, Update, Invoke, coroutines, LateUpdate, OnPreRender (to the behaviours on an enabled camera's object), UI rebuild, end of frame, destroys.</summary>
 		public static void RunFrame()
 		{
 			frame++;
@@ -131,7 +131,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in live)
 				if (b.started && b.isActiveAndEnabled) Messages.Send(b, "LateUpdate");
 			foreach (GameObject go in AllObjects())
-				if (go.activeInHierarchy && go.components.Any(c => c is Renderer && c.IsAlive))
+				if (go.activeInHierarchy && go.components.Any(c => c is Camera cam && cam.enabled && c.IsAlive))
 					foreach (Component c in go.components.ToArray())
 						if (c is MonoBehaviour m && m.isActiveAndEnabled) Messages.Send(m, "OnPreRender");
 			foreach (Graphic g in dirtyGraphics.ToArray())
