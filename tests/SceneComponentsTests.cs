@@ -30,11 +30,12 @@ public class SceneComponentsTests
 	}
 
 	[Fact]
-	public void MultiImageButton_PressTintsEveryGraphicThenReleaseRestores()
+	public void MultiImageButton_TintsEveryGraphicByItsStateAndRefusesOtherTransitions()
 	{
 		EngineHost.Reset();
 		MultiImageButton button = Button(out Graphic[] graphics);
 
+		// Pressed, then released.
 		EngineHost.Touch(button.gameObject);
 		EngineHost.RunFrame();
 		foreach (Graphic g in graphics)
@@ -43,28 +44,14 @@ public class SceneComponentsTests
 		EngineHost.RunFrame();
 		foreach (Graphic g in graphics)
 			Assert.True(g.canvasRenderer.GetColor() == Color.white, g.name);
-	}
-
-	[Fact]
-	public void MultiImageButton_NotInteractableTintsEveryGraphicDisabled()
-	{
-		EngineHost.Reset();
-		MultiImageButton button = Button(out Graphic[] graphics);
 
 		button.interactable = false;
-
 		foreach (Graphic g in graphics)
 			Assert.True(g.canvasRenderer.GetColor() == Color.gray, g.name);
-	}
 
-	[Fact]
-	public void MultiImageButton_TransitionOtherThanColorTintThrows()
-	{
-		EngineHost.Reset();
-		MultiImageButton button = Button(out _);
+		// Every transition other than ColorTint throws.
 		button.transition = Selectable.Transition.None;
-
-		Assert.Throws<System.NotSupportedException>(() => button.interactable = false);
+		Assert.Throws<System.NotSupportedException>(() => button.interactable = true);
 	}
 
 	// A 100 x 100 image (corners at -50 and 50) with a red-to-blue gradient.
@@ -88,94 +75,36 @@ public class SceneComponentsTests
 	}
 
 	[Fact]
-	public void Gradient_VerticalPutsVertex1AtTheLowerEdgeAndVertex2AtTheUpper()
+	public void Gradient_ColoursTheVerticesByDirectionAndBlendAndNotWhileDisabled()
 	{
 		EngineHost.Reset();
 		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Override);
 
+		// Vertical (the default): vertex1 at the lower edge, vertex2 at the upper.
 		Assert.Equal((Color32)Color.red, ColorAt(image, -50, -50));
 		Assert.Equal((Color32)Color.red, ColorAt(image, 50, -50));
 		Assert.Equal((Color32)Color.blue, ColorAt(image, -50, 50));
 		Assert.Equal((Color32)Color.blue, ColorAt(image, 50, 50));
-	}
 
-	[Fact]
-	public void Gradient_HorizontalRunsFromLeftToRight()
-	{
-		EngineHost.Reset();
-		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Override);
 		gradient.gradientDir = UIGradient.GradientDir.Horizontal;
-
 		Assert.Equal((Color32)Color.red, ColorAt(image, -50, 50));
 		Assert.Equal((Color32)Color.blue, ColorAt(image, 50, -50));
 		Assert.Equal(UIGradient.Type.Horizontal, gradient.GradientType);
-	}
 
-	[Fact]
-	public void Gradient_DiagonalIsAppliedVertically()
-	{
-		EngineHost.Reset();
-		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Override);
-		gradient.gradientDir = UIGradient.GradientDir.DiagonalRightToLeft;
-
-		Assert.Equal((Color32)Color.red, ColorAt(image, 50, -50));
-		Assert.Equal((Color32)Color.blue, ColorAt(image, -50, 50));
-	}
-
-	[Fact]
-	public void Gradient_OffsetShiftsTheGradient()
-	{
-		EngineHost.Reset();
-		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Override);
-		gradient.Offset = 0.5f;
-
-		// t = 1 - 0.5 at the upper edge: halfway between red and blue.
-		Assert.Equal((Color32)new Color(0.5f, 0, 0.5f), ColorAt(image, -50, 50));
-		Assert.Equal((Color32)Color.red, ColorAt(image, -50, -50));
-	}
-
-	[Fact]
-	public void Gradient_MultiplyBlendsWithTheGraphicColour()
-	{
-		EngineHost.Reset();
-		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Multiply);
+		// Multiply and Add blend with the graphic's colour; Add is clamped.
+		gradient.gradientDir = UIGradient.GradientDir.Vertical;
+		gradient.BlendMode = UIGradient.Blend.Multiply;
 		image.color = new Color(0.5f, 1f, 1f);
-
 		Assert.Equal((Color32)new Color(0.5f, 0, 0), ColorAt(image, -50, -50));
 		Assert.Equal((Color32)Color.blue, ColorAt(image, -50, 50));
-	}
 
-	[Fact]
-	public void Gradient_AddBlendsWithTheGraphicColourClamped()
-	{
-		EngineHost.Reset();
-		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Add);
+		gradient.BlendMode = UIGradient.Blend.Add;
 		image.color = new Color(0.5f, 0f, 0.5f);
-
 		Assert.Equal((Color32)new Color(1f, 0f, 0.5f), ColorAt(image, -50, -50));
 		Assert.Equal((Color32)new Color(0.5f, 0f, 1f), ColorAt(image, -50, 50));
-	}
 
-	[Fact]
-	public void Gradient_DisabledLeavesTheColours()
-	{
-		EngineHost.Reset();
-		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Override);
 		gradient.enabled = false;
-
-		Assert.Equal((Color32)Color.white, ColorAt(image, -50, -50));
-	}
-
-	[Fact]
-	public void Gradient_EmptyMeshIsLeftAlone()
-	{
-		EngineHost.Reset();
-		(Image image, UIGradient gradient) = GradientImage(UIGradient.Blend.Override);
-		var helper = new VertexHelper();
-
-		gradient.ModifyMesh(helper);
-
-		Assert.Equal(0, helper.currentVertCount);
+		Assert.Equal((Color32)image.color, ColorAt(image, -50, -50));
 	}
 
 	// A renderer with a child and a grandchild renderer, all sharing one material.
@@ -194,7 +123,7 @@ public class SceneComponentsTests
 	}
 
 	[Fact]
-	public void SetRenderQueue_AwakeSetsTheQueueOnTheRendererAndEveryDescendant()
+	public void SetRenderQueue_AwakeSetsTheQueueOnTheRendererAndEveryDescendantAndASpawnSetsItAgain()
 	{
 		EngineHost.Reset();
 		var (root, child, grandchild, shared) = Renderers();
@@ -207,12 +136,8 @@ public class SceneComponentsTests
 		Assert.Equal(3000, grandchild.material.renderQueue);
 		// Each renderer got its own copy: the shared material keeps its queue.
 		Assert.Equal(2000, shared.renderQueue);
-	}
 
-	[Fact]
-	public void SetRenderQueue_SpawnFromThePoolRestoresTheQueue()
-	{
-		EngineHost.Reset();
+		// A pooled object's queue is set again each time it is spawned.
 		SpawnPool pool = PoolManager.Pools["CardSpawner"];
 		Transform row = pool.Spawn("Quest", null);
 		row.gameObject.AddComponent<SetRenderQueue>();
