@@ -36,14 +36,15 @@ public class CCActionTests
 		object[] args = { 2, true, -1 };
 
 		// The spawn lasts as long as its longest parts, 0.27 s; the move after it, made without a
-		// target, moves the owner on from where the spawn left it. 0.36 s in all: up in the 11th
-		// frame.
+		// target, moves the owner on from where the spawn left it. 0.45 s in all with the delay: up
+		// in the 14th frame.
 		CocosAction.RunAction(go, CCSequence.Create(
 			CCSpawn.Create(
 				CCMoveTo.Create(go, 0.09f, new Vector3(1, 0, 0), CCCoordinate.Local),
 				CCScaleTo.Create(go, 0.27f, new Vector3(2, 2, 2)),
 				CCActionTween.Create(0.27f, v => values.Add(v), 2, 5)),
 			CCMoveBy.Create(0.09f, new Vector3(3, 0, 0), CCCoordinate.Local),
+			CCDelayTime.Create(0.09f),
 			CCCallFunc.Create(go, "takeNumber", 7),
 			CCCallFunc.Create(go, "takeArgs", args),
 			CCCallFunc.Create(go, "onDone")));
@@ -57,10 +58,12 @@ public class CCActionTests
 		EngineHost.RunFrames(2);
 		Assert.Equal(2f, go.transform.localScale.x, 4);
 		Assert.Equal(5, values.Last());
+
+		EngineHost.RunFrames(3);
+		Assert.Equal(4f, go.transform.localPosition.x, 4);
 		Assert.Equal(0, receiver.doneCalls);
 
 		EngineHost.RunFrame();
-		Assert.Equal(4f, go.transform.localPosition.x, 4);
 		Assert.Equal(1, receiver.doneCalls);
 		Assert.Equal(7, receiver.number);
 		Assert.Same(args, receiver.args);
