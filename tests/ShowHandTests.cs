@@ -214,16 +214,42 @@ public class ShowHandTests
 		Assert.Equal("ask seat0", log.events[log.events.IndexOf("round 2") + 1]);
 	}
 
-	[Fact]
-	public void PlayerAIPlayersFinishHandsToAWinner()
+	/// <summary>
+	/// Hands the turns from round fromRound on to PlayerAI and keeps each answer with the offer and
+	/// the money it faced; earlier turns check, or call when they cannot.
+	/// </summary>
+	class Watched : Player.IBehaviour
 	{
+		public readonly PlayerAI ai = new PlayerAI { calculate = 20 };
+		public int fromRound;
+		public readonly List<(D[] offer, D type, double money, double stack, double toCall)> turns = new List<(D[], D, double, double, double)>();
+		public Player.Decision MakeDecision(D[] possible, Core core, Player player)
+		{
+			if (core.getRoundCount() < fromRound)
+				return new Player.Decision(Array.IndexOf(possible, D.Check) >= 0 ? D.Check : D.Call, 0);
+			Player.Decision decision = ai.MakeDecision(possible, core, player);
+			if (decision != null)
+				turns.Add((possible, decision.type, decision.money, player.gameMoney, core.currentBet - player.roundBet));
+			return decision;
+		}
+		public int FlipCard(Core core, Player player) { return ai.FlipCard(core, player); }
+	}
+
+	[Fact]
+	public void PlayerAIAnswersOnlyWithWhatIsOfferedBetsWithinItsStackAndFoldsAHandThatCannotWin()
+	{
+		// Four CPUs play hands to a winner: every answer is one of the offered decisions, a fold
+		// only when there is no check, and a bet or raise at least the minimum (give or take the
+		// rounding of doubles) and short of the stack (the whole stack is a show hand).
 		var rule = new Rule { seats = 4, commision = 0.05f };
 		var log = new Log();
 		Core core = Core.CreateStandard(rule, log);
+		var cpus = new Watched[4];
 		var players = new Player[4];
 		for (int i = 0; i < 4; i++)
 		{
-			players[i] = Player.Create(new PlayerAI { calculate = 20 });
+			cpus[i] = new Watched();
+			players[i] = Player.Create(cpus[i]);
 			players[i].gameMoney = 1000;
 			core.addPlayer(players[i], i);
 		}
@@ -235,5 +261,35 @@ public class ShowHandTests
 			Assert.True(log.setEnded);
 			Assert.Contains(core.getWinnerPlayer(), players);
 		}
+		var turns = cpus.SelectMany(c => c.turns).ToList();
+		Assert.NotEmpty(turns);
+		foreach (var (offer, type, money, stack, toCall) in turns)
+		{
+			Assert.Contains(type, offer);
+			if (type == D.Fold)
+				Assert.DoesNotContain(D.Check, offer);
+			if (type == D.Bet || type == D.Raise)
+				Assert.True(money > rule.betMin - 1e-6 && money < stack - toCall, type + " " + money + " of " + stack);
+		}
+
+		// Round 3: seat0 shows three aces and bets; seat1's high card loses to any deal of the
+		// hidden cards, so it folds.
+		Card[] deck = {
+			C(Card.HEART, Card.NUM_2), C(Card.SPADE, Card.NUM_A), C(Card.HEART, Card.NUM_A), C(Card.DIAMOND, Card.NUM_A), C(Card.HEART, Card.NUM_5),
+			C(Card.SPADE, Card.NUM_2), C(Card.HEART, Card.NUM_4), C(Card.CLUB, Card.NUM_7), C(Card.DIAMOND, Card.NUM_9), C(Card.SPADE, Card.NUM_J),
+		};
+		log = new Log();
+		core = Core.CreateCustomize(new Deck { cards = deck }, new Rule { seats = 2 }, log);
+		Player opener = Player.Create(new Script((D.Check, 0), (D.Check, 0), (D.Bet, 100)));
+		var cpu = new Watched { fromRound = 3 };
+		Player hopeless = Player.Create(cpu);
+		opener.gameMoney = 1000;
+		hopeless.gameMoney = 1000;
+		core.addPlayer(opener, 0);
+		core.addPlayer(hopeless, 1);
+
+		Run(core, () => log.setEnded);
+		Assert.Equal(D.Fold, cpu.turns.Single().type);
+		Assert.Same(opener, core.getWinnerPlayer());
 	}
 }
