@@ -33,16 +33,6 @@ public class CCActionInterval : CCFiniteTimeAction
 		// A duration of 0 finishes in its first step.
 		update(m_fDuration > 0 ? Mathf.Min(1, m_fElapsed / m_fDuration) : 1);
 	}
-
-	/// <summary>
-	/// Builds a plain interval of the data's duration; the subclasses hide this with their own.
-	/// </summary>
-	public static CCActionInterval Create(CCTask.Action actionData)
-	{
-		CCActionInterval pRet = new CCActionInterval();
-		pRet.initWithDuration(actionData.duration);
-		return pRet;
-	}
 }
 
 /// <summary>
