@@ -784,11 +784,8 @@ public class GameManager : MonoBehaviour
 			CPUProfile profile = new CPUProfile();
 			int index = UnityEngine.Random.Range(0, names.Count);
 			// Names must differ within a batch: the avatar loads are matched by name.
-			profile.name = names.Count > 0 ? names[index] : "CPU " + (i + 1);
-			if (names.Count > 0)
-			{
-				names.RemoveAt(index);
-			}
+			profile.name = names[index];
+			names.RemoveAt(index);
 			profile.level = UnityEngine.Random.Range(1, 60);
 			profile.profile = new GameObject(profile.name);
 			GameObject picture = new GameObject("Profile");
@@ -869,12 +866,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public static string TextString(string sheet, string key, string column)
 	{
-		Hashtable rows = table[sheet] as Hashtable;
-		if (rows == null)
-		{
-			return null;
-		}
-		Hashtable row = rows[key] as Hashtable;
+		Hashtable row = ((Hashtable)table[sheet])[key] as Hashtable;
 		if (row == null)
 		{
 			return null;
