@@ -2433,7 +2433,8 @@ public class TouchManager : MonoBehaviour
                                         break;
 
                                     case CurrentScene.Init:
-                                        // The answered pop-up closes first: the next step of the conversion may open its own.
+                                        // The answered pop-up closes first: the next step of
+                                        // the conversion may open its own.
                                         GameManager.popUp_Manager.Transition();
                                         switch (GameManager.popUp_Manager.popUpMessage_Type)
                                         {

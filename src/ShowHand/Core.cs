@@ -295,9 +295,9 @@ namespace ShowHand {
 						if (playersArray[i] != null) {
 							if (playersArray[i].state == Player.PLAYING && playersArray[i].gameMoney > 0 && playersArray[i].getLastDecision() != Player.DecisionType.ShowHand && playersArray[i].getLastDecision() != Player.DecisionType.Fold) {
 								// This picks the opening seat by the open card set, among the
-								// seats that can still act. The first of them is the starting point, and a later seat takes over when
-								// Compare returns 0 against it. What 0 means depends on
-								// Card.CardSet.Compare.
+								// seats that can still act. The first of them is the starting
+								// point, and a later seat takes over when Compare returns 0
+								// against it. What 0 means depends on Card.CardSet.Compare.
 								if (gameBeter == -1) {
 									gameBeter = i;
 								} else {
