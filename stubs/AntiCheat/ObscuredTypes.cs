@@ -52,7 +52,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredDouble(double value) { return new ObscuredDouble(value); }
 		public static implicit operator double(ObscuredDouble value) { return value.value; }
-		public static ObscuredDouble operator ++(ObscuredDouble a) { return new ObscuredDouble(a.value + 1); }
 
 		public override bool Equals(object obj) { return obj is ObscuredDouble o && value.Equals(o.value); }
 		public override int GetHashCode() { return value.GetHashCode(); }

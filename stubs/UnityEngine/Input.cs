@@ -86,10 +86,9 @@ namespace UnityEngine
 		public static void OpenURL(string url) { }
 	}
 
-	/// <summary>Errors and exceptions land in EngineHost.Errors (the host prints them); plain logs go nowhere.</summary>
+	/// <summary>Errors and exceptions land in EngineHost.Errors (the host prints them).</summary>
 	public static class Debug
 	{
-		public static void Log(object message) { }
 		public static void LogError(object message) { EngineHost.Errors.Add(message?.ToString()); }
 		public static void LogException(Exception exception) { EngineHost.Errors.Add(exception.ToString()); }
 	}

@@ -27,7 +27,6 @@ namespace UnityEngine
 			return ReferenceEquals(x, y);
 		}
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
-		public static implicit operator bool(Object o) { return !(o is null) && o.IsAlive; }
 
 		public static void Destroy(Object obj) { if (!(obj is null)) EngineHost.pendingDestroy.Add(obj); }
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }

@@ -34,8 +34,8 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal int w, h;
-		public virtual int width { get { return w; } set { w = value; } }
-		public virtual int height { get { return h; } set { h = value; } }
+		public virtual int width { get { return w; } }
+		public virtual int height { get { return h; } }
 	}
 
 	/// <summary>A blank texture; its pixel array is made on the first write.</summary>
@@ -66,11 +66,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
+			return new Sprite { texture = texture, name = texture?.name ?? "" };
 		}
 	}
 
@@ -149,16 +148,12 @@ namespace UnityEngine
 	public class AudioClip : Object { }
 	public class AudioSource : Behaviour
 	{
-		bool playing;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = clip != null; }
-		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
-		/// <summary>Not Unity's API: the clips PlayOneShot was given, in order (the stand-in's only record of sound).</summary>
-		public List<AudioClip> oneShots { get; } = new List<AudioClip>();
+		public void Play() { }
+		public void Stop() { }
+		public void PlayOneShot(AudioClip clip) { }
 	}
 	public class AudioListener : Behaviour { }
 

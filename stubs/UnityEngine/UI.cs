@@ -176,7 +176,6 @@ namespace UnityEngine.UI
 		public Transition transition { get; set; } = Transition.ColorTint;
 		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 		public Graphic targetGraphic { get; set; }
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 		public bool interactable { get { return m_Interactable; } set { if (m_Interactable == value) return; m_Interactable = value; Evaluate(false); } }
 		public virtual bool IsInteractable() { return m_Interactable; }
 
