@@ -28,13 +28,26 @@ public class RulesExample : ICoreRule, ICoreListener
 		}
 		for (int hand = 1; hand <= hands; hand++)
 		{
-			if (core.getPlayerExistCount() < 2 && hand > 1)
+			// A hand needs two players with more than the ante; the knocked-out keep their seats.
+			if (PlayersWithChips(core) < 2)
 				break;
 			table.handEnded = false;
 			Console.WriteLine("Hand " + hand);
 			for (int step = 0; step < 100000 && !table.handEnded; step++)
 				core.update();
 		}
+	}
+
+	static int PlayersWithChips(Core core)
+	{
+		int count = 0;
+		for (int i = 0; i < core.getPlayerMaxCount(); i++)
+		{
+			Player player = core.getPlayerInSeat(i);
+			if (player != null && player.gameMoney > core.getRule().GetAnte())
+				count++;
+		}
+		return count;
 	}
 
 	static string Cards(Player player)
@@ -57,7 +70,7 @@ public class RulesExample : ICoreRule, ICoreListener
 		Player winner = core.getWinnerPlayer();
 		for (int i = 0; i < core.getPlayerMaxCount(); i++)
 		{
-			Player player = core.getPlayerInSeat(i);
+			Player player = core.getPlayerInPlay(i);
 			if (player != null)
 				Console.WriteLine("  " + player.extraData + " " + player.gameMoney.ToString("0.##") + "  [" + Cards(player) + "]");
 		}
