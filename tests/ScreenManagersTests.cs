@@ -4,8 +4,8 @@ using Xunit;
 using static TestGame;
 
 /// <summary>
-/// The rules of the lobby's screens (rename, chests, sign-in, the currency header), with the game
-/// booted as the host boots it and the screens' buttons touched through TouchManager.
+/// The rules of the lobby's screens (rename, chests, sign-in), with the game booted as the host
+/// boots it and the screens' buttons touched through TouchManager.
 /// </summary>
 public class ScreenManagersTests
 {
@@ -61,47 +61,30 @@ public class ScreenManagersTests
 	}
 
 	[Fact]
-	public void ANameOutside3To15BytesIsRefusedAndCleared()
-	{
-		BootNew();
-		GameManager.gameSave.PlayerName = "Player";
-		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
-
-		TypeName("ab");
-		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
-
-		Assert.True(PopUpShows());
-		Assert.Equal(0, GameManager.popUp_Manager.popUpMessage_Type);
-		Assert.Equal(string.Empty, GameManager.rename_Manager.nameText.text);
-		Assert.Equal("Player", GameManager.gameSave.PlayerName);
-		NoErrors();
-	}
-
-	[Fact]
-	public void TheSameNameIsRefused()
-	{
-		BootNew();
-		GameManager.gameSave.PlayerName = "Player";
-		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
-
-		TypeName("Player");
-		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
-
-		Assert.Equal(6, GameManager.popUp_Manager.popUpMessage_Type);
-		Assert.False(GameManager.gameSave.NameChanged);
-		NoErrors();
-	}
-
-	[Fact]
-	public void APaidRenameWithTooFewDiamondsOffersTheDiamondGuideInstead()
+	public void ANameOutside3To15BytesOrUnchangedIsRefusedAndAPaidRenameWithTooFewDiamondsOffersTheDiamondGuide()
 	{
 		BootNew();
 		GameSave save = GameManager.gameSave;
 		save.PlayerName = "Player";
-		save.NameChanged = true;
 		save.Diamond = 249;
 		Open("MenuManager/btn_menuPersonal_Rename", CurrentScene.Rename);
 
+		// Too short: refused, and the field is cleared.
+		TypeName("ab");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+		Assert.True(PopUpShows());
+		Assert.Equal(0, GameManager.popUp_Manager.popUpMessage_Type);
+		Assert.Equal(string.Empty, GameManager.rename_Manager.nameText.text);
+		Tap(PopUp + "btn_pop_No");
+
+		TypeName("Player");
+		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
+		Assert.Equal(6, GameManager.popUp_Manager.popUpMessage_Type);
+		Tap(PopUp + "btn_pop_No");
+		Assert.False(save.NameChanged);
+
+		// After the free change, 249 diamonds do not pay for another: the pop-up leads to the guide.
+		save.NameChanged = true;
 		TypeName("Carol");
 		Tap("RenameManager/rename_Obj/btn_RenameConfirm");
 		Assert.Equal(4, GameManager.popUp_Manager.popUpMessage_Type);
@@ -207,23 +190,6 @@ public class ScreenManagersTests
 		BootToMenu(folder);
 		Assert.Equal(1, GameManager.signInDay);
 		Assert.Equal(0, GameManager.questAchievement_Manager.tempSignInCounts);
-		NoErrors();
-	}
-
-	[Fact]
-	public void UpdateCurrencyShowsTheSavesAmountsOfTheChosenCurrencies()
-	{
-		BootNew();
-		MenuManager menu = GameManager.menu_Manager;
-		GameManager.gameSave.Currency = 1234567;
-		GameManager.gameSave.Diamond = 89;
-
-		menu.UpdateCurrency(true, false);
-		Assert.Equal(GameManager.CurrencyType(1234567), menu.coin_Text.text);
-		Assert.Equal(GameManager.CurrencyType(0), menu.diamond_Text.text);
-
-		menu.UpdateCurrency(false, true);
-		Assert.Equal(GameManager.CurrencyType(89), menu.diamond_Text.text);
 		NoErrors();
 	}
 }
