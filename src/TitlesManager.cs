@@ -619,7 +619,7 @@ public class TitlesManager : MonoBehaviour {
 				child.GetComponent<TextMesh>().text = GameManager.TextString("Title", "Cost", ("Name_" + GameManager.language_Type));
 				break;
 			case "Contents":
-				var contents = GameManager.TextString("Title", "Win_Bonus", ("Name_" + GameManager.language_Type)) + " " + (float.Parse(GameManager.TextString("Title", "Title_" + index.ToString(), "Effect")) * 100).ToString () + "%";
+				var contents = GameManager.TextString("Title", "Win_Bonus", ("Name_" + GameManager.language_Type)) + " " + (float.Parse(GameManager.TextString("Title", "Title_" + index.ToString(), "Effect")) * 100).ToString ("G7") + "%";
 				ChildText(child, contents);
 				break;
 			case "Price":

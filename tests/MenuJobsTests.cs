@@ -213,6 +213,7 @@ public class MenuJobsTests
 		string screen = Screen();
 		Assert.Contains("title_Anchor/2/Texts/Name: Bronze II\n", screen);
 		Assert.Contains("title_Anchor/2/Texts/Price: 10,000\n", screen);
+		Assert.Contains("title_Anchor/16/Texts/Contents: Win bonus 15%\n", screen);
 		Assert.Contains("title_Anchor/2/btn_TitleUpgrade/btn_Purchase/Text: Upgrade\n", screen);
 		Assert.DoesNotContain("title_Anchor/3/btn_TitleUpgrade", screen);
 
