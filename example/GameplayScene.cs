@@ -47,6 +47,9 @@ public static class GameplayScene
 			game.btnShare01, game.btnShare02, game.btnShareCamera);
 		Under(game.bonusWindowObj, game.bonusWindowTouch);
 		Under(game.bonusWindowTouch.gameObject, game.bonusWindowImg, game.bonusMessageText, game.btnBonusAccept);
+		Under(game.btnShare01.gameObject, game.btnShare01Text);
+		Under(game.btnShare02.gameObject, game.btnShare02Text);
+		Under(game.btnBonusAccept.gameObject, game.bonusButtonText);
 		Under(game.commisionInfoObj, game.commisionValueText);
 		// A slider's touch area covers its track and knob; the buy-in's track runs from left to
 		// right, the bet's from bottom to top.
