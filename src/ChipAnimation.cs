@@ -164,12 +164,12 @@ public class ChipAnimation : MonoBehaviour {
         else
         {
             // Payout. When the pot empties, every pooled chip is walked; otherwise the walk stops
-            // after enough active chips for the paid amount.
+            // after enough active chips for the paid amount, or when the pool runs out.
             int totalFinish = 0;
             List<CCActionInterval> tween = new List<CCActionInterval>();
 
             int stackCount = getChipCount(fromValue - toValue);
-            for (int i = potChipList.Count - 1; toValue == 0 ? i >= 0 : stackCount > 0; --i)
+            for (int i = potChipList.Count - 1; i >= 0 && (toValue == 0 || stackCount > 0); --i)
             {
                 if (potChipList[i].activeSelf == false)
                     continue;

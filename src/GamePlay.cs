@@ -2116,9 +2116,9 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 		if (HasGameManager())
 		{
 			// Maps money to a log-like score: the digit count plus the mantissa. 5,000,000 gives 6
-			// + 0.5 = 6.5. Money of 0 makes Log10 negative infinity and the score undefined.
+			// + 0.5 = 6.5. Money of 0 scores 0.
 			double startAc = Mathf.Floor(Mathf.Log10((float)playerStartMoney)) + playerStartMoney / Mathf.Pow(10, Mathf.Floor(Mathf.Log10((float)playerStartMoney)) + 1);
-			double gameAc = Mathf.Floor(Mathf.Log10((float)operatePlayer.gameMoney)) + operatePlayer.gameMoney / Mathf.Pow(10, Mathf.Floor(Mathf.Log10((float)operatePlayer.gameMoney)) + 1);
+			double gameAc = operatePlayer.gameMoney <= 0 ? 0 : Mathf.Floor(Mathf.Log10((float)operatePlayer.gameMoney)) + operatePlayer.gameMoney / Mathf.Pow(10, Mathf.Floor(Mathf.Log10((float)operatePlayer.gameMoney)) + 1);
 			// The score gain is scaled up, so going from 5,000,000 to 10,000,000 reports (7.1 -
 			// 6.5) * 10000, about 6000.
 			JalreTo.CompleteZone(GameManager.GetCurrentLevel(), (gameAc - startAc)*10000);

@@ -613,7 +613,7 @@ public class GamePlayer : MonoBehaviour, Player.IBehaviour
 		float lastLength = Vector3.Distance(this.handCards[this.handCards.Length-1].transform.localPosition, collectPos);
 		// A zero or negative duration leaves this at zero, which is safe only because the animated
 		// branch below is skipped in that case.
-		float unitDuration = duration <= 0 ? 0 : lastLength / duration * 0.5f;
+		float unitDuration = duration <= 0 ? 0 : lastLength / (duration * 0.5f);
 
 		bool hasRealCard = false;
 		for(int i=0; i<this.handCards.Length; ++i)

@@ -182,6 +182,21 @@ public class GameplayJobsTests
 		GameSave save = GameManager.gameSave;
 		double coins = save.Currency;
 		int ads = JalreTo.AdRequests;
+
+		// Collecting a seat's five cards over a second: the last one has faded out by then.
+		GamePlayer seat = game.gamePlayers[0];
+		foreach (PokerCard card in seat.handCards)
+		{
+			card.gameObject.SetActive(true);
+		}
+		seat.resetPlayer(1f, false);
+		EngineHost.RunFrames(33);
+		Assert.DoesNotContain(seat.handCards, card => card.gameObject.activeSelf);
+		// A chip stands for 150 at level 1, and each stake's chips are rounded down: 285 from each
+		// of two seats shows two chips. A payout of all but 1 asks for three and pays the two.
+		game.potAnime.animePotChip(0, 570, new[] { Vector3.zero, Vector3.zero });
+		game.potAnime.animePotChip(0, 1, new[] { Vector3.zero });
+		game.potAnime.animePotChip(0, 0, new[] { Vector3.zero });
 		// The buy-in slider's track is 400 pixels long: a quarter of it to the right buys in a
 		// quarter of the way from 5,000 to 10,000.
 		Player me = BuyIn(game, 100);

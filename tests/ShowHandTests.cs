@@ -144,6 +144,10 @@ public class ShowHandTests
 		hidden.isBurnCard = true;
 		Assert.Equal(Card.SET_HIGH, Card.CheckSet(new[] { hidden, C(Card.SPADE, Card.NUM_2) }).type);
 		Assert.Equal(Card.SET_PAIR, Card.CheckSet(new[] { hidden, C(Card.SPADE, Card.NUM_2) }, true).type);
+		// Six cards with nothing better than a high card: the five highest make the hand.
+		Card.CardSet six = Card.CheckSet(new[] { hidden, C(Card.SPADE, Card.NUM_4), C(Card.SPADE, Card.NUM_6), C(Card.SPADE, Card.NUM_8), C(Card.HEART, Card.NUM_10), C(Card.CLUB, Card.NUM_Q) }, true);
+		Assert.Equal(Card.SET_HIGH, six.type);
+		Assert.Equal(new[] { Card.NUM_4, Card.NUM_6, Card.NUM_8, Card.NUM_10, Card.NUM_Q }, six.cards.Select(c => c.number));
 	}
 
 	static Card[] Deck3()
@@ -167,6 +171,13 @@ public class ShowHandTests
 		Assert.Equal(2, scripts[0].asked);
 		Assert.Equal(D.Bet, p[0].getLastDecision());
 		Assert.Equal(10, p[0].roundBet);
+
+		// A decision of no type is never offered: asked again.
+		scripts = new[] { new Script((D.None, 0), (D.Check, 0)), new Script(), new Script() };
+		core = Table(new Rule(), new Log(), Deck3(), new double[] { 1000, 1000, 1000 }, scripts, out p);
+		Run(core, () => scripts[1].asked > 0);
+		Assert.Equal(2, scripts[0].asked);
+		Assert.Equal(D.Check, p[0].getLastDecision());
 
 		// A bet that reaches the stack, and a raise that does, become show hand.
 		scripts = new[] { new Script((D.Bet, 5000)), new Script(), new Script() };
@@ -291,5 +302,37 @@ public class ShowHandTests
 		Run(core, () => log.setEnded);
 		Assert.Equal(D.Fold, cpu.turns.Single().type);
 		Assert.Same(opener, core.getWinnerPlayer());
+
+		// Round 3: seat0 shows 5-6-7 and bets; seat1 holds four aces, one hidden, and cannot lose.
+		// A cheating CPU raises the table's bet of 50 to its target, a fifth of its 1,000, so by
+		// 150; one that counts its chances, with a minimum bet of 300, raises the bet of 400 by at
+		// least 300 and keeps the rest of its stack.
+		deck = new[] {
+			C(Card.CLUB, Card.NUM_2), C(Card.SPADE, Card.NUM_5), C(Card.HEART, Card.NUM_6), C(Card.DIAMOND, Card.NUM_7), C(Card.CLUB, Card.NUM_9),
+			C(Card.SPADE, Card.NUM_A), C(Card.HEART, Card.NUM_A), C(Card.DIAMOND, Card.NUM_A), C(Card.CLUB, Card.NUM_A), C(Card.SPADE, Card.NUM_K),
+		};
+		foreach (bool cheat in new[] { true, false })
+		{
+			core = Core.CreateCustomize(new Deck { cards = deck }, new Rule { seats = 2, betMin = cheat ? 10 : 300 }, new Log());
+			cpu = new Watched { fromRound = 3 };
+			cpu.ai.isCheater = cheat;
+			cpu.ai.winBoundary = 1;
+			cpu.ai.uncertainty = 0;
+			cpu.ai.personality = 1;
+			cpu.ai.profit = 2;
+			opener = Player.Create(new Script((D.Check, 0), (D.Check, 0), (D.Bet, cheat ? 50 : 400)));
+			Player aces = Player.Create(cpu);
+			opener.gameMoney = 1010;
+			aces.gameMoney = 1010;
+			core.addPlayer(opener, 0);
+			core.addPlayer(aces, 1);
+
+			Run(core, () => cpu.turns.Count > 0);
+			Assert.Equal(D.Raise, cpu.turns[0].type);
+			if (cheat)
+				Assert.Equal(150, cpu.turns[0].money, 3);
+			else
+				Assert.InRange(cpu.turns[0].money, 300, 599);
+		}
 	}
 }

@@ -206,11 +206,12 @@ namespace ShowHand {
 
             CardSet highSet = new CardSet();
             highSet.type = SET_HIGH;
-            // Ascending order leaves the highest card last. With fewer than five cards the
-            // remaining slots stay null, and Compare skips them.
+            // Ascending order leaves the highest card last, and the five highest are kept. With
+            // fewer than five cards the remaining slots stay null, and Compare skips them.
             highSet.cards = new Card[5];
-            for(int i=0;i<cards.Length;i++){
-                highSet.cards[i] = cards[i];
+            int skip = cards.Length > 5 ? cards.Length - 5 : 0;
+            for(int i=skip;i<cards.Length;i++){
+                highSet.cards[i - skip] = cards[i];
             }
             return highSet;
         }

@@ -290,9 +290,9 @@ namespace ShowHand {
 
         ///<summary> this check decision by bits. </summary>
         internal static bool containsDecision(int decision, int possibles) {
-            // All the bits in decision must be in the mask. This means None (0) always counts as
-            // contained.
-            return (possibles & decision) == decision;
+            // All the bits in decision must be in the mask. None (0), an invalid decision, is
+            // never contained.
+            return decision != 0 && (possibles & decision) == decision;
         }
 
         ///<summary> Check if one decisions is help by array. </summary>

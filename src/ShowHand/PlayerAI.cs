@@ -133,13 +133,14 @@ namespace ShowHand
             }
 
             // Reached when the target exceeds currentBet or the call branch declined. When Check
-            // is allowed it is taken half the time.
+            // is allowed it is taken half the time. A raise is the part of the target above
+            // currentBet.
             if (Player.containsDecision(Player.DecisionType.Check, possibleDecisions) && Core.Random(0, 100) < 50)
                 return new Player.Decision(Player.DecisionType.Check, 0);
             else if (Player.containsDecision(Player.DecisionType.Bet, possibleDecisions))
                 return new Player.Decision(Player.DecisionType.Bet, betMoney);
             else if (Player.containsDecision(Player.DecisionType.Raise, possibleDecisions))
-                return new Player.Decision(Player.DecisionType.Raise, betMoney);
+                return new Player.Decision(Player.DecisionType.Raise, betMoney - core.currentBet);
             else
                 return new Player.Decision(Player.DecisionType.ShowHand, 0);
 
@@ -273,7 +274,7 @@ namespace ShowHand
             double realMoney = floating(needMoney + OneBetMin * rounds);
 
             // Adds one minimum bet per pass until the profit test or the round cap stops it, or
-            // the amount reaches canUseMoneyCount.
+            // the amount above the call reaches canUseMoneyCount.
             while (true)
             {
                 //1回合时加注量与下注金额的差应该高于最小金额
@@ -281,9 +282,9 @@ namespace ShowHand
                     realMoney = needMoney + OneBetMin;
 
                 //如果加注量大于玩家能用的最大金额则加注量为最大金额
-                if (realMoney >= canUseMoneyCount)
+                if (realMoney - needMoney >= canUseMoneyCount)
                 {
-                    realMoney = canUseMoneyCount;
+                    realMoney = needMoney + canUseMoneyCount;
                     break;
                 }
 
@@ -300,7 +301,8 @@ namespace ShowHand
                 realMoney = floating(needMoney + OneBetMin * rounds);
             }
 
-            // Only reachable when clamping to canUseMoneyCount leaves no more than the call.
+            // Not reached while the clamps above keep realMoney at least one minimum bet over the
+            // call.
             if (realMoney <= needMoney)
             {
                 //如果加注的的情况下利润小于无-加注时的利润，跟注/check
@@ -313,7 +315,7 @@ namespace ShowHand
                 else
                     return new Player.Decision(Player.DecisionType.Fold, 0);
             }
-            else if (realMoney >= canUseMoneyCount)
+            else if (realMoney - needMoney >= canUseMoneyCount)
             {
                 return new Player.Decision(Player.DecisionType.ShowHand, (double)canUseMoneyCount);
             }
