@@ -137,8 +137,11 @@ public static class MenuScene
 		}
 		quest.dailyQuest_Anchor.SetParent(quest.questAchievement_Obj.transform, false);
 		quest.achievement_Anchor.SetParent(quest.questAchievement_Obj.transform, false);
-		// The sign-in tab's badge is on the quest screen, beside its btn_SignIn.
-		quest.signIn_Icon.SetParent(quest.questAchievement_Obj.transform, false);
+		// The tabs' badges are on the quest screen, beside its btn_SignIn and the like.
+		foreach (Transform icon in new[] { quest.quest_Icon, quest.achievement_Icon, quest.signIn_Icon })
+		{
+			icon.SetParent(quest.questAchievement_Obj.transform, false);
+		}
 
 		// Hidden until their screen opens.
 		GameObject[] hidden = {

@@ -251,9 +251,9 @@ public class FriendManager : MonoBehaviour {
 		}
 
 		// Each row is 1.2 units tall, and five rows fit in view. Example: with 8 friends it is 1.2
-		// + 3 = 4.2 before scaling, so the list can scroll that far. Below five friends the value
+		// * 3 = 3.6 before scaling, so the list can scroll that far. Below five friends the value
 		// is negative, and Motion only uses it when there are five or more.
-		maxBoundary = 1.2f + (friendCounts - 5);
+		maxBoundary = 1.2f * (friendCounts - 5);
 		maxBoundary *= GameManager.scale;
 	}
 	/// <summary>
@@ -314,16 +314,15 @@ public class FriendManager : MonoBehaviour {
 		if (Input.touchCount > 0) {
 			main.position = new Vector3 (main.position.x, goal, main.position.z);
 		} else {
-			// The snap-back clamps goal to the range 0 to maxBoundary. With fewer than five
-			// friends only the negative side is clamped here, so a positive overshoot stays at up
-			// to boundaryMargin.
+			// The snap-back clamps goal to the range 0 to maxBoundary, or to 0 with fewer than
+			// five friends.
 			if (goal > maxBoundary || goal > 0 || goal < 0) {
 				if (friendCounts >= 5) {
 					if (goal > maxBoundary) {
 						goal = maxBoundary;
-					} else if (goal > 0) {
-						goal = 0;
 					}
+				} else if (goal > 0) {
+					goal = 0;
 				}
 
 				if (goal < 0) {

@@ -116,7 +116,7 @@ public class GameSave
 				// This works out to i * 10, so the group needs level 0, 10, 20, and so on up to
 				// 90.
 				avatarFrames[index].level = (i*10) - 10 + 10;
-				avatarFrames[i].price = 0;
+				avatarFrames[index].price = 0;
 				index ++;
 			}
 		}

@@ -174,18 +174,21 @@ public class HistoryManager : MonoBehaviour
 					GameManager.historyData[i]["Date"] = timestampValue;
 				}
 			}
+			else
+			{
+				GameManager.historyData[i]["Date"] = 0;
+			}
 		}
 		int listCount = 1;
 
-		// Newest first: compares b to a, so larger timestamps sort earlier. Every non-null Date
-		// was normalised to a long above, so Parse here only meets those values; an entry whose
-		// Date stayed null would throw.
+		// Newest first: compares b to a, so larger timestamps sort earlier. Every Date was
+		// normalised to a long above (a missing one to 0), so Parse here only meets those values.
 		GameManager.historyData.Sort((a, b) => long.Parse(b["Date"].ToString()).CompareTo(long.Parse(a["Date"].ToString())));
 
 		for(int i = 0; i < GameManager.historyData.Count; i++)
 		{
-			// Rows whose Date failed to parse were set to 0 above and are skipped here, as are
-			// rows with no DidWin, so listCount counts only shown rows.
+			// Rows whose Date was missing or failed to parse were set to 0 above and are skipped
+			// here, as are rows with no DidWin, so listCount counts only shown rows.
 			if (long.Parse(GameManager.historyData[i]["Date"].ToString()) != 0 && GameManager.historyData[i]["DidWin"] != null)
 			{
 				string signed = string.Empty;

@@ -863,8 +863,10 @@ public class PurchaseManager : MonoBehaviour {
 			if(avatarFrame_Transforms[a]!=null){
 				Transform tempTransform=avatarFrame_Transforms[a].Find("Profile");
 				foreach(Transform t in tempTransform){
+					if(t.GetComponent<SpriteRenderer>().sprite!=null){
+						Destroy(t.GetComponent<SpriteRenderer>().sprite.texture);
+					}
 					Destroy(t.GetComponent<SpriteRenderer>().sprite);
-					Destroy(t.GetComponent<SpriteRenderer>().material.mainTexture);
 				}
 			}
 		}

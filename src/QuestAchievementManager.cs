@@ -683,6 +683,8 @@ public class QuestAchievementManager : MonoBehaviour
         // The total is rebuilt from scratch on each Reset, so repeated calls do not accumulate.
         GameManager.rewardCounts = 0;
         GameManager.rewardCounts += (tempQuestCounts + tempAchievementCounts + tempSignInCounts);
+        CheckIcons(quest_Icon,tempQuestCounts,false);
+        CheckIcons(achievement_Icon,tempAchievementCounts,false);
         CheckIcons(signIn_Icon,tempSignInCounts,true);
 
         // These counts are cleared after tallying, so each Reset's total reflects only this pass.

@@ -288,8 +288,8 @@ public class TitlesManager : MonoBehaviour {
 			}
 		}
 
-		// This uses the unscaled step of 5 units per card.
-		goal = 5 - ((int)GameManager.gameSave.CurrentTitle * 5);
+		// This uses the scaled step of minBoundary per card.
+		goal = minBoundary - ((int)GameManager.gameSave.CurrentTitle * minBoundary);
 
 		for (int index = 0; index < title_Transforms.Length; index++) {
 			if (index < (title_Transforms.Length - 2)) {

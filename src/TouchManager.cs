@@ -340,7 +340,7 @@ public class TouchManager : MonoBehaviour
                                     break;
 
                                 case "btn_menuPersonal_Home":
-                                    tempSelection.GetComponent<tk2dSprite>().SetSprite("btn_home");
+                                    tempSelection.GetComponent<tk2dSprite>().SetSprite(GameManager.currentScene != CurrentScene.Menu ? "btn_home" : "btn_setting");
                                     break;
 
                                 case "btn_menuCurrency_Setting":
@@ -2041,7 +2041,7 @@ public class TouchManager : MonoBehaviour
                                     {
                                         if (tempSelection.GetComponent<Animation>() != null && tempSelection.GetComponent<Animation>().GetClipCount() >= 2) 
                                         {
-                                            tempSelection.GetComponent<Animation>().Play("Button_In");
+                                            tempSelection.GetComponent<Animation>().Play("Button_Out");
 
                                         }
                                     }

@@ -353,6 +353,11 @@ public class MenuJobsTests
 		TapAndWait("MenuManager/btn_History");
 		Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
 		Assert.Equal(0, list.childCount);
+
+		// A saved hand without its date is left out, and the others are still listed.
+		GameManager.historyData[0].Remove("Date");
+		TapAndWait("MenuManager/btn_History");
+		Assert.Equal(49, list.childCount);
 		NoErrors();
 	}
 }
