@@ -120,8 +120,9 @@ public class LeaderboardsManager : MonoBehaviour {
     /// texture is skipped because other rows and screens still use it.
     /// </summary>
     public void Close() {
-        // Resets the download counter so coroutines still in flight are not counted against the
-        // next session.
+        // Stops the downloads still in flight and resets their counter, so they are not counted
+        // against the next session; the next session's rows ask for their avatars again.
+        StopAllCoroutines();
         loadingQueue = 0;
         goal = 0.0f;
 
@@ -448,6 +449,7 @@ public class LeaderboardsManager : MonoBehaviour {
                     // a download.
                     if (rank.rankingDatas[opponentIndex].imageURL != null) {
                         StartCoroutine(LoadProfile(rank.rankingDatas[opponentIndex].imageURL, opponentSprite, rank.rankingDatas[opponentIndex].uid));
+                        loadingQueue++;
                     } else {
                         Sprite sprite = Sprite.Create(GameManager.originalTexture, new Rect(0.0f, 0.0f, GameManager.originalTexture.width, GameManager.originalTexture.height), new Vector2(0.5f, 0.5f), 100.0f);
                         opponentSprite.sprite = sprite;
@@ -458,6 +460,7 @@ public class LeaderboardsManager : MonoBehaviour {
         } else {
             if (rank.rankingDatas[opponentIndex].imageURL != null) {
                 StartCoroutine(LoadProfile(rank.rankingDatas[opponentIndex].imageURL, opponentSprite, rank.rankingDatas[opponentIndex].uid));
+                loadingQueue++;
             } else {
                 Sprite sprite = Sprite.Create(GameManager.originalTexture, new Rect(0.0f, 0.0f, GameManager.originalTexture.width, GameManager.originalTexture.height), new Vector2(0.5f, 0.5f), 100.0f);
                 opponentSprite.sprite = sprite;
@@ -558,7 +561,7 @@ public class LeaderboardsManager : MonoBehaviour {
         foreach (Transform rank in rankList_Transforms) {
             if (rank.Find("Profile").GetComponent<SpriteRenderer>().GetComponent<Renderer>().isVisible) {
                 // z is set to -1 the first time a row becomes visible, so each row asks for its
-                // avatar only once.
+                // avatar once, and again only when no download slot was free.
                 if (rank.localPosition.z == 0f) {
                     rank.localPosition = new Vector3(rank.localPosition.x, rank.localPosition.y, -1f);
                     JalreToGamble.Ranking leaderboards = new JalreToGamble.Ranking();
@@ -596,11 +599,13 @@ public class LeaderboardsManager : MonoBehaviour {
                                 // without a download.
                                 if (!string.IsNullOrEmpty(leaderboards.rankingDatas[index].imageURL) && leaderboards.rankingDatas[index].imageURL != "https://lh3.googleusercontent.com/-XdUIqdMkCWA/AAAAAAAAAAI/AAAAAAAAAAA/4252rscbv5M/photo.jpg") {
                                     // Allows at most four downloads at once because the check is
-                                    // <= 3; a row skipped here keeps z = -1 and is not tried
-                                    // again.
+                                    // <= 3; a row skipped here goes back to z = 0 and is tried
+                                    // again on a later frame.
                                     if (loadingQueue <= 3) {
                                         StartCoroutine(LoadProfile(leaderboards.rankingDatas[index].imageURL, rank.Find("Profile").GetComponent<SpriteRenderer>(), leaderboards.rankingDatas[index].uid));
                                         loadingQueue++;
+                                    } else {
+                                        rank.localPosition = new Vector3(rank.localPosition.x, rank.localPosition.y, 0f);
                                     }
                                 } else {
                                     rank.Find("Profile").GetComponent<SpriteRenderer>().sprite = DefaultSprite;
@@ -613,6 +618,8 @@ public class LeaderboardsManager : MonoBehaviour {
                             if (loadingQueue <= 3) {
                                 StartCoroutine(LoadProfile(leaderboards.rankingDatas[index].imageURL, rank.Find("Profile").GetComponent<SpriteRenderer>(), leaderboards.rankingDatas[index].uid));
                                 loadingQueue++;
+                            } else {
+                                rank.localPosition = new Vector3(rank.localPosition.x, rank.localPosition.y, 0f);
                             }
                         } else {
                             rank.Find("Profile").GetComponent<SpriteRenderer>().sprite = DefaultSprite;
@@ -641,8 +648,8 @@ public class LeaderboardsManager : MonoBehaviour {
         yield return www;
 
         if (www.isDone) {
-            if (www.texture.width != 8 && www.texture.height != 8) {
-                Texture2D tex = www.texture;
+            Texture2D tex = www.texture;
+            if (tex.width != 8 && tex.height != 8) {
                 TextureScale.Bilinear(tex, 129, 129);
 
                 // The row may have been despawned or destroyed while the download ran, but the

@@ -33,7 +33,17 @@ public class StaticCoroutine: MonoBehaviour {
 			Sprite spriteImage = Sprite.Create(GameManager.originalTexture,
 			                                   new Rect(0, 0, GameManager.originalTexture.width, GameManager.originalTexture.height),
 			                                   new Vector2(0.5f,0.5f),100);
-			sprite.sprite = spriteImage;
+			if(sprite != null)
+			{
+				sprite.sprite = spriteImage;
+			}
+			for(int i = 0 ; i < GameManager.cpuProfile.Length ; i++)
+			{
+				if(GameManager.cpuProfile[i].name == name)
+				{
+					GameManager.cpuProfile[i].profileSprite = GameManager.originalTexture;
+				}
+			}
 			GameManager.cpuCounters++;
 			
 			if(GameManager.cpuCounters >= GameManager.cpuTotal && GameManager.gambleBehavior != null)
@@ -48,10 +58,10 @@ public class StaticCoroutine: MonoBehaviour {
 			{
 				// An 8-pixel texture is treated as a failed download, and the branch below falls
 				// back to the default texture.
-				if(www.texture.width != 8 && www.texture.height != 8)
+				Texture2D temp = www.texture;
+				if(temp.width != 8 && temp.height != 8)
 				{
 					
-					Texture2D temp = www.texture;
 					// Rescaled to 129 x 129 before the sprite is built, so every avatar has the
 					// same size.
 					TextureScale.Bilinear(temp, 129, 129);
@@ -73,7 +83,7 @@ public class StaticCoroutine: MonoBehaviour {
 							// texture and adds to the counter.
 							if(GameManager.cpuProfile[i].name == name)
 							{
-								GameManager.cpuProfile[i].profileSprite = sprite.sprite.texture;
+								GameManager.cpuProfile[i].profileSprite = temp;
 								GameManager.cpuCounters++;
 
 								if(GameManager.cpuCounters >= GameManager.cpuTotal && GameManager.gambleBehavior != null)
@@ -93,21 +103,22 @@ public class StaticCoroutine: MonoBehaviour {
 						                                   new Rect(0, 0, GameManager.originalTexture.width, GameManager.originalTexture.height),
 						                                   new Vector2(0.5f,0.5f),100);
 						sprite.sprite = spriteImage;
+					}
 					
-						for(int i = 0 ; i < GameManager.cpuProfile.Length ; i++)
+					// A renderer that is gone still counts, so the query completes.
+					for(int i = 0 ; i < GameManager.cpuProfile.Length ; i++)
+					{
+						if(GameManager.cpuProfile != null)
 						{
-							if(GameManager.cpuProfile != null)
+							if(GameManager.cpuProfile[i].name == name)
 							{
-								if(GameManager.cpuProfile[i].name == name)
-								{
-									GameManager.cpuProfile[i].profileSprite = sprite.sprite.texture;
-									GameManager.cpuCounters++;
+								GameManager.cpuProfile[i].profileSprite = GameManager.originalTexture;
+								GameManager.cpuCounters++;
 
-									if(GameManager.cpuCounters >= GameManager.cpuTotal && GameManager.gambleBehavior != null)
-									{
-										GameManager.gambleBehavior.CPUInfo(GameManager.cpuProfile);
-										GameManager.isQuering = false;
-									}
+								if(GameManager.cpuCounters >= GameManager.cpuTotal && GameManager.gambleBehavior != null)
+								{
+									GameManager.gambleBehavior.CPUInfo(GameManager.cpuProfile);
+									GameManager.isQuering = false;
 								}
 							}
 						}

@@ -197,6 +197,10 @@ public class GameplayJobsTests
 		game.potAnime.animePotChip(0, 570, new[] { Vector3.zero, Vector3.zero });
 		game.potAnime.animePotChip(0, 1, new[] { Vector3.zero });
 		game.potAnime.animePotChip(0, 0, new[] { Vector3.zero });
+		// A CPU whose picture is gone before its load ends still counts: the request is answered.
+		GameManager.GetCPUInfo(game, 2);
+		UnityEngine.Object.DestroyImmediate(GameManager.cpuProfile[0].profile);
+		RunUntil(() => !GameManager.isQuering, 30);
 		// The buy-in slider's track is 400 pixels long: a quarter of it to the right buys in a
 		// quarter of the way from 5,000 to 10,000.
 		Player me = BuyIn(game, 100);

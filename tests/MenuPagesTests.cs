@@ -268,6 +268,11 @@ public class MenuPagesTests
 			Assert.Equal(CurrentScene.Leaderboard, GameManager.currentScene);
 			TapAndWait(Bar + "btn_menu_LeaderboardsPage");
 			Assert.Equal(CurrentScene.Menu, GameManager.currentScene);
+
+			// Six ranked players with pictures: four load at a time, the others once a load ends.
+			JalreToGamble.RankingCoin.rankingDatas = Enumerable.Range(1, 6).Select(i => new JalreToGamble.Ranking.Data { uid = i, name = "P" + i, imageURL = "pictures/" + i }).ToArray();
+			TapAndWait(Bar + "btn_menu_LeaderboardsPage");
+			Assert.Equal(6, board.profilePics.Count);
 			NoErrors();
 		}
 		finally
