@@ -545,8 +545,8 @@ public class FriendManager : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		if (www.isDone) {
-			if (www.texture.width != 8 && www.texture.height != 8) {
-				Texture2D tempTexture = www.texture;
+			Texture2D tempTexture = www.texture;
+			if (tempTexture.width != 8 && tempTexture.height != 8) {
 				TextureScale.Bilinear (tempTexture, 129, 129);
 				if (sprite != null) {
 					Sprite s = Sprite.Create (tempTexture, new Rect (0, 0, tempTexture.width, tempTexture.height), new Vector2 (0.5f, 0.5f), 100);
