@@ -2,8 +2,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// The action library (issue 4): actions run by CocosAction and stepped by the engine's frames of
-// 1/30 s.
+// The action library: actions run by CocosAction and stepped by the engine's frames of 1/30 s.
 public class CCActionTests
 {
 	class ActionReceiver : MonoBehaviour

@@ -12,8 +12,6 @@ using static TestGame;
 /// </summary>
 public class MenuJobsTests
 {
-	// J1
-
 	[Fact]
 	public void AFirstStartTakesTheSystemLanguageMakesANewSaveAndOpensTheMenu()
 	{
@@ -88,8 +86,6 @@ public class MenuJobsTests
 		NoErrors();
 	}
 
-	// J2
-
 	[Fact]
 	public void TheMenuBarBackAndExitButtonsMoveBetweenScreensAndTheQuitPopUpHasThreeButtons()
 	{
@@ -137,8 +133,6 @@ public class MenuJobsTests
 		Assert.False(GameManager.setting_Manager.setting_Obj.activeSelf);
 		NoErrors();
 	}
-
-	// J3
 
 	[Fact]
 	public void PlayShowsTheTablesAroundTheCurrentOneAndTheTutorialQuestionLeadsThroughTheRulesToTheTable()
@@ -196,8 +190,6 @@ public class MenuJobsTests
 		Assert.Null(UnityEngine.Object.FindObjectOfType<GamePlay>());
 		NoErrors();
 	}
-
-	// J9
 
 	[Fact]
 	public void TheNextTitleIsBoughtWithCoinsFromItsCardAndKept()
@@ -275,8 +267,6 @@ public class MenuJobsTests
 		Assert.Equal(20000, GameManager.GetCurrency());
 	}
 
-	// J18
-
 	[Fact]
 	public void TheSettingsChangeVolumesSpeedAndLanguageAndKeepThemAcrossARestart()
 	{
@@ -317,8 +307,6 @@ public class MenuJobsTests
 		Assert.Equal("EN_US", GameManager.language_Type);
 		NoErrors();
 	}
-
-	// J19
 
 	[Fact]
 	public void TheHistoryScreenListsTheLast50HandsWithDateAndAmount()
