@@ -172,8 +172,7 @@ public class MenuJobsTests
 	[Fact]
 	public void BelowFiveThousandCoinsATableOffersTheCoinGuideInstead()
 	{
-		string folder = NewPrefsFolder();
-		BootToMenu(folder);
+		BootToMenu(NewPrefsFolder());
 		GameManager.gameSave.Currency = 4999;
 
 		TapAndWait("MenuManager/menu_Obj/btn_menu_Play");

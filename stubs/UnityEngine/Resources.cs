@@ -44,8 +44,7 @@ namespace UnityEngine
 
 		static string FindFile(string path)
 		{
-			string folder = EngineHost.ResourcesFolder;
-			string dir = Path.Combine(folder, Path.GetDirectoryName(path) ?? "");
+			string dir = Path.Combine(EngineHost.ResourcesFolder, Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			foreach (string f in Directory.GetFiles(dir))
 				if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path) && !f.EndsWith(".meta")) return f;
