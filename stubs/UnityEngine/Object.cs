@@ -185,14 +185,14 @@ namespace UnityEngine
 
 		internal static MethodInfo Find(Type type, string name, bool withArgument, object arg)
 		{
-			MethodInfo none = null;
+			MethodInfo parameterless = null;
 			foreach (MethodInfo m in Methods(type, name))
 			{
 				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 0) { none = none ?? m; continue; }
+				if (ps.Length == 0) { parameterless = parameterless ?? m; continue; }
 				if (withArgument && (arg == null || ps[0].ParameterType.IsInstanceOfType(arg) || (arg is IConvertible && ps[0].ParameterType.IsPrimitive))) return m;
 			}
-			return none;
+			return parameterless;
 		}
 
 		/// <summary>Calls a method by name with 0 or 1 argument; false when there is none.</summary>
