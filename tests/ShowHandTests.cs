@@ -113,16 +113,16 @@ public class ShowHandTests
 	public void CheckSetFindsEachHandTypeAndCompareRanksThem()
 	{
 		Card[][] hands = {
-			new[] { C(0, Card.NUM_2), C(1, Card.NUM_5), C(2, Card.NUM_7), C(3, Card.NUM_9), C(0, Card.NUM_J) },
-			new[] { C(0, Card.NUM_2), C(1, Card.NUM_2), C(2, Card.NUM_7), C(3, Card.NUM_9), C(0, Card.NUM_J) },
-			new[] { C(0, Card.NUM_2), C(1, Card.NUM_2), C(2, Card.NUM_7), C(3, Card.NUM_7), C(0, Card.NUM_J) },
-			new[] { C(0, Card.NUM_2), C(1, Card.NUM_2), C(2, Card.NUM_2), C(3, Card.NUM_9), C(0, Card.NUM_J) },
-			new[] { C(0, Card.NUM_5), C(1, Card.NUM_6), C(2, Card.NUM_7), C(3, Card.NUM_8), C(0, Card.NUM_9) },
-			new[] { C(1, Card.NUM_2), C(1, Card.NUM_5), C(1, Card.NUM_7), C(1, Card.NUM_9), C(1, Card.NUM_J) },
-			new[] { C(0, Card.NUM_2), C(1, Card.NUM_2), C(2, Card.NUM_2), C(3, Card.NUM_9), C(0, Card.NUM_9) },
-			new[] { C(0, Card.NUM_2), C(1, Card.NUM_2), C(2, Card.NUM_2), C(3, Card.NUM_2), C(0, Card.NUM_J) },
-			new[] { C(2, Card.NUM_5), C(2, Card.NUM_6), C(2, Card.NUM_7), C(2, Card.NUM_8), C(2, Card.NUM_9) },
-			new[] { C(3, Card.NUM_10), C(3, Card.NUM_J), C(3, Card.NUM_Q), C(3, Card.NUM_K), C(3, Card.NUM_A) },
+			new[] { C(Card.SPADE, Card.NUM_2), C(Card.HEART, Card.NUM_5), C(Card.CLUB, Card.NUM_7), C(Card.DIAMOND, Card.NUM_9), C(Card.SPADE, Card.NUM_J) },
+			new[] { C(Card.SPADE, Card.NUM_2), C(Card.HEART, Card.NUM_2), C(Card.CLUB, Card.NUM_7), C(Card.DIAMOND, Card.NUM_9), C(Card.SPADE, Card.NUM_J) },
+			new[] { C(Card.SPADE, Card.NUM_2), C(Card.HEART, Card.NUM_2), C(Card.CLUB, Card.NUM_7), C(Card.DIAMOND, Card.NUM_7), C(Card.SPADE, Card.NUM_J) },
+			new[] { C(Card.SPADE, Card.NUM_2), C(Card.HEART, Card.NUM_2), C(Card.CLUB, Card.NUM_2), C(Card.DIAMOND, Card.NUM_9), C(Card.SPADE, Card.NUM_J) },
+			new[] { C(Card.SPADE, Card.NUM_5), C(Card.HEART, Card.NUM_6), C(Card.CLUB, Card.NUM_7), C(Card.DIAMOND, Card.NUM_8), C(Card.SPADE, Card.NUM_9) },
+			new[] { C(Card.HEART, Card.NUM_2), C(Card.HEART, Card.NUM_5), C(Card.HEART, Card.NUM_7), C(Card.HEART, Card.NUM_9), C(Card.HEART, Card.NUM_J) },
+			new[] { C(Card.SPADE, Card.NUM_2), C(Card.HEART, Card.NUM_2), C(Card.CLUB, Card.NUM_2), C(Card.DIAMOND, Card.NUM_9), C(Card.SPADE, Card.NUM_9) },
+			new[] { C(Card.SPADE, Card.NUM_2), C(Card.HEART, Card.NUM_2), C(Card.CLUB, Card.NUM_2), C(Card.DIAMOND, Card.NUM_2), C(Card.SPADE, Card.NUM_J) },
+			new[] { C(Card.CLUB, Card.NUM_5), C(Card.CLUB, Card.NUM_6), C(Card.CLUB, Card.NUM_7), C(Card.CLUB, Card.NUM_8), C(Card.CLUB, Card.NUM_9) },
+			new[] { C(Card.DIAMOND, Card.NUM_10), C(Card.DIAMOND, Card.NUM_J), C(Card.DIAMOND, Card.NUM_Q), C(Card.DIAMOND, Card.NUM_K), C(Card.DIAMOND, Card.NUM_A) },
 		};
 		for (int type = Card.SET_HIGH; type < Card.SET_COUNT; type++)
 		{
@@ -154,9 +154,9 @@ public class ShowHandTests
 	{
 		// seat0 shows the king and opens; seat1 the queen; seat2 a three, and a pair of threes from round 2.
 		return new[] {
-			C(0, Card.NUM_2), C(0, Card.NUM_K), C(0, Card.NUM_4), C(0, Card.NUM_6), C(0, Card.NUM_8),
-			C(1, Card.NUM_5), C(1, Card.NUM_Q), C(1, Card.NUM_7), C(1, Card.NUM_9), C(1, Card.NUM_J),
-			C(2, Card.NUM_10), C(2, Card.NUM_3), C(3, Card.NUM_3), C(2, Card.NUM_J), C(2, Card.NUM_Q),
+			C(Card.SPADE, Card.NUM_2), C(Card.SPADE, Card.NUM_K), C(Card.SPADE, Card.NUM_4), C(Card.SPADE, Card.NUM_6), C(Card.SPADE, Card.NUM_8),
+			C(Card.HEART, Card.NUM_5), C(Card.HEART, Card.NUM_Q), C(Card.HEART, Card.NUM_7), C(Card.HEART, Card.NUM_9), C(Card.HEART, Card.NUM_J),
+			C(Card.CLUB, Card.NUM_10), C(Card.CLUB, Card.NUM_3), C(Card.DIAMOND, Card.NUM_3), C(Card.CLUB, Card.NUM_J), C(Card.CLUB, Card.NUM_Q),
 		};
 	}
 
@@ -214,10 +214,10 @@ public class ShowHandTests
 			new Script((D.Raise, 30)), new Script((D.Call, 0)),
 		};
 		Card[] deck = {
-			C(0, Card.NUM_2), C(0, Card.NUM_K), C(0, Card.NUM_4), C(0, Card.NUM_6), C(0, Card.NUM_8),
-			C(2, Card.NUM_10), C(2, Card.NUM_3), C(3, Card.NUM_3), C(2, Card.NUM_J), C(2, Card.NUM_Q),
-			C(1, Card.NUM_5), C(1, Card.NUM_Q), C(1, Card.NUM_7), C(1, Card.NUM_9), C(1, Card.NUM_J),
-			C(3, Card.NUM_6), C(3, Card.NUM_J), C(3, Card.NUM_8), C(3, Card.NUM_10), C(3, Card.NUM_Q),
+			C(Card.SPADE, Card.NUM_2), C(Card.SPADE, Card.NUM_K), C(Card.SPADE, Card.NUM_4), C(Card.SPADE, Card.NUM_6), C(Card.SPADE, Card.NUM_8),
+			C(Card.CLUB, Card.NUM_10), C(Card.CLUB, Card.NUM_3), C(Card.DIAMOND, Card.NUM_3), C(Card.CLUB, Card.NUM_J), C(Card.CLUB, Card.NUM_Q),
+			C(Card.HEART, Card.NUM_5), C(Card.HEART, Card.NUM_Q), C(Card.HEART, Card.NUM_7), C(Card.HEART, Card.NUM_9), C(Card.HEART, Card.NUM_J),
+			C(Card.DIAMOND, Card.NUM_6), C(Card.DIAMOND, Card.NUM_J), C(Card.DIAMOND, Card.NUM_8), C(Card.DIAMOND, Card.NUM_10), C(Card.DIAMOND, Card.NUM_Q),
 		};
 		Core core = Table(new Rule { seats = 4 }, log, deck, new double[] { 1010, 45, 1010, 1010 }, scripts, out Player[] p);
 		Run(core, () => log.events.Contains("round 2") && log.events.Count > log.events.IndexOf("round 2") + 1);
