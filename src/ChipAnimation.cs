@@ -240,7 +240,7 @@ public class ChipAnimation : MonoBehaviour {
 
         for (int i = 0; i < max - freeChip; ++i)
         {
-            GameObject instance = (GameObject)Instantiate(potChipObj);
+            GameObject instance = Instantiate(potChipObj);
             instance.transform.SetParent(potChipObj.transform.parent);
             instance.transform.localScale = potChipObj.transform.localScale;
             instance.transform.localEulerAngles = potChipObj.transform.localEulerAngles;

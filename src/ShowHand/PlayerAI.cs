@@ -317,7 +317,7 @@ namespace ShowHand
             }
             else if (realMoney - needMoney >= canUseMoneyCount)
             {
-                return new Player.Decision(Player.DecisionType.ShowHand, (double)canUseMoneyCount);
+                return new Player.Decision(Player.DecisionType.ShowHand, canUseMoneyCount);
             }
             else
             {
