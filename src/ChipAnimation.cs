@@ -93,7 +93,7 @@ public class ChipAnimation : MonoBehaviour {
         int maxPotChipStack = 10;
         // This is the number of sub-stacks, ceil(chipStack / 10), so none is taller than 10 chips.
         // For example, 23 chips make 3 sub-stacks.
-        int chipPerStack = chipStack % maxPotChipStack == 0 ? chipStack / maxPotChipStack : 1 + chipStack / maxPotChipStack;
+        int subStackCount = chipStack % maxPotChipStack == 0 ? chipStack / maxPotChipStack : 1 + chipStack / maxPotChipStack;
 
         // chips from the players to the pot
         if (fromValue <= toValue)
@@ -110,7 +110,7 @@ public class ChipAnimation : MonoBehaviour {
             {
                 Vector3[][] stackPositions = getStackPositions(positions[i],
                     new Vector3(UnityEngine.Random.Range(screenL.x, screenH.x), UnityEngine.Random.Range(screenL.y, screenH.y), 0),
-                    (int)chipPerStack);
+                    subStackCount);
 
                 List<CCActionInterval> tween = new List<CCActionInterval>();
 
@@ -125,8 +125,8 @@ public class ChipAnimation : MonoBehaviour {
 
                     // Chips are dealt round-robin across the sub-stacks, and each level is raised
                     // by 0.01.
-                    int subStack = j % (int)chipPerStack;
-                    int chipStackLevel = j / (int)chipPerStack;
+                    int subStack = j % subStackCount;
+                    int chipStackLevel = j / subStackCount;
 
                     potChipList[iter].transform.position = stackPositions[subStack][0] + new Vector3(0, 0.01f * chipStackLevel, 0);
                     Vector3 direction = stackPositions[subStack][1] - stackPositions[subStack][0];
