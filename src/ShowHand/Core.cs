@@ -760,8 +760,7 @@ namespace ShowHand {
             if (_random == null) {
                 _random = new System.Random();
             }
-            int re = _random.Next(min, max);
-            return re;
+            return _random.Next(min, max);
         }
 
         internal static double RandomDouble(double min, double max) {
