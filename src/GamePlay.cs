@@ -1907,7 +1907,7 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 				Player player = core.getPlayerInPlay(i);
 				// In fast-forward, computers whose money falls below one ante are made to leave
 				// before the next hand.
-				if (player == null || player.state != 2) continue;
+				if (player == null || player.state != Player.PLAYING) continue;
 				GamePlayer gp = player.behaviour is GamePlayer ? (GamePlayer)player.behaviour : gamePlayers[0];
 				if (player.gameMoney < GetAnte())
 				{
@@ -1979,15 +1979,15 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 			{
 				switch (player.getResultSet().type)
 				{
-				case 1: GameManager.ReportProgress(Achievement.Pair); break;
-				case 2: GameManager.ReportProgress(Achievement.TwoPair); break;
-				case 3: GameManager.ReportProgress(Achievement.ThreeOfAKind); break;
-				case 4: GameManager.ReportProgress(Achievement.Straight); break;
-				case 5: GameManager.ReportProgress(Achievement.Flush); break;
-				case 6: GameManager.ReportProgress(Achievement.FullHouse); break;
-				case 7: GameManager.ReportProgress(Achievement.FourOfAKind); break;
-				case 8: GameManager.ReportProgress(Achievement.StraightFlush); break;
-				case 9: GameManager.ReportProgress(Achievement.RoyalStraightFlush); break;
+				case Card.SET_PAIR: GameManager.ReportProgress(Achievement.Pair); break;
+				case Card.SET_TWO_PAIR: GameManager.ReportProgress(Achievement.TwoPair); break;
+				case Card.SET_THREE_KIND: GameManager.ReportProgress(Achievement.ThreeOfAKind); break;
+				case Card.SET_STRAIGHT: GameManager.ReportProgress(Achievement.Straight); break;
+				case Card.SET_FLUSH: GameManager.ReportProgress(Achievement.Flush); break;
+				case Card.SET_FULL_HOUSE: GameManager.ReportProgress(Achievement.FullHouse); break;
+				case Card.SET_FOUR_KIND: GameManager.ReportProgress(Achievement.FourOfAKind); break;
+				case Card.SET_STRAIGHT_FLUSH: GameManager.ReportProgress(Achievement.StraightFlush); break;
+				case Card.SET_ROYAL_STRAIGHT_FLUSH: GameManager.ReportProgress(Achievement.RoyalStraightFlush); break;
 				}
 			}
 		}
