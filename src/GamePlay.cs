@@ -1793,9 +1793,8 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 			);
 		}
 
-		// None is compared as 0 here; OnPlayerDecisionStart resets the type to None at each new
-		// turn.
-		if (playerDecisionType == 0) return null;
+		// OnPlayerDecisionStart resets the type to None at each new turn.
+		if (playerDecisionType == DecisionType.None) return null;
 		if (HasGameManager())
 		{
 			if (playerDecisionType == DecisionType.Raise)

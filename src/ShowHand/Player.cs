@@ -314,7 +314,7 @@ namespace ShowHand {
             List<DecisionType> result = new List<DecisionType>();
             foreach (DecisionType value in Enum.GetValues(typeof(DecisionType))) {
                 // None is left out. Values come back in the order of the enum's values.
-                if (value != 0 && (bits & (int)value) == (int)value) {
+                if (value != DecisionType.None && (bits & (int)value) == (int)value) {
                     result.Add(value);
                 }
             }
