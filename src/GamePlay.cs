@@ -1550,7 +1550,7 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 		// advance.
 		if (menuSettingFlag) return;
 
-		if (fullScreenTouch.getState() == 1)
+		if (fullScreenTouch.getState() == (int)eGTouchState.BEGIN)
 		{
 			gamePlayers[0].setFingerAnime(false, 0);
 		}
@@ -1584,14 +1584,14 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 		} 
 		else if (gameState == STATE_BET)
 		{
-			if (bettingScrollTouch.getState() == 1)
+			if (bettingScrollTouch.getState() == (int)eGTouchState.BEGIN)
 			{
 				gameState = STATE_BETTING;
 			}
 		}
 		else if (gameState == STATE_BUYIN)
 		{
-			if (buyInScrollTouch.getState() == 1)
+			if (buyInScrollTouch.getState() == (int)eGTouchState.BEGIN)
 			{
 				gameState = STATE_BUYINING;
 			}
@@ -1601,7 +1601,7 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 		// in the same frame.
 		if (gameState == STATE_BETTING)
 		{
-			if (fullScreenTouch.getState() == 2)
+			if (fullScreenTouch.getState() == (int)eGTouchState.MOVE)
 			{
 				float posY = fullScreenTouch.getPointerInLocal(0).y;
 				// The drag is clamped to the slider track, so the computed money stays within the
@@ -1620,14 +1620,14 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 				btnBettingBetRaise.gameObject.SetActive(!showhandStyle);
 				btnBettingShowHand.gameObject.SetActive(showhandStyle);
 			}
-			else if (fullScreenTouch.getState() == 3)
+			else if (fullScreenTouch.getState() == (int)eGTouchState.END)
 			{
 				gameState = STATE_BET;
 			}
 		}
 		else if (gameState == STATE_BUYINING)
 		{
-			if (fullScreenTouch.getState() == 2)
+			if (fullScreenTouch.getState() == (int)eGTouchState.MOVE)
 			{
 				float posX = fullScreenTouch.getPointerInLocal(0).x;
 				if (posX > dragRight)
@@ -1648,7 +1648,7 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 				}
 				setBetBarWithPos(STATE_BUYIN, posX, buyInMoney, maxMoney);
 			}
-			else if (fullScreenTouch.getState() == 3)
+			else if (fullScreenTouch.getState() == (int)eGTouchState.END)
 			{
 				gameState = STATE_BUYIN;
 			}
@@ -1661,7 +1661,7 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 		btnFold.transform.eulerAngles = Vector3.zero;
 
 		// A tap outside both popups toggles the share window, so the table can be seen behind it.
-		if (gameState == STATE_SHARE && fullScreenTouch.getState() == 1 && shareWindowTouch.getState() != 1 && bonusWindowTouch.getState() != 1)
+		if (gameState == STATE_SHARE && fullScreenTouch.getState() == (int)eGTouchState.BEGIN && shareWindowTouch.getState() != (int)eGTouchState.BEGIN && bonusWindowTouch.getState() != (int)eGTouchState.BEGIN)
 		{
 			if (shareWindowObj.activeSelf)
 			{
@@ -1845,12 +1845,12 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 		}
 		else
 		{
-			if (gamePlayers[0].firstCardTouch.getState() == 1 ||
-			    gamePlayers[0].lastCardTouch.getState() == 1)
+			if (gamePlayers[0].firstCardTouch.getState() == (int)eGTouchState.BEGIN ||
+			    gamePlayers[0].lastCardTouch.getState() == (int)eGTouchState.BEGIN)
 			{
 				// A touch on the first card selects index 0, and a touch on the last card selects
 				// 1.
-				playerFlipSelectIndex = gamePlayers[0].firstCardTouch.getState() == 1 ? 0 : 1;
+				playerFlipSelectIndex = gamePlayers[0].firstCardTouch.getState() == (int)eGTouchState.BEGIN ? 0 : 1;
 				gamePlayers[0].closeSelectCard(animeTime);
 				gameState = STATE_ANIMATING;
 				CocosAction.RunAction(gameObject, 
