@@ -43,43 +43,43 @@ public class PokerCard : MonoBehaviour {
 		// 11, the king, uses 12.
 		switch(card.number)
 		{
-		case 12:  //A
+		case Card.NUM_A:  //A
 			numberImage.sprite = numberSpriteArray[0];
 			break;
-		case 0:
+		case Card.NUM_2:
 			numberImage.sprite = numberSpriteArray[1];
 			break;
-		case 1:
+		case Card.NUM_3:
 			numberImage.sprite = numberSpriteArray[2];
 			break;
-		case 2:
+		case Card.NUM_4:
 			numberImage.sprite = numberSpriteArray[3];
 			break;
-		case 3:
+		case Card.NUM_5:
 			numberImage.sprite = numberSpriteArray[4];
 			break;
-		case 4:
+		case Card.NUM_6:
 			numberImage.sprite = numberSpriteArray[5];
 			break;
-		case 5:
+		case Card.NUM_7:
 			numberImage.sprite = numberSpriteArray[6];
 			break;
-		case 6:
+		case Card.NUM_8:
 			numberImage.sprite = numberSpriteArray[7];
 			break;
-		case 7:
+		case Card.NUM_9:
 			numberImage.sprite = numberSpriteArray[8];
 			break;
-		case 8:
+		case Card.NUM_10:
 			numberImage.sprite = numberSpriteArray[9];
 			break;
-		case 9:
+		case Card.NUM_J:
 			numberImage.sprite = numberSpriteArray[10];
 			break;
-		case 10:
+		case Card.NUM_Q:
 			numberImage.sprite = numberSpriteArray[11];
 			break;
-		case 11:  //K
+		case Card.NUM_K:  //K
 			numberImage.sprite = numberSpriteArray[12];
 			break;
 		}
