@@ -379,11 +379,11 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 			if (sn4 == 3)
 			{
 				cards = new Card[]{
-					Card.Create(sf4[0], 12),
-					Card.Create(sf4[1], 0),
-					Card.Create(sf4[2], 1),
-					Card.Create(sf4[3], 2),
-					Card.Create(sf4[4], 3)
+					Card.Create(sf4[0], Card.NUM_A),
+					Card.Create(sf4[1], Card.NUM_2),
+					Card.Create(sf4[2], Card.NUM_3),
+					Card.Create(sf4[3], Card.NUM_4),
+					Card.Create(sf4[4], Card.NUM_5)
 				};	
 			}
 			else
@@ -434,11 +434,11 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 			if (scn8 == 3)
 			{
 				cards = new Card[]{
-					Card.Create(scf8, 12),
-					Card.Create(scf8, 0),
-					Card.Create(scf8, 1),
-					Card.Create(scf8, 2),
-					Card.Create(scf8, 3)
+					Card.Create(scf8, Card.NUM_A),
+					Card.Create(scf8, Card.NUM_2),
+					Card.Create(scf8, Card.NUM_3),
+					Card.Create(scf8, Card.NUM_4),
+					Card.Create(scf8, Card.NUM_5)
 				};	
 			}
 			else
@@ -453,11 +453,11 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 		case 9: // 皇家同花順
 			int f9 = UnityEngine.Random.Range(0, 4);
 			cards = new Card[]{
-				Card.Create(f9, 8),
-				Card.Create(f9, 9),
-				Card.Create(f9, 10),
-				Card.Create(f9, 11),
-				Card.Create(f9, 12)
+				Card.Create(f9, Card.NUM_10),
+				Card.Create(f9, Card.NUM_J),
+				Card.Create(f9, Card.NUM_Q),
+				Card.Create(f9, Card.NUM_K),
+				Card.Create(f9, Card.NUM_A)
 			};	
 			break;
 		}
