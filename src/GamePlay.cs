@@ -865,12 +865,12 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 	{
 		// Buy-in ranges from one to two times the level's condition, each end capped by the
 		// player's currency.
-		double minMoney = buyInMoney * 1;
+		double minMoney = buyInMoney * CONST.BUY_IN_MIN;
 		if (HasGameManager())
 		{
 			minMoney = minMoney <= GameManager.GetCurrency() ? minMoney : GameManager.GetCurrency();
 		}
-		double maxMoney = buyInMoney * 2;
+		double maxMoney = buyInMoney * CONST.BUY_IN_MAX;
 		if (HasGameManager())
 		{
 			maxMoney = maxMoney <= GameManager.GetCurrency() ? maxMoney : GameManager.GetCurrency();
@@ -1170,7 +1170,7 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 			Player player = Player.Create(gamePlayer, new ObscuredData());
 
 			// 加入金額(以玩家1為例)
-			ObscuredDouble maxMoney = buyInMoney * 2;
+			ObscuredDouble maxMoney = buyInMoney * CONST.BUY_IN_MAX;
 			float randomRate = UnityEngine.Random.Range(0f, 1f);
 			// A computer buys in with a random amount from one to two times the level's buy-in,
 			// the same range the player gets.
@@ -1641,7 +1641,7 @@ public class GamePlay : MonoBehaviour, ICoreRule, ICoreListener, Core.ICustomCar
 				buyInScrollObj.transform.localPosition = new Vector3(posX, buyInScrollObj.transform.localPosition.y, buyInScrollObj.transform.localPosition.z);
 				// The same cap as in onBuyInProcess, so the slider ends match the ones shown when
 				// the window opened.
-				double maxMoney = buyInMoney * 2;
+				double maxMoney = buyInMoney * CONST.BUY_IN_MAX;
 				if (HasGameManager())
 				{
 					maxMoney = maxMoney <= GameManager.GetCurrency() ? maxMoney : GameManager.GetCurrency();
